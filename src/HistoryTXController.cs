@@ -1,0 +1,85 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using BeardedManStudios.Forge.Networking.Unity;
+using BeardedManStudios.Threading;
+using UnityEngine;
+
+/// <summary>
+/// Lists the betting history for the dice game identified by MatchID.
+/// </summary>
+public class HistoryTXController : MonoBehaviour
+{
+    #region Khai bao
+    [SerializeField]
+    GameObject ListHistoryUI = null;
+    [SerializeField]
+    GameObject ItemTXHistory = null;
+    private List<HistoryTXModel> ListHistoryTx = new List<HistoryTXModel>();
+    [SerializeField]
+    public string MatchID;
+    #endregion
+
+    public void GetListHistory()
+    {
+        StartCoroutine(BaseGameController.topController.WaitForHttpRequest(RequestDataModel.GetHistoryTaiXiu(MatchID)));
+    }
+    IEnumerator UpdateUIListHistory()
+    {
+
+        yield return true;
+        // Newest round first, ordered by descending MatchNum.
+        ListHistoryTx = ListHistoryTx.OrderByDescending(o => o.MatchNum).ToList();
+
+        MPHelper.DebugLog("listHisstory Count: " + ListHistoryTx.Count);
+
+        foreach (Transform child in ListHistoryUI.transform)
+        {
+            GameObject.Destroy(child.gameObject);
+        }
+        for (var i = 0; i < ListHistoryTx.Count; ++i)
+        {
+            GameObject _topCellItem = Instantiate(ItemTXHistory, ItemTXHistory.transform.position, Quaternion.identity) as GameObject;
+            _topCellItem.transform.SetParent(ListHistoryUI.transform);
+            _topCellItem.GetComponent<HistoryTxComponent>().SetData(ListHistoryTx[i]);
+            _topCellItem.transform.localScale = new Vector3(1f, 1f, 1f);
+        }
+    }
+    public void pasterDataResponse(IDictionary response)
+    {
+        string _cmdID = response["0"].ToString();
+        int _errorCode = System.Convert.ToInt32(response["9"].ToString());
+        // An error code of 0 is dropped here; only non-zero codes are parsed.
+        if (_errorCode == 0) return;
+        int _s_cmd = int.Parse(_cmdID);
+        switch (_s_cmd)
+        {
+            case 95:
+                Task.Run(() =>
+                {
+                    IList _resData = (IList)response["f"];
+                    // Each reply replaces the whole list instead of appending to it.
+                    ListHistoryTx.Clear();
+                    for (int i = 0; i < _resData.Count; i++)
+                    {
+                        HistoryTXModel _history = new HistoryTXModel();
+                        _history.PasterDataRespone((IDictionary)_resData[i]);
+                        // The server rows do not carry MatchID, so each row is stamped with the
+                        // controller's own.
+                        _history.MatchID = MatchID;
+                        ListHistoryTx.Add(_history);
+                    }
+                    UnityMainThreadDispatcher.Instance().Enqueue(() =>
+                    {
+                        StartCoroutine(UpdateUIListHistory());
+                    });
+
+                }, 0);
+
+                break;
+            default:
+                break;
+        }
+    }
+}
