@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BeardedManStudios.Forge.Networking.Unity;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using BeardedManStudios.Threading;

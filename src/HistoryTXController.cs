@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using BeardedManStudios.Forge.Networking.Unity;
 using BeardedManStudios.Threading;
 using UnityEngine;
 

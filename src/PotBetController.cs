@@ -4,7 +4,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine;
 
-using Stores;
 using UnityEngine.Purchasing;
 
 public class PotBetController  : MonoBehaviour {

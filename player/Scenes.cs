@@ -1,0 +1,42 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Unity's part for this game: the scene table (scene name -> its root script) and the prefab table.
+/// </summary>
+public static class Scenes
+{
+    /// <summary>The scenes whose controller is not in this code: BaseGameController still handles their replies.</summary>
+    static readonly string[] BaseScenes = { "LoginScene", "RoomScene", "Tai Xiu", "LuckySpinScene", "Poker", "Phom", "Bau Cua", "Xoc Dia" };
+
+    public static void Register()
+    {
+        Host.RegisterScene("SplashScene", () =>
+        {
+            GameObject root = new GameObject("SplashScene");
+            // The authored loading bar runs from 0 to 100.
+            GameObject slider = new GameObject("sliderLoading");
+            slider.transform.SetParent(root.transform);
+            slider.AddComponent<Slider>().maxValue = 100;
+            Root<SplashViewController>(root);
+        });
+        Host.RegisterScene("HomeScene", () => Root<HomeController>(new GameObject("HomeScene")));
+        foreach (string name in BaseScenes)
+        {
+            string scene = name;
+            Host.RegisterScene(scene, () => Root<BaseGameController>(new GameObject(scene)));
+        }
+    }
+
+    static T Root<T>(GameObject root) where T : BaseGameController
+    {
+        T controller = root.AddComponent<T>();
+        // The authored scenes leave pingServer empty, so Start adds the keep-alive timer itself.
+        FieldInfo ping = typeof(BaseGameController).GetField("pingServer", BindingFlags.Instance | BindingFlags.NonPublic);
+        UnityEngine.Object.Destroy(((Component)ping.GetValue(controller)).gameObject);
+        ping.SetValue(controller, null);
+        return controller;
+    }
+}

@@ -1,0 +1,4 @@
+public enum BacayPlayActionType
+{
+    SukhanCall = 1
+}

@@ -1,0 +1,6 @@
+public enum BacayStatus
+{
+    ChoVanMoi,
+    DatCuoc,
+    LatBai
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+public class CircularProgressImage : MonoBehaviour
+{
+    public void startCounter()
+    {
+        throw new NotImplementedException();
+    }
+}

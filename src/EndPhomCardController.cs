@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EndPhomCardController : MonoBehaviour
+{
+    public List<GameObject> ListPhom;
+}

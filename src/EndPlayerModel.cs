@@ -1,0 +1,6 @@
+public class EndPlayerModel
+{
+    public long uid;
+    public bool outGame;
+    public double cash;
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+
+public class FriendModel
+{
+    public void PasterDataInGame(IDictionary response)
+    {
+        throw new NotImplementedException();
+    }
+}

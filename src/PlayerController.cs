@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+public class PlayerController : MonoBehaviour
+{
+    public void UpdateMoneyPlayer(UserModel userData)
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,5 @@
+public class PokerEndModel
+{
+    public long WinMoney;
+    public bool IsFold;
+}

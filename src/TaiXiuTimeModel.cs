@@ -1,0 +1,5 @@
+public class TaiXiuTimeModel
+{
+    public int GameTime;
+    public int EndTime;
+}

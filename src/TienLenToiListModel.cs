@@ -1,0 +1,5 @@
+public class TienLenToiListModel
+{
+    public int uid;
+    public int rank;
+}

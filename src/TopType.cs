@@ -1,0 +1,5 @@
+public enum TopType
+{
+    TypeMoney = 1,
+    TypeLevel
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+public class XitoSelectCardController : MonoBehaviour
+{
+    public void SetSelectCard(string cards)
+    {
+        throw new NotImplementedException();
+    }
+}
