@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Unity's part for this game: the scene table (scene name -> its root script) and the prefab table.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>The scenes whose controller is not in this code: BaseGameController still handles their replies.</summary>
     static readonly string[] BaseScenes = { "LoginScene", "RoomScene", "Tai Xiu", "LuckySpinScene", "Poker", "Phom", "Bau Cua", "Xoc Dia" };
@@ -28,9 +28,19 @@ public static class Scenes
             string scene = name;
             Host.RegisterScene(scene, () => Root<BaseGameController>(new GameObject(scene)));
         }
+        RegisterTaiXiu();
+        RegisterTables();
+        RegisterBaCay();
+        RegisterXiToLieng();
     }
 
-    static T Root<T>(GameObject root) where T : BaseGameController
+    // Each part of the game adds its scenes and prefabs in a file of its own.
+    static partial void RegisterTaiXiu();
+    static partial void RegisterTables();
+    static partial void RegisterBaCay();
+    static partial void RegisterXiToLieng();
+
+    internal static T Root<T>(GameObject root) where T : BaseGameController
     {
         T controller = root.AddComponent<T>();
         // The authored scenes leave pingServer empty, so Start adds the keep-alive timer itself.

@@ -33,7 +33,25 @@ public partial class GameServer : IDisposable
         handlers[50] = AppConfig;
         handlers[51] = ShopList;
         handlers[71] = LogOut;
+        RegisterLobby();
+        RegisterShop();
+        RegisterSocial();
+        RegisterTaiXiu();
+        RegisterTables();
+        RegisterBaCay();
+        RegisterXiToLieng();
+        RegisterOtherGames();
     }
+
+    // Each part of the game adds its handlers in a file of its own.
+    partial void RegisterLobby();
+    partial void RegisterShop();
+    partial void RegisterSocial();
+    partial void RegisterTaiXiu();
+    partial void RegisterTables();
+    partial void RegisterBaCay();
+    partial void RegisterXiToLieng();
+    partial void RegisterOtherGames();
 
     public int UdpPort { get { return ((IPEndPoint)udp.Client.LocalEndPoint).Port; } }
     public int HttpPort { get { return ((IPEndPoint)http.LocalEndpoint).Port; } }
