@@ -2,8 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The dialog panel of a popup: its message, its buttons and showing or closing it. Every button
-/// closes the popup; callers add their own actions to the buttons after that.
+/// The dialog panel of a popup: its message, its buttons and showing or closing it. btn1 (yes) and
+/// btnClose (no, close) close the popup; btn2 is a form's own button (the card form's submit) and
+/// leaves it open. Callers add their own actions to the buttons after that.
 /// </summary>
 public class DialogManager : MonoBehaviour
 {
@@ -15,7 +16,6 @@ public class DialogManager : MonoBehaviour
     void Awake()
     {
         btn1.GetComponent<Button>().onClick.AddListener(CloseAction);
-        btn2.GetComponent<Button>().onClick.AddListener(CloseAction);
         btnClose.GetComponent<Button>().onClick.AddListener(CloseAction);
     }
 
