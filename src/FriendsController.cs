@@ -360,8 +360,9 @@ public class FriendsController : MonoBehaviour
             case 55://CMD_FIND_PLAYER
                 Task.Run(() =>
                 {
-                    // Search results reuse ListFriend and replace whatever it held before.
-                    ListFriend.Clear();
+                    // Search results replace ListFriend with a list of their own, so the cached
+                    // friends page it pointed at stays as it was.
+                    ListFriend = new List<FriendModel>();
                     IList _listFriends = (IList)response["d"];
                     for (int i = 0; i < _listFriends.Count; i++)
                     {

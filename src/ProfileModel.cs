@@ -1,10 +1,25 @@
-using System;
 using System.Collections;
 
+/// <summary>
+/// Another player's profile, as reply 67 gives it.
+/// </summary>
 public class ProfileModel
 {
+    public int Uid;
+    public string UserName;
+    public string Avatar;
+    public int Level;
+    public long Money;
+
+    /// <summary>
+    /// Reads reply 67: "3" uid, "4" user name, "5" balance, "a" avatar, "b" level.
+    /// </summary>
     public void PasterDataInGame(IDictionary response)
     {
-        throw new NotImplementedException();
+        Uid = int.Parse(response["3"].ToString());
+        UserName = response["4"].ToString();
+        Money = long.Parse(response["5"].ToString());
+        Avatar = response["a"].ToString();
+        Level = int.Parse(response["b"].ToString());
     }
 }
