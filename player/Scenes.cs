@@ -28,6 +28,7 @@ public static partial class Scenes
             string scene = name;
             Host.RegisterScene(scene, () => Root<BaseGameController>(new GameObject(scene)));
         }
+        RegisterLobby();
         RegisterTaiXiu();
         RegisterTables();
         RegisterBaCay();
@@ -35,6 +36,7 @@ public static partial class Scenes
     }
 
     // Each part of the game adds its scenes and prefabs in a file of its own.
+    static partial void RegisterLobby();
     static partial void RegisterTaiXiu();
     static partial void RegisterTables();
     static partial void RegisterBaCay();

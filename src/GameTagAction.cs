@@ -1,3 +1,7 @@
+/// <summary>
+/// The out-game menu actions BaseGameController.OutGameAction takes as an int from its buttons;
+/// MinigameComponent passes 8 for the free-chip wheel.
+/// </summary>
 public enum GameTagAction
 {
     TagTop = 1,
@@ -7,7 +11,7 @@ public enum GameTagAction
     TagMessages,
     TagFriends,
     TagFacebookFanpage,
-    TagFreeChip,
+    TagFreeChip = 8,
     TagEvent,
     TagCashOut,
     TagMyProfile,

@@ -1,10 +1,19 @@
-using System;
 using UnityEngine;
+using UnityEngine.UI;
 
+/// <summary>
+/// The header of the out-game screens (tag "HeaderOutGame"): its unread message mark.
+/// </summary>
 public class HeaderOutGameController : MonoBehaviour
 {
+    [SerializeField]
+    GameObject UnReadMsg = null;
+    [SerializeField]
+    Text TxtUnReadMsg = null;
+
     public void updateUnReadMsg()
     {
-        throw new NotImplementedException();
+        UnReadMsg.SetActive(BaseGameController.myPlayer.UnreadMsg > 0);
+        TxtUnReadMsg.text = BaseGameController.myPlayer.UnreadMsg.ToString();
     }
 }

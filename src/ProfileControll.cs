@@ -1,11 +1,17 @@
-using System;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 
+/// <summary>
+/// The own profile popup (replies 52, 67, 68); its form is not in this code.
+/// </summary>
 public class ProfileControll : MonoBehaviour
 {
+    [SerializeField]
+    Text TxtMessage = null;
+
     public void pasterDataResponse(IDictionary response)
     {
-        throw new NotImplementedException();
+        MoveMoneyController.ShowReply(TxtMessage, response);
     }
 }

@@ -1,0 +1,25 @@
+// Stands in for the authored lobby's game list: a button a game, named as HomeController.SelectGame reads them.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static readonly string[] LobbyGames = { "TLMN", "TLMNDL", "SAM", "XITO", "XOCDIA", "LIENG", "BAUCUA", "3CAY", "POKER", "PHOM" };
+
+    static partial void RegisterLobby()
+    {
+        Host.RegisterScene("HomeScene", () =>
+        {
+            GameObject root = new GameObject("HomeScene");
+            GameObject list = new GameObject("ScrollGame");
+            list.transform.SetParent(root.transform);
+            HomeController home = Root<HomeController>(root);
+            foreach (string name in LobbyGames)
+            {
+                GameObject button = new GameObject(name);
+                button.transform.SetParent(list.transform);
+                button.AddComponent<Button>().onClick.AddListener(home.SelectGame);
+            }
+        });
+    }
+}
