@@ -2,15 +2,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The header of the out-game scenes (tag "HeaderOutGame"): its unread-message mark.
+/// The header of the out-game screens (tag "HeaderOutGame"): its unread message mark.
 /// </summary>
 public class HeaderOutGameController : MonoBehaviour
 {
     [SerializeField]
-    GameObject UnReadMsg;
-
+    GameObject UnReadMsg = null;
     [SerializeField]
-    Text TxtUnReadMsg;
+    Text TxtUnReadMsg = null;
 
     public void updateUnReadMsg()
     {
