@@ -1,4 +1,4 @@
-// Stands in for the game server's lobby part: the ping reply with the headline, unread counts at log-in, one session per account.
+// Stands in for the game server's lobby part: the ping reply with the headline, one session per account.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,9 +6,6 @@ using System.Net;
 
 public partial class GameServer
 {
-    /// <summary>Unread messages by user name, given at log-in in "c"; the messages part keeps it.</summary>
-    public readonly Dictionary<string, int> UnreadMessages = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
-
     partial void RegisterLobby()
     {
         handlers[0] = r => Reply(r, 1, settings.HeadLine);
@@ -21,8 +18,6 @@ public partial class GameServer
     {
         User u;
         if (r.From == null || !sessions.TryGetValue(r.From, out u) || (int)reply["9"] != 1) return reply;
-        int unread;
-        if (UnreadMessages.TryGetValue(u.Name, out unread)) reply["c"] = unread;
         foreach (IPEndPoint other in sessions.Where(s => s.Value == u && !s.Key.Equals(r.From)).Select(s => s.Key).ToList())
         {
             sessions.Remove(other);

@@ -53,7 +53,6 @@ public class LobbyTests
         Assert.Null(Host.FindActive("BtnCashOut"));
         GameObject mini = BaseGameController.MiniGame;
         Assert.NotNull(mini);
-        Harness.Server.UnreadMessages[name] = 3;
         Commands.Run("send loginData " + name + " secret");
         Harness.RunUntil(() => TextOf("TxtUnReadMsg") == "3", 30f, "unread count");
         Assert.Same(mini, BaseGameController.MiniGame);
