@@ -28,6 +28,7 @@ public static partial class Scenes
             string scene = name;
             Host.RegisterScene(scene, () => Root<BaseGameController>(new GameObject(scene)));
         }
+        RegisterShop();
         RegisterTaiXiu();
         RegisterTables();
         RegisterBaCay();
@@ -35,6 +36,7 @@ public static partial class Scenes
     }
 
     // Each part of the game adds its scenes and prefabs in a file of its own.
+    static partial void RegisterShop();
     static partial void RegisterTaiXiu();
     static partial void RegisterTables();
     static partial void RegisterBaCay();
@@ -47,6 +49,10 @@ public static partial class Scenes
         FieldInfo ping = typeof(BaseGameController).GetField("pingServer", BindingFlags.Instance | BindingFlags.NonPublic);
         UnityEngine.Object.Destroy(((Component)ping.GetValue(controller)).gameObject);
         ping.SetValue(controller, null);
+        // They leave PopupMoney empty too, so MoneyPopupAction loads the shop prefab.
+        FieldInfo money = typeof(BaseGameController).GetField("PopupMoney", BindingFlags.Instance | BindingFlags.NonPublic);
+        UnityEngine.Object.Destroy((GameObject)money.GetValue(controller));
+        money.SetValue(controller, null);
         return controller;
     }
 }

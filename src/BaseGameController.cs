@@ -350,8 +350,6 @@ public class BaseGameController : MonoBehaviour
 
                 break;
             case 51:
-                Task.Run(() =>
-                {
                     if (response["a"] != null)
                     {
                         string __msg = response["2"].ToString();
@@ -359,6 +357,8 @@ public class BaseGameController : MonoBehaviour
                         appConfig.gameConFig.msgEventSafe = __msg;
                         appConfig.gameConFig.percentSafe = percent;
                     }
+                Task.Run(() =>
+                {
 
                     ListShop.Clear();
                     UnityMainThreadDispatcher.Instance().Enqueue(() =>

@@ -1,4 +1,4 @@
-// Stands in for Unity's Android Java interop: no device is reached, every call is recorded in Calls.
+// Stands in for Unity's Android Java interop: no device is reached, every call is recorded in Calls and printed.
 using System;
 using System.Collections.Generic;
 
@@ -54,8 +54,10 @@ namespace UnityEngine
 
         void Record(string methodName, object[] args)
         {
+            string call = className + "." + methodName + "(" + string.Join(",", args ?? new object[0]) + ")";
+            Console.WriteLine("android: " + call);
             lock (Calls)
-                Calls.Add(className + "." + methodName + "(" + string.Join(",", args ?? new object[0]) + ")");
+                Calls.Add(call);
         }
 
         R Result<R>()
