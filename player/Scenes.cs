@@ -29,6 +29,7 @@ public static partial class Scenes
             Host.RegisterScene(scene, () => Root<BaseGameController>(new GameObject(scene)));
         }
         RegisterLobby();
+        RegisterShop();
         RegisterTaiXiu();
         RegisterTables();
         RegisterBaCay();
@@ -38,6 +39,7 @@ public static partial class Scenes
 
     // Each part of the game adds its scenes and prefabs in a file of its own.
     static partial void RegisterLobby();
+    static partial void RegisterShop();
     static partial void RegisterTaiXiu();
     static partial void RegisterTables();
     static partial void RegisterBaCay();
@@ -51,6 +53,10 @@ public static partial class Scenes
         FieldInfo ping = typeof(BaseGameController).GetField("pingServer", BindingFlags.Instance | BindingFlags.NonPublic);
         UnityEngine.Object.Destroy(((Component)ping.GetValue(controller)).gameObject);
         ping.SetValue(controller, null);
+        // They leave PopupMoney empty too, so MoneyPopupAction loads the shop prefab.
+        FieldInfo money = typeof(BaseGameController).GetField("PopupMoney", BindingFlags.Instance | BindingFlags.NonPublic);
+        UnityEngine.Object.Destroy((GameObject)money.GetValue(controller));
+        money.SetValue(controller, null);
         return controller;
     }
 }
