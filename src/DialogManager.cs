@@ -19,9 +19,13 @@ public class DialogManager : MonoBehaviour
         btnClose.GetComponent<Button>().onClick.AddListener(CloseAction);
     }
 
+    /// <summary>
+    /// The popup canvas this panel is the Dialog of; a panel inside another popup is its own root.
+    /// </summary>
     GameObject PopupRoot()
     {
-        return transform.parent != null ? transform.parent.gameObject : gameObject;
+        Transform parent = transform.parent;
+        return parent != null && parent.GetComponent<CanvasManager>() != null ? parent.gameObject : gameObject;
     }
 
     public void setNotificationText(string text)
@@ -35,9 +39,17 @@ public class DialogManager : MonoBehaviour
         PopupRoot().SetActive(show);
     }
 
+    /// <summary>
+    /// Hides the popup; one made by Instantiate is thrown away, one that belongs to the scene is
+    /// kept for its next use.
+    /// </summary>
     public void CloseAction()
     {
         showDialog(false);
-        Destroy(PopupRoot());
+        GameObject root = PopupRoot();
+        if (root.name.EndsWith("(Clone)"))
+        {
+            Destroy(root);
+        }
     }
 }
