@@ -1,19 +1,20 @@
-using System;
-
+/// <summary>
+/// Stopgap so the Tài Xỉu buttons run on this branch: issue 7 delivers the real sound manager.
+/// </summary>
 public class MPSoundManager
 {
+    static readonly MPSoundManager instance = new MPSoundManager();
+
     public static MPSoundManager getInstance()
     {
-        throw new NotImplementedException();
+        return instance;
     }
 
     public void PlaySound(string name)
     {
-        throw new NotImplementedException();
     }
 
     public void PlaySound(string name, int loop, float delay)
     {
-        throw new NotImplementedException();
     }
 }
