@@ -67,11 +67,30 @@ public class TopGameController : MonoBehaviour
 
 
         //response from server when get data user successfull
+        /// <summary>
+        /// Reply 93: "b" lists the winners, best first, each {"4": user name, "6": money won}; the
+        /// rank is the place in the list. The cells of an earlier reply are replaced.
+        /// </summary>
         public void pasterDataResponse (IDictionary response)
         {
+                IList rows = (IList)response ["b"];
+                _listTopuser.Clear ();
+                for (int i = 0; i < rows.Count; i++) {
+                        IDictionary row = (IDictionary)rows [i];
+                        TopTaiXiuModel top = new TopTaiXiuModel ();
+                        top.UserName = row ["4"].ToString ();
+                        top.Money = double.Parse (row ["6"].ToString ());
+                        top.Rank = i + 1;
+                        _listTopuser.Add (top);
+                }
+                foreach (Transform child in ListTopUser.transform) {
+                        Destroy (child.gameObject);
+                }
+                StartCoroutine (UpdateUIListTop ());
         }
 
         public void pasterDataResponse (string response)
         {
+                pasterDataResponse ((IDictionary)MiniJSON.Json.Deserialize (response));
         }
 }
