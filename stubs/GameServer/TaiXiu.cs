@@ -7,8 +7,8 @@ using System.Threading;
 
 public partial class GameServer
 {
-    /// <summary>Phase lengths in seconds: betting open, betting closed, result shown. Read at each tick, so a change acts at once.</summary>
-    public double TaiXiuBetSeconds = 60, TaiXiuCloseSeconds = 5, TaiXiuResultSeconds = 10;
+    /// <summary>Phase lengths in seconds: betting open, betting closed, result shown (the popup counts 60, 10, 10). Read at each tick, so a change acts at once.</summary>
+    public double TaiXiuBetSeconds = 60, TaiXiuCloseSeconds = 10, TaiXiuResultSeconds = 10;
     /// <summary>The bots' stakes each round, {Tài, Xỉu}; null gives random stakes.</summary>
     public long[] TaiXiuBots;
     /// <summary>The dice of every result; null gives random dice.</summary>
@@ -131,8 +131,11 @@ public partial class GameServer
         foreach (TxBet b in txBets.Where(b => b.User != null))
         {
             long win = b.Side == (result == 1 ? 1 : -1) ? b.Stake : -b.Stake;
-            if (win > 0) b.User.Balance += 2 * win;
-            if (win > 0) txWins[b.User] = txWins.GetValueOrDefault(b.User) + win;
+            if (win > 0)
+            {
+                b.User.Balance += 2 * win;
+                txWins[b.User] = txWins.GetValueOrDefault(b.User) + win;
+            }
             won[b.User] = win;
             List<Dictionary<string, object>> rows;
             if (!txRecords.TryGetValue(b.User.Uid, out rows)) txRecords[b.User.Uid] = rows = new List<Dictionary<string, object>>();

@@ -28,7 +28,7 @@ public class TaiXiuTests : IDisposable
     public void Dispose()
     {
         Server.TaiXiuBetSeconds = 60;
-        Server.TaiXiuCloseSeconds = 5;
+        Server.TaiXiuCloseSeconds = 10;
         Server.TaiXiuResultSeconds = 10;
         Server.TaiXiuBots = null;
         Server.TaiXiuDice = null;
@@ -60,11 +60,13 @@ public class TaiXiuTests : IDisposable
         Server.TaiXiuCloseSeconds = 1000;
     }
 
-    /// <summary>Ends the round in play, if betting, and waits for the next one and for its start to settle.</summary>
+    /// <summary>Ends the round in play, if betting, and waits for the next one and for its notices and the last highlight to go.</summary>
     static void NextRound()
     {
         if (Model.MatchStatus == 2) EndBetting();
-        Server.TaiXiuCloseSeconds = Server.TaiXiuResultSeconds = 0;
+        // The result's own worker thread must be done before the next round starts.
+        Server.TaiXiuCloseSeconds = 0;
+        Server.TaiXiuResultSeconds = 0.2;
         Wait(() => Model.MatchStatus == 2, "a new round");
         Server.TaiXiuCloseSeconds = Server.TaiXiuResultSeconds = 1000;
         Wait(() => Harness.Shows("Trận đấu bắt đầu, mời đặt cược."), "the new round notice");
@@ -77,6 +79,8 @@ public class TaiXiuTests : IDisposable
         Call("selectBetAction " + tens);
         Call("FooterBetAction 2");
     }
+
+    static int JoinDots { get { return Model.History.Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries).Length; } }
 
     static string[] Dots()
     {
@@ -188,7 +192,7 @@ public class TaiXiuTests : IDisposable
     {
         Open();
         NextRound();
-        int round = Model.MatchNumb, dots = Dots().Length;
+        int round = Model.MatchNumb;
         Bet(1, 100);
         Wait(() => Text("BetTai") == "1,000", "the bet");
         EndBetting();
@@ -199,7 +203,7 @@ public class TaiXiuTests : IDisposable
         Wait(() => Harness.Shows("+ 1,000"), "the win");
         Assert.True(Host.FindActive("WinTai").GetComponent<Animator>().enabled);
         Assert.False(Host.FindActive("WinXiu").GetComponent<Animator>().enabled);
-        Wait(() => Dots().Length == dots + 1, "the new dot");
+        Wait(() => Dots().Length == JoinDots + 1, "the new dot");
         Assert.Equal("Dot_Black", Dots().Last());
         Assert.Equal(Start + 1000, BaseGameController.myPlayer.Money);
         NextRound();
@@ -222,7 +226,8 @@ public class TaiXiuTests : IDisposable
         ShowResult();
         Wait(() => Harness.Shows("- 3,000"), "the loss");
         Assert.True(Host.FindActive("WinXiu").GetComponent<Animator>().enabled);
-        Wait(() => Dots().Length > 0 && Dots().Last() == "Dot_White", "the new dot");
+        Wait(() => Dots().Length == JoinDots + 1, "the new dot");
+        Assert.Equal("Dot_White", Dots().Last());
         Assert.Equal(Start - 3000, BaseGameController.myPlayer.Money);
     }
 
@@ -239,7 +244,8 @@ public class TaiXiuTests : IDisposable
             Bet(1, 100 * (i + 1));
             Wait(() => Text("BetTai") == MPHelper.FormatGameMoney(1000 * (i + 1)), "the bet");
         }
-        NextRound();
+        EndBetting();
+        ShowResult();
         Call("PopupAction 2");
         Wait(() => Host.FindActive("PopupHistory").GetComponentsInChildren<HistoryTxComponent>().Length == 2, "the history");
         Text[] first = Host.FindActive("PopupHistory").GetComponentsInChildren<HistoryTxComponent>()[0].GetComponentsInChildren<Text>();
