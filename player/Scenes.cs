@@ -22,7 +22,6 @@ public static partial class Scenes
             slider.AddComponent<Slider>().maxValue = 100;
             Root<SplashViewController>(root);
         });
-        Host.RegisterScene("HomeScene", () => Root<HomeController>(new GameObject("HomeScene")));
         foreach (string name in BaseScenes)
         {
             string scene = name;

@@ -1,4 +1,5 @@
-// Stands in for the authored lobby's game list: a button a game, named as HomeController.SelectGame reads them.
+// Stands in for the authored lobby: a button a game, named as HomeController.SelectGame reads them, and the mini-game menu prefab.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,6 +15,7 @@ public static partial class Scenes
             GameObject list = new GameObject("ScrollGame");
             list.transform.SetParent(root.transform);
             HomeController home = Root<HomeController>(root);
+            typeof(HomeController).GetField("MiniGameTemd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(home, Resources.Load("Prefabs/MiniGame"));
             foreach (string name in LobbyGames)
             {
                 GameObject button = new GameObject(name);

@@ -4,7 +4,8 @@ using UIWidgets;
 using UnityEngine;
 
 /// <summary>
-/// Tài Xỉu's part of the tables: the popup prefab and the lobby's mini-game menu prefab.
+/// Tài Xỉu's part of the tables: the popup prefab and the lobby's mini-game menu prefab (the lobby's
+/// MiniGameTemd).
 /// </summary>
 public static partial class Scenes
 {
@@ -40,11 +41,6 @@ public static partial class Scenes
             menu.AddComponent<Canvas>();
             menu.AddComponent<MinigameComponent>();
             return menu;
-        });
-        Host.RegisterScene("HomeScene", () =>
-        {
-            HomeController home = Root<HomeController>(new GameObject("HomeScene"));
-            typeof(HomeController).GetField("MiniGameTemd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(home, Resources.Load("Prefabs/MiniGame"));
         });
     }
 }
