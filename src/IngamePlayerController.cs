@@ -1,6 +1,13 @@
 using System;
+using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 
+/// <summary>
+/// A seat at a card table: the player's name and balance, turn indicator, action status, money
+/// won or lost, rank, chat bubble and hand. UserUI holds the seat's content and is hidden while
+/// the seat is empty.
+/// </summary>
 public class IngamePlayerController : MonoBehaviour
 {
     public GameObject Avatar;
@@ -13,14 +20,47 @@ public class IngamePlayerController : MonoBehaviour
     public GameObject ImgEndGame;
     public int mBetType;
 
+    [SerializeField]
+    Text TxtName;
+    [SerializeField]
+    Text TxtMoney;
+    [SerializeField]
+    Text TxtStatus;
+    [SerializeField]
+    Text TxtMoneyWin;
+    [SerializeField]
+    Text TxtRank;
+    [SerializeField]
+    Text TxtChat;
+    [SerializeField]
+    Image Emoticon;
+
+    Coroutine chatRoutine;
+    const float ChatTime = 3f;
+
+    /// <summary>Shows the player on this seat.</summary>
     public virtual void UpdateData(UserModel userData)
     {
-        throw new NotImplementedException();
+        UserUI.SetActive(true);
+        TxtName.text = userData.UserName;
+        UpdatePlayerMoney(userData);
+        TxtStatus.text = userData.Owner ? "Chủ bàn" : userData.IsObserve ? "Đang xem" : userData.Ready ? "Sẵn sàng" : string.Empty;
     }
 
+    /// <summary>Clears what a hand left on the seat: cards, turn, status, result.</summary>
     public virtual void ResetUI()
     {
-        throw new NotImplementedException();
+        OnHandCardView.GetComponent<OnhandCardController>().ClearOnHandCard();
+        FullCards.GetComponent<OnhandCardController>().ClearOnHandCard();
+        PlayerThingking(false);
+        RemoveBetStatus();
+        TxtMoneyWin.text = string.Empty;
+        TxtRank.text = string.Empty;
+        if (ImgEndGame != null)
+        {
+            Destroy(ImgEndGame);
+            ImgEndGame = null;
+        }
     }
 
     public void ResetUINonLock()
@@ -28,14 +68,15 @@ public class IngamePlayerController : MonoBehaviour
         throw new NotImplementedException();
     }
 
+    /// <summary>The turn indicator.</summary>
     public void PlayerThingking(bool thinking)
     {
-        throw new NotImplementedException();
+        CycleProress.SetActive(thinking);
     }
 
     public void UpdatePlayerMoney(UserModel userData)
     {
-        throw new NotImplementedException();
+        TxtMoney.text = MPHelper.FormatMoney(userData.Money);
     }
 
     public void UpdatePlayerBet(UserModel userData)
@@ -48,14 +89,28 @@ public class IngamePlayerController : MonoBehaviour
         throw new NotImplementedException();
     }
 
+    /// <summary>The action label over the avatar, codes -1..5 as TextBetTypeComponent draws them.</summary>
     public void UpdateBetStatus(int betType)
     {
-        throw new NotImplementedException();
+        mBetType = betType;
+        if (ImgBetType == null)
+        {
+            ImgBetType = (GameObject)Instantiate(GameUIInstance.GetImgBetType(), Avatar.transform.position, Quaternion.identity);
+            ImgBetType.transform.SetParent(transform);
+        }
+        ImgBetType.SetActive(true);
+        ImgBetType.GetComponent<TextBetTypeComponent>().UpdateStatusBet(betType);
+        string[] labels = { "Úp Bỏ", "Xem Bài", "Theo", "Tố", "Tất Tay", "Báo", "Bỏ Lượt" };
+        ImgBetType.GetComponentInChildren<Text>().text = betType >= -1 && betType <= 5 ? labels[betType + 1] : string.Empty;
     }
 
     public void RemoveBetStatus()
     {
-        throw new NotImplementedException();
+        if (ImgBetType != null)
+        {
+            Destroy(ImgBetType);
+            ImgBetType = null;
+        }
     }
 
     public void resetBetType()
@@ -63,9 +118,11 @@ public class IngamePlayerController : MonoBehaviour
         throw new NotImplementedException();
     }
 
+    /// <summary>Money won (+) or lost (-) in this hand.</summary>
     public void ShowMoney(long money)
     {
-        throw new NotImplementedException();
+        TxtMoneyWin.text = MPHelper.FormatMoney2(money);
+        TxtMoneyWin.color = money >= 0 ? Color.yellow : Color.gray;
     }
 
     public void EndgameStatus(XiToTurnUser endUserData)
@@ -73,9 +130,16 @@ public class IngamePlayerController : MonoBehaviour
         throw new NotImplementedException();
     }
 
+    /// <summary>The win, draw or lose image of the hand's result.</summary>
     public void EndgameStatus(long money)
     {
-        throw new NotImplementedException();
+        if (ImgEndGame != null)
+        {
+            Destroy(ImgEndGame);
+        }
+        GameObject prefab = money > 0 ? GameUIInstance.GetImgEndGameWin() : money == 0 ? GameUIInstance.GetImgEndGameHoa() : GameUIInstance.GetImgEndGameLose();
+        ImgEndGame = (GameObject)Instantiate(prefab, Avatar.transform.position, Quaternion.identity);
+        ImgEndGame.transform.SetParent(transform);
     }
 
     public void ShowLiengEndPoint(int cardType)
@@ -83,13 +147,45 @@ public class IngamePlayerController : MonoBehaviour
         throw new NotImplementedException();
     }
 
+    /// <summary>Tiến Lên rank: 1..4 finishing order, 100 winner, 101 loser.</summary>
     public void TLMNEndRank(int rank)
     {
-        throw new NotImplementedException();
+        string[] ranks = { "Nhất", "Nhì", "Ba", "Bét" };
+        TxtRank.text = rank == 100 ? "Thắng" : rank == 101 ? "Thua" : rank >= 1 && rank <= 4 ? ranks[rank - 1] : string.Empty;
     }
 
+    /// <summary>
+    /// A chat bubble by the seat for a few seconds; a message that is one emoticon marker such as
+    /// "[emoticon5]" shows that emoticon instead.
+    /// </summary>
     public void PlayerChat(string msg)
     {
-        throw new NotImplementedException();
+        if (string.IsNullOrEmpty(msg))
+        {
+            return;
+        }
+        bool emoji = MPHelper.checkEmojiChat(msg);
+        Emoticon.gameObject.SetActive(emoji);
+        TxtChat.gameObject.SetActive(!emoji);
+        if (emoji)
+        {
+            Emoticon.sprite = Resources.Load<Sprite>("Emoticon/" + msg.Trim('[', ']'));
+        }
+        else
+        {
+            TxtChat.text = msg;
+        }
+        if (chatRoutine != null)
+        {
+            StopCoroutine(chatRoutine);
+        }
+        chatRoutine = gameObject.activeInHierarchy ? StartCoroutine(HideChat()) : null;
+    }
+
+    IEnumerator HideChat()
+    {
+        yield return new WaitForSeconds(ChatTime);
+        Emoticon.gameObject.SetActive(false);
+        TxtChat.gameObject.SetActive(false);
     }
 }

@@ -1,42 +1,115 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
+/// <summary>
+/// A hand of cards beside a seat, drawn from '#'-separated card values, face up or blind. The
+/// local player's hand is interactive: its cards are selected by clicking them.
+/// </summary>
 public class OnhandCardController : MonoBehaviour
 {
+    /// <summary>True while a deal is being animated.</summary>
     public static bool IsChiaBai;
-    public List<GameObject> ListCard;
-    public List<GameObject> listCardEat;
+    public List<GameObject> ListCard = new List<GameObject>();
+    public List<GameObject> listCardEat = new List<GameObject>();
     public int SortCardType;
+    internal bool interactive;
+
+    const float CardSpace = 30f;
+    const float DealTime = 0.3f;
+
+    public static int[] ParseCards(string cards)
+    {
+        return cards.Split(new string[] { "#" }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+    }
+
+    /// <summary>Tiến Lên order: 3 lowest ... king, ace, 2 highest; spades, clubs, diamonds, hearts.</summary>
+    public static int TlmnStrength(int card)
+    {
+        int rank = (card - 1) % 13 + 1;
+        int order = rank == 1 ? 12 : rank == 2 ? 13 : rank - 2;
+        return order * 4 + (card - 1) / 13;
+    }
 
     public void setIsInteractive(bool interactive)
     {
-        throw new NotImplementedException();
+        this.interactive = interactive;
     }
 
-    public void CheckSwapCard(GameObject card)
+    GameObject AddCard(int value, GameObject centerCard)
     {
-        throw new NotImplementedException();
+        GameObject card = (GameObject)Instantiate(Resources.Load("Prefabs/Card"));
+        card.transform.SetParent(transform);
+        CardController controller = card.GetComponent<CardController>();
+        controller.hand = this;
+        if (value >= 0)
+        {
+            controller.OpenCard(value.ToString());
+        }
+        else
+        {
+            card.name = "CardBlind";
+            controller._cardValue = -1;
+        }
+        if (centerCard != null)
+        {
+            card.transform.position = centerCard.transform.position;
+        }
+        ListCard.Add(card);
+        return card;
     }
 
-    public void SortListCardByIndex()
+    /// <summary>Lays the hand out left to right; cards move there over the given time.</summary>
+    void Layout(float time)
     {
-        throw new NotImplementedException();
+        for (int i = 0; i < ListCard.Count; i++)
+        {
+            CardController card = ListCard[i].GetComponent<CardController>();
+            card.IsSelect = false;
+            card._onHandPos = new Vector3(i * CardSpace, 0f, 0f);
+            TweenPosition.Begin(ListCard[i], time, card._onHandPos);
+        }
     }
 
+    void Draw(GameObject centerCard, int[] values, bool isMine, bool deal)
+    {
+        ClearOnHandCard();
+        interactive = isMine;
+        foreach (int value in values)
+        {
+            AddCard(value, centerCard);
+        }
+        Layout(deal ? DealTime : 0f);
+        if (deal && gameObject.activeInHierarchy)
+        {
+            IsChiaBai = true;
+            StartCoroutine(EndDeal());
+        }
+    }
+
+    IEnumerator EndDeal()
+    {
+        yield return new WaitForSeconds(DealTime);
+        IsChiaBai = false;
+    }
+
+    /// <summary>Deals this player's own hand face up, replacing what was held.</summary>
     public void DrawCard(GameObject centerCard, string cards)
     {
-        throw new NotImplementedException();
+        Draw(centerCard, ParseCards(cards), true, true);
     }
 
     public void DrawBlindCard(GameObject centerCard, int numberCards)
     {
-        throw new NotImplementedException();
+        Draw(centerCard, Enumerable.Repeat(-1, numberCards).ToArray(), false, true);
     }
 
+    /// <summary>Shows another player's cards face up at the end of a hand.</summary>
     public void DrawCardEndGame(string cards, GameObject centerCard)
     {
-        throw new NotImplementedException();
+        Draw(centerCard, ParseCards(cards), false, false);
     }
 
     public void DrawLiengCard(GameObject centerCard, string cards)
@@ -104,38 +177,87 @@ public class OnhandCardController : MonoBehaviour
         throw new NotImplementedException();
     }
 
-    public string GetListCardSelect()
+    public void CheckSwapCard(GameObject card)
     {
         throw new NotImplementedException();
     }
 
-    public List<GameObject> GetListCardPlay(string cards)
+    public void SortListCardByIndex()
     {
         throw new NotImplementedException();
+    }
+
+    /// <summary>The selected cards, '#'-separated in hand order; empty when none is selected.</summary>
+    public string GetListCardSelect()
+    {
+        return string.Join("#", ListCard.Select(c => c.GetComponent<CardController>()).Where(c => c.IsSelect).Select(c => c._cardValue));
+    }
+
+    /// <summary>Takes the played cards out of the hand and returns them, so they can move to the table.</summary>
+    public List<GameObject> GetListCardPlay(string cards)
+    {
+        List<GameObject> played = new List<GameObject>();
+        foreach (int value in ParseCards(cards))
+        {
+            GameObject card = ListCard.FirstOrDefault(c => c.GetComponent<CardController>()._cardValue == value);
+            if (card != null)
+            {
+                ListCard.Remove(card);
+                card.GetComponent<CardController>().hand = null;
+                played.Add(card);
+            }
+        }
+        Layout(0.2f);
+        return played;
     }
 
     public void DeSelectListCardSelect()
     {
-        throw new NotImplementedException();
+        foreach (GameObject card in ListCard)
+        {
+            card.GetComponent<CardController>().Select(false);
+        }
     }
 
+    /// <summary>Sorts the hand by rank, or by suit on every second press.</summary>
     public void ResortListCardPlayer()
     {
-        throw new NotImplementedException();
+        Func<GameObject, int> value = c => c.GetComponent<CardController>()._cardValue;
+        ListCard = SortCardType == 0 ? ListCard.OrderBy(c => TlmnStrength(value(c))).ToList()
+            : ListCard.OrderBy(c => (value(c) - 1) / 13).ThenBy(c => TlmnStrength(value(c))).ToList();
+        SortCardType = 1 - SortCardType;
+        Layout(0.2f);
     }
 
     public void ClearOnHandCard()
     {
-        throw new NotImplementedException();
+        foreach (GameObject card in ListCard)
+        {
+            Destroy(card);
+        }
+        ListCard.Clear();
     }
 
+    /// <summary>Keeps only the cards the server says are still in the hand.</summary>
     public void CheckTlmnCard(string[] cards)
     {
-        throw new NotImplementedException();
+        RemoveCards(ListCard.Where(c => Array.IndexOf(cards, c.GetComponent<CardController>()._cardValue.ToString()) < 0).ToList());
     }
 
+    /// <summary>Removes another player's played cards from the view of their whole hand.</summary>
     public void RemoveCardOtherPlayer(string cards)
     {
-        throw new NotImplementedException();
+        int[] values = ParseCards(cards);
+        RemoveCards(ListCard.Where(c => values.Contains(c.GetComponent<CardController>()._cardValue)).ToList());
+    }
+
+    void RemoveCards(List<GameObject> cards)
+    {
+        foreach (GameObject card in cards)
+        {
+            ListCard.Remove(card);
+            Destroy(card);
+        }
+        Layout(0.2f);
     }
 }

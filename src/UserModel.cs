@@ -46,9 +46,21 @@ public class UserModel
         channel = int.Parse(response["v"].ToString());
     }
 
+    /// <summary>
+    /// Reads a player at a table: "3" uid, "4" user name, "5" balance, and optional "a" avatar,
+    /// "b" ready, "c" watching (joined during a hand), "6" bet, "e" folded, "h" cards.
+    /// </summary>
     public void PasterDataInGame(IDictionary response)
     {
-        throw new NotImplementedException();
+        Uid = int.Parse(response["3"].ToString());
+        UserName = response["4"].ToString();
+        Money = long.Parse(response["5"].ToString());
+        Avatar = response["a"] != null ? response["a"].ToString() : string.Empty;
+        Ready = response["b"] != null && int.Parse(response["b"].ToString()) == 1;
+        IsObserve = response["c"] != null && int.Parse(response["c"].ToString()) == 1;
+        MoneyBet = response["6"] != null ? long.Parse(response["6"].ToString()) : 0;
+        IsFold = response["e"] != null && int.Parse(response["e"].ToString()) == 1;
+        Cards = response["h"] != null ? response["h"].ToString() : string.Empty;
     }
 
     public void PasterDataInGamePoker(IDictionary response)

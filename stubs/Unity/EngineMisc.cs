@@ -124,7 +124,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { lock (Host.PlayedClips) Host.PlayedClips.Add(clip == null ? null : clip.name); }
     }
 
     public class Rigidbody : Component

@@ -36,6 +36,7 @@ namespace UnityEngine
         public static string ActiveScene { get; private set; } = "";
         public static bool QuitRequested { get; internal set; }
         public static List<string> OpenedUrls { get; } = new List<string>();
+        public static List<string> PlayedClips { get; } = new List<string>();
         public static List<Exception> Errors { get; } = new List<Exception>();
         public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -112,6 +113,7 @@ namespace UnityEngine
             UnityMainThreadDispatcher.ClearQueue();
             PlayerPrefs.Clear();
             lock (OpenedUrls) OpenedUrls.Clear();
+            lock (PlayedClips) PlayedClips.Clear();
             lock (Errors) Errors.Clear();
             EventSystem.current.SetSelectedGameObject(null);
         }
