@@ -38,7 +38,7 @@ public class CardController : MonoBehaviour
 
     void OnMouseDown()
     {
-        if (hand != null && hand.interactive && !OnhandCardController.IsChiaBai)
+        if (hand != null && hand.interactive)
         {
             Select(!IsSelect);
         }

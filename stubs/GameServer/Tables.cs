@@ -87,7 +87,9 @@ public partial class GameServer
                 made["d"] = table.Capacity;
                 made["f"] = table.Game;
                 Send(r.From, made);
-                FillWithBots(table, 2);
+                // The client changes scene on 58 and could drop pushes that come at once.
+                CardTable fill = table;
+                System.Threading.Tasks.Task.Delay(300).ContinueWith(_ => { lock (gate) FillWithBots(fill, 2); });
                 return null;
             }
         }

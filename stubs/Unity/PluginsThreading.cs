@@ -7,9 +7,23 @@ namespace BeardedManStudios.Threading
 {
     public class Task
     {
+        // One worker thread, first in first out: replies handed to it one a frame are handled in the
+        // order they came, as they are when frames are 1/60 s apart, however fast tests run frames.
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> work = StartWorker();
+
+        static System.Collections.Concurrent.BlockingCollection<Action> StartWorker()
+        {
+            var queue = new System.Collections.Concurrent.BlockingCollection<Action>();
+            new System.Threading.Thread(() => {
+                foreach (Action action in queue.GetConsumingEnumerable())
+                    action();
+            }) { IsBackground = true }.Start();
+            return queue;
+        }
+
         public static Task Run(Action expression, int delayOrSleep = 0)
         {
-            System.Threading.ThreadPool.QueueUserWorkItem(_ => {
+            work.Add(() => {
                 try {
                     if (delayOrSleep > 0)
                         System.Threading.Thread.Sleep(delayOrSleep);
@@ -27,6 +41,7 @@ public class UnityMainThreadDispatcher : MonoBehaviour
 {
     static readonly List<UnityMainThreadDispatcher> instances = new List<UnityMainThreadDispatcher>();
     static readonly Queue<Action> queue = new Queue<Action>();
+    static UnityMainThreadDispatcher last; // like the plug-in's object, which outlives scene loads
 
     public static UnityMainThreadDispatcher Instance()
     {
@@ -36,6 +51,8 @@ public class UnityMainThreadDispatcher : MonoBehaviour
                     return instances[i];
                 instances.RemoveAt(i);
             }
+            if ((object)last != null)
+                return last;
         }
         throw new Exception("UnityMainThreadDispatcher could not find the UnityMainThreadDispatcher object. Please ensure you have added it to your scene.");
     }
@@ -48,8 +65,10 @@ public class UnityMainThreadDispatcher : MonoBehaviour
 
     void Awake()
     {
-        lock (instances)
+        lock (instances) {
             instances.Add(this);
+            last = this;
+        }
     }
 
     void Update()

@@ -1,0 +1,205 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Card tables: joining, the seats, Tiến Lên and Sâm hands, quitting and chat, through the player's scenes.</summary>
+public class TablesTests
+{
+    static int stakes = 1000;
+
+    public static long NewStake() { return Interlocked.Increment(ref stakes); }
+
+    static MatchManager Table { get { return GlobalData.matchManager; } }
+    static UserModel Me { get { return Table.GetPlayerByUid(BaseGameController.myPlayer.Uid); } }
+    static IngamePlayerController SeatOf(int uid) { return Table.GetPlayerByUid(uid).PlayerUI.GetComponent<IngamePlayerController>(); }
+    static OnhandCardController Hand(UserModel p) { return p.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.GetComponent<OnhandCardController>(); }
+    static int CentreCards() { return Host.FindActive("CenterPlayingCard").transform.childCount; }
+
+    static void LogIn()
+    {
+        Harness.LogIn();
+        OnhandCardController.IsChiaBai = false;
+    }
+
+    /// <summary>Logs in and joins the table of `other` by quick play at its stake (a table with room).</summary>
+    static void JoinTableOf(TableClient other, long stake)
+    {
+        other.OwnTable(8, stake);
+        LogIn();
+        Commands.Run("send QuickPlayGame true x 8 " + stake);
+        Harness.RunUntilScene("PlayTienlenScene");
+        Harness.RunUntil(() => Table.ListPlayer.Count == 4 && Me.PlayerUI != null, 30, "seated");
+    }
+
+    static bool SeatShows(UserModel p, string text) { return p.PlayerUI.GetComponentsInChildren<Text>().Any(t => t.gameObject.activeInHierarchy && t.text == text); }
+
+    static void Select(UserModel player, params int[] cards)
+    {
+        foreach (GameObject card in Hand(player).ListCard.Where(c => cards.Contains(c.GetComponent<CardController>()._cardValue)))
+            Host.Click(card);
+    }
+
+    static int[] Cards(UserModel player) { return Hand(player).ListCard.Select(c => c.GetComponent<CardController>()._cardValue).ToArray(); }
+
+    [Fact]
+    public void JoinSeatsEveryoneWithThisPlayerOnSeatZero()
+    {
+        using TableClient ann = new TableClient();
+        JoinTableOf(ann, NewStake());
+        PlayTienLenController scene = Host.FindActive("PlayTienlenScene").GetComponent<PlayTienLenController>();
+        Assert.Same(scene.ListPlayerUI[0], Me.PlayerUI);
+        Assert.Equal(4, Table.ListPlayer.Select(p => p.PlayerUI).Distinct().Count());
+        Assert.True(Harness.Shows(ann.Name) && Harness.Shows(BaseGameController.myPlayer.UserName) && Harness.Shows("Chủ bàn"));
+        ann.Wait(60, m => m["3"].GetInt32() == Me.Uid);
+
+        Commands.Run("send JoinGame false 1201 12");
+        Harness.RunUntilScene("SamLocScene");
+        Harness.RunUntil(() => Table.GameId == 12 && Me.PlayerUI != null && Harness.Shows("Sâm-1201"));
+        ann.Wait(6, m => m["3"].GetInt32() == Me.Uid);
+
+        Commands.Run("send JoinGame false 4242 12");
+        Harness.RunUntil(() => Harness.Shows("Bàn chơi không tồn tại."));
+        Assert.Equal("SamLocScene", Host.ActiveScene);
+    }
+
+    [Fact]
+    public void TienLenHandPlaysPassesRestartsRoundsAndEnds()
+    {
+        long stake = NewStake();
+        using TableClient ann = new TableClient();
+        LogIn();
+        Commands.Run("send QuickPlayGame true x 8 " + stake);
+        Harness.RunUntilScene("PlayTienlenScene");
+        Harness.RunUntil(() => Table.ListPlayer.Count == 3);
+        ann.Join(Table.Match_id);
+        ann.Send("0", 61);
+        Harness.RunUntil(() => Table.ListPlayer.Count == 4 && Table.GetPlayerByUid(ann.Uid).Ready);
+        Commands.Run("click BtnStart");
+        ann.Wait(3);
+        Harness.RunUntil(() => Cards(Me).Length == 13 && !OnhandCardController.IsChiaBai, 30, "deal");
+        Assert.All(Table.ListPlayer.Where(p => p != Me), p => Assert.Equal(Enumerable.Repeat(-1, 13), Cards(p)));
+        long balance = BaseGameController.myPlayer.Money;
+
+        // I lead my lowest card; the bots pass; ann beats it; I pass, and so do the bots: ann leads again.
+        int low = Cards(Me)[0];
+        Select(Me, low);
+        Commands.Run("click BtnDanh");
+        Harness.RunUntil(() => Table.curTurnId == ann.Uid && CentreCards() == 1);
+        ann.Play(ann.Cards.Last());
+        Harness.RunUntil(() => Table.curTurnId == Me.Uid);
+        Commands.Run("click BtnBoLuot");
+        Harness.RunUntil(() => Table.curTurnId == ann.Uid && CentreCards() == 0, 30, "new round");
+        Assert.False(Harness.Shows("Bỏ Lượt"));
+
+        // ann leads her lowest card; I beat it with my highest, everyone else passes, I lead and play out.
+        ann.Play(ann.Cards[0]);
+        Harness.RunUntil(() => Table.curTurnId == Me.Uid);
+        Select(Me, Cards(Me).Last());
+        Commands.Run("click BtnDanh");
+        Harness.RunUntil(() => Table.curTurnId == ann.Uid);
+        ann.Send("0", 4, "a", "", "b", 1);
+        Harness.RunUntil(() => Table.curTurnId == Me.Uid && CentreCards() == 0);
+        Select(Me, Cards(Me));
+        Commands.Run("click BtnDanh");
+        Harness.RunUntil(() => !Table.IsPlaying && Harness.Shows("Thắng"), 30, "end");
+        Assert.All(Table.ListPlayer.Where(p => p != Me), p => Assert.True(SeatShows(p, "Thua")));
+        Assert.Equal(balance + 3 * stake, BaseGameController.myPlayer.Money);
+        Assert.True(Harness.Shows(MPHelper.FormatMoney2(3 * stake)) && Harness.Shows(MPHelper.FormatMoney(balance + 3 * stake)));
+        Assert.Equal(ann.Cards, Cards(Table.GetPlayerByUid(ann.Uid)));
+        Assert.True(Host.FindActive("BtnStart") != null);
+        Harness.RunFor(5);
+        Assert.Equal(0, CentreCards() + Cards(Me).Length);
+    }
+
+    [Fact]
+    public void SamHandDeclareWindowAlertAndEnd()
+    {
+        long stake = NewStake();
+        LogIn();
+        Commands.Run("send QuickPlayGame true x 12 " + stake);
+        Harness.RunUntilScene("SamLocScene");
+        Harness.RunUntil(() => Table.ListPlayer.Count == 3);
+        Commands.Run("click BtnStart");
+        Harness.RunUntil(() => Cards(Me).Length == 10 && Harness.Shows("Chờ người chơi báo sâm.") && Harness.Shows("0:20"));
+        Assert.Null(Host.FindActive("BtnDanh"));
+        Harness.RunUntil(() => Table.ListPlayer.Where(p => p != Me).All(p => SeatShows(p, "Hủy sâm")), 30, "bots cancel");
+        Commands.Run("click BtnHuySam");
+        Harness.RunUntil(() => Host.FindActive("BtnDanh") != null && Host.FindActive("BtnDanh").GetComponent<Button>().interactable, 30, "play starts");
+        Assert.Null(Host.FindActive("BtnHuySam"));
+
+        // Nine cards leave one: the alert; everyone passes and the last card ends the hand.
+        Select(Me, Cards(Me).Take(9).ToArray());
+        Commands.Run("click BtnDanh");
+        Harness.RunUntil(() => SeatShows(Me, "Báo") && Table.curTurnId == Me.Uid && CentreCards() == 0, 30, "alert");
+        Select(Me, Cards(Me));
+        Commands.Run("click BtnDanh");
+        Harness.RunUntil(() => !Table.IsPlaying && SeatShows(Me, MPHelper.FormatMoney2(2 * stake)), 30, "end");
+
+        Harness.RunUntil(() => Host.FindActive("BtnStart") != null, 30, "start shown");
+        // The next hand: declaring closes the window and names the declarer, who leads.
+        Commands.Run("click BtnStart");
+        Harness.RunUntil(() => Table.IsPlaying && Cards(Me).Length == 10 && Host.FindActive("BtnBaoSam") != null);
+        Commands.Run("click BtnBaoSam");
+        Harness.RunUntil(() => Harness.Shows("Người chơi " + Me.UserName + " đã báo sâm") && Table.curTurnId == Me.Uid);
+    }
+
+    [Fact]
+    public void QuitLeavesToTheRoomAndAnotherPlayerLeavingFreesTheSeat()
+    {
+        using TableClient ann = new TableClient();
+        JoinTableOf(ann, NewStake());
+        GameObject annSeat = Table.GetPlayerByUid(ann.Uid).PlayerUI;
+        ann.Send("0", 6);
+        Harness.RunUntil(() => Table.ListPlayer.Count == 3 && !annSeat.GetComponent<IngamePlayerController>().UserUI.activeSelf);
+        Assert.False(Harness.Shows(ann.Name));
+
+        Commands.Run("call PlayTienLenController.BackAction");
+        Harness.RunUntil(() => Harness.Shows("Bạn có muốn thoát game không?"));
+        Commands.Run("click btn1");
+        Harness.RunUntilScene("RoomScene");
+        Assert.False(BaseGameController.appConfig.kickOut);
+    }
+
+    [Fact]
+    public void ChatShowsOnTheSendersSeat()
+    {
+        using TableClient ann = new TableClient();
+        JoinTableOf(ann, NewStake());
+        UserModel annModel = Table.GetPlayerByUid(ann.Uid);
+        ann.Send("0", 70, "2", "xin chào");
+        Harness.RunUntil(() => SeatShows(annModel, "xin chào"));
+        ann.Send("0", 70, "2", "[emoticon5]");
+        Harness.RunUntil(() => annModel.PlayerUI.GetComponentsInChildren<Image>().Any(i => i.gameObject.activeInHierarchy && i.sprite != null && i.sprite.name == "emoticon5"));
+        Assert.False(SeatShows(annModel, "[emoticon5]"));
+        Commands.Run("type InputChat chơi thôi");
+        Commands.Run("click BtnChat");
+        Harness.RunUntil(() => SeatShows(Me, "chơi thôi"));
+        Assert.Equal("chơi thôi", ann.Wait(70, m => m["3"].GetInt32() == Me.Uid)["2"].GetString());
+        Harness.RunFor(3.5f);
+        Assert.False(SeatShows(Me, "chơi thôi"));
+    }
+
+    [Fact]
+    public void RoomCellShowsSeatIconsUpToSixElseACount()
+    {
+        Harness.Reset();
+        RoomCellController cell = new GameObject("cell").AddComponent<RoomCellController>();
+        foreach (string field in new[] { "ImgPlayerPlaying", "ImgPlayerNormal", "ImgPlayerEmty" })
+            typeof(RoomCellController).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(cell, Resources.Load<Sprite>(field));
+        cell.LoadDataMatch(new RoomModel { MatchID = 801, MinBet = 5000, Capacity = 4, NumberPlayer = 3, IsPlaying = true });
+        cell.LoadDataMatch(new RoomModel { MatchID = 801, MinBet = 5000, Capacity = 4, NumberPlayer = 2, IsPlaying = false });
+        Host.Frame();
+        Assert.Equal(new[] { "ImgPlayerNormal", "ImgPlayerNormal", "ImgPlayerEmty", "ImgPlayerEmty" },
+            cell.PlayerImage.transform.Cast<Transform>().Select(t => t.GetComponent<Image>().sprite.name));
+        Assert.Equal("Bàn 801", cell.LblMatchID.text);
+        Assert.Equal("5,000", cell.LblMinBet.text);
+        cell.LoadDataMatch(new RoomModel { MatchID = 9, MinBet = 100, Capacity = 9, NumberPlayer = 3, IsPlaying = true });
+        Assert.False(cell.PlayerImage.activeSelf);
+        Assert.Equal("3/9", cell.NumbPlayer.text);
+        Assert.Equal(1f / 3f, cell.SliderPlayer.value, 3);
+    }
+}
