@@ -40,7 +40,6 @@ public sealed class TableClient : IDisposable
         Uid = Wait(1)["3"].GetInt32();
     }
 
-    /// <summary>Sends key, value, key, value...</summary>
     public void Send(params object[] pairs)
     {
         Dictionary<string, object> msg = new Dictionary<string, object>();
@@ -50,7 +49,6 @@ public sealed class TableClient : IDisposable
         udp.Send(bytes, bytes.Length);
     }
 
-    /// <summary>The next message of that type, taken from what arrived.</summary>
     public Dictionary<string, JsonElement> Wait(int type, Func<Dictionary<string, JsonElement>, bool> match = null)
     {
         DateTime end = DateTime.UtcNow.AddSeconds(5);
@@ -82,10 +80,10 @@ public sealed class TableClient : IDisposable
         return MatchId;
     }
 
-    public void Join(string id)
+    public void Join(string id, int game = 8)
     {
         MatchId = id;
-        Send("0", 59, "b", 0, "8", id, "a", "8");
+        Send("0", 59, "b", 0, "8", id, "a", game.ToString());
         Wait(59);
     }
 

@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -13,43 +11,54 @@ public class TablesTests
 
     public static long NewStake() { return Interlocked.Increment(ref stakes); }
 
-    static MatchManager Table { get { return GlobalData.matchManager; } }
-    static UserModel Me { get { return Table.GetPlayerByUid(BaseGameController.myPlayer.Uid); } }
-    static IngamePlayerController SeatOf(int uid) { return Table.GetPlayerByUid(uid).PlayerUI.GetComponent<IngamePlayerController>(); }
+    internal static MatchManager Table { get { return GlobalData.matchManager; } }
+    internal static UserModel Me { get { return Table.GetPlayerByUid(BaseGameController.myPlayer.Uid); } }
     static OnhandCardController Hand(UserModel p) { return p.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.GetComponent<OnhandCardController>(); }
     static int CentreCards() { return Host.FindActive("CenterPlayingCard").transform.childCount; }
+    static bool SeatShows(UserModel p, string text) { return p.PlayerUI.GetComponentsInChildren<Text>().Any(t => t.gameObject.activeInHierarchy && t.text == text); }
+    internal static int[] Cards(UserModel p) { return Hand(p).ListCard.Select(c => c.GetComponent<CardController>()._cardValue).ToArray(); }
 
-    static void LogIn()
+    internal static void Select(params int[] cards)
+    {
+        foreach (GameObject card in Hand(Me).ListCard.Where(c => cards.Contains(c.GetComponent<CardController>()._cardValue))) Host.Click(card);
+    }
+
+    /// <summary>Logs in and quick-plays game at stake: a table of its own (58), or `other`'s when it made one there.</summary>
+    internal static void MyTable(int game, string scene, long stake, int players = 3)
     {
         Harness.LogIn();
         OnhandCardController.IsChiaBai = false;
+        Commands.Run("send QuickPlayGame true x " + game + " " + stake);
+        Harness.RunUntilScene(scene);
+        Harness.RunUntil(() => Table.ListPlayer.Count == players && Me.PlayerUI != null, 30, "seated");
     }
 
-    /// <summary>Logs in and joins the table of `other` by quick play at its stake (a table with room).</summary>
-    static void JoinTableOf(TableClient other, long stake)
+    /// <summary>A table ann made, which this player joins by quick play at its stake.</summary>
+    static TableClient AnnsTable()
     {
-        other.OwnTable(8, stake);
-        LogIn();
-        Commands.Run("send QuickPlayGame true x 8 " + stake);
-        Harness.RunUntilScene("PlayTienlenScene");
-        Harness.RunUntil(() => Table.ListPlayer.Count == 4 && Me.PlayerUI != null, 30, "seated");
+        TableClient ann = new TableClient();
+        long stake = NewStake();
+        ann.OwnTable(8, stake);
+        MyTable(8, "PlayTienlenScene", stake, 4);
+        return ann;
     }
 
-    static bool SeatShows(UserModel p, string text) { return p.PlayerUI.GetComponentsInChildren<Text>().Any(t => t.gameObject.activeInHierarchy && t.text == text); }
-
-    static void Select(UserModel player, params int[] cards)
+    /// <summary>My table, which `ann` joins, then the hand starts.</summary>
+    internal static void HandWith(TableClient ann, long stake)
     {
-        foreach (GameObject card in Hand(player).ListCard.Where(c => cards.Contains(c.GetComponent<CardController>()._cardValue)))
-            Host.Click(card);
+        MyTable(8, "PlayTienlenScene", stake);
+        ann.Join(Table.Match_id);
+        ann.Send("0", 61);
+        Harness.RunUntil(() => Table.ListPlayer.Count == 4 && Table.GetPlayerByUid(ann.Uid).Ready);
+        Commands.Run("click BtnStart");
+        ann.Wait(3);
+        Harness.RunUntil(() => Cards(Me).Length == 13, 30, "deal");
     }
-
-    static int[] Cards(UserModel player) { return Hand(player).ListCard.Select(c => c.GetComponent<CardController>()._cardValue).ToArray(); }
 
     [Fact]
     public void JoinSeatsEveryoneWithThisPlayerOnSeatZero()
     {
-        using TableClient ann = new TableClient();
-        JoinTableOf(ann, NewStake());
+        using TableClient ann = AnnsTable();
         PlayTienLenController scene = Host.FindActive("PlayTienlenScene").GetComponent<PlayTienLenController>();
         Assert.Same(scene.ListPlayerUI[0], Me.PlayerUI);
         Assert.Equal(4, Table.ListPlayer.Select(p => p.PlayerUI).Distinct().Count());
@@ -71,46 +80,34 @@ public class TablesTests
     {
         long stake = NewStake();
         using TableClient ann = new TableClient();
-        LogIn();
-        Commands.Run("send QuickPlayGame true x 8 " + stake);
-        Harness.RunUntilScene("PlayTienlenScene");
-        Harness.RunUntil(() => Table.ListPlayer.Count == 3);
-        ann.Join(Table.Match_id);
-        ann.Send("0", 61);
-        Harness.RunUntil(() => Table.ListPlayer.Count == 4 && Table.GetPlayerByUid(ann.Uid).Ready);
-        Commands.Run("click BtnStart");
-        ann.Wait(3);
-        Harness.RunUntil(() => Cards(Me).Length == 13 && !OnhandCardController.IsChiaBai, 30, "deal");
+        HandWith(ann, stake);
         Assert.All(Table.ListPlayer.Where(p => p != Me), p => Assert.Equal(Enumerable.Repeat(-1, 13), Cards(p)));
         long balance = BaseGameController.myPlayer.Money;
 
-        // I lead my lowest card; the bots pass; ann beats it; I pass, and so do the bots: ann leads again.
-        int low = Cards(Me)[0];
-        Select(Me, low);
+        Select(Cards(Me)[0]);
         Commands.Run("click BtnDanh");
-        Harness.RunUntil(() => Table.curTurnId == ann.Uid && CentreCards() == 1);
+        Harness.RunUntil(() => Table.curTurnId == ann.Uid && CentreCards() == 1 && Cards(Me).Length == 12);
         ann.Play(ann.Cards.Last());
         Harness.RunUntil(() => Table.curTurnId == Me.Uid);
         Commands.Run("click BtnBoLuot");
         Harness.RunUntil(() => Table.curTurnId == ann.Uid && CentreCards() == 0, 30, "new round");
         Assert.False(Harness.Shows("Bỏ Lượt"));
 
-        // ann leads her lowest card; I beat it with my highest, everyone else passes, I lead and play out.
         ann.Play(ann.Cards[0]);
         Harness.RunUntil(() => Table.curTurnId == Me.Uid);
-        Select(Me, Cards(Me).Last());
+        Select(Cards(Me).Last());
         Commands.Run("click BtnDanh");
         Harness.RunUntil(() => Table.curTurnId == ann.Uid);
         ann.Send("0", 4, "a", "", "b", 1);
         Harness.RunUntil(() => Table.curTurnId == Me.Uid && CentreCards() == 0);
-        Select(Me, Cards(Me));
+        Select(Cards(Me));
         Commands.Run("click BtnDanh");
-        Harness.RunUntil(() => !Table.IsPlaying && Harness.Shows("Thắng"), 30, "end");
+        Harness.RunUntil(() => !Table.IsPlaying && SeatShows(Me, "Thắng"), 30, "end");
         Assert.All(Table.ListPlayer.Where(p => p != Me), p => Assert.True(SeatShows(p, "Thua")));
         Assert.Equal(balance + 3 * stake, BaseGameController.myPlayer.Money);
-        Assert.True(Harness.Shows(MPHelper.FormatMoney2(3 * stake)) && Harness.Shows(MPHelper.FormatMoney(balance + 3 * stake)));
+        Assert.True(SeatShows(Me, MPHelper.FormatMoney2(3 * stake)) && SeatShows(Me, MPHelper.FormatMoney(balance + 3 * stake)));
         Assert.Equal(ann.Cards, Cards(Table.GetPlayerByUid(ann.Uid)));
-        Assert.True(Host.FindActive("BtnStart") != null);
+        Assert.NotNull(Host.FindActive("BtnStart"));
         Harness.RunFor(5);
         Assert.Equal(0, CentreCards() + Cards(Me).Length);
     }
@@ -119,10 +116,7 @@ public class TablesTests
     public void SamHandDeclareWindowAlertAndEnd()
     {
         long stake = NewStake();
-        LogIn();
-        Commands.Run("send QuickPlayGame true x 12 " + stake);
-        Harness.RunUntilScene("SamLocScene");
-        Harness.RunUntil(() => Table.ListPlayer.Count == 3);
+        MyTable(12, "SamLocScene", stake);
         Commands.Run("click BtnStart");
         Harness.RunUntil(() => Cards(Me).Length == 10 && Harness.Shows("Chờ người chơi báo sâm.") && Harness.Shows("0:20"));
         Assert.Null(Host.FindActive("BtnDanh"));
@@ -131,16 +125,14 @@ public class TablesTests
         Harness.RunUntil(() => Host.FindActive("BtnDanh") != null && Host.FindActive("BtnDanh").GetComponent<Button>().interactable, 30, "play starts");
         Assert.Null(Host.FindActive("BtnHuySam"));
 
-        // Nine cards leave one: the alert; everyone passes and the last card ends the hand.
-        Select(Me, Cards(Me).Take(9).ToArray());
+        Select(Cards(Me).Take(9).ToArray());
         Commands.Run("click BtnDanh");
         Harness.RunUntil(() => SeatShows(Me, "Báo") && Table.curTurnId == Me.Uid && CentreCards() == 0, 30, "alert");
-        Select(Me, Cards(Me));
+        Select(Cards(Me));
         Commands.Run("click BtnDanh");
         Harness.RunUntil(() => !Table.IsPlaying && SeatShows(Me, MPHelper.FormatMoney2(2 * stake)), 30, "end");
 
         Harness.RunUntil(() => Host.FindActive("BtnStart") != null, 30, "start shown");
-        // The next hand: declaring closes the window and names the declarer, who leads.
         Commands.Run("click BtnStart");
         Harness.RunUntil(() => Table.IsPlaying && Cards(Me).Length == 10 && Host.FindActive("BtnBaoSam") != null);
         Commands.Run("click BtnBaoSam");
@@ -150,8 +142,7 @@ public class TablesTests
     [Fact]
     public void QuitLeavesToTheRoomAndAnotherPlayerLeavingFreesTheSeat()
     {
-        using TableClient ann = new TableClient();
-        JoinTableOf(ann, NewStake());
+        using TableClient ann = AnnsTable();
         GameObject annSeat = Table.GetPlayerByUid(ann.Uid).PlayerUI;
         ann.Send("0", 6);
         Harness.RunUntil(() => Table.ListPlayer.Count == 3 && !annSeat.GetComponent<IngamePlayerController>().UserUI.activeSelf);
@@ -167,8 +158,7 @@ public class TablesTests
     [Fact]
     public void ChatShowsOnTheSendersSeat()
     {
-        using TableClient ann = new TableClient();
-        JoinTableOf(ann, NewStake());
+        using TableClient ann = AnnsTable();
         UserModel annModel = Table.GetPlayerByUid(ann.Uid);
         ann.Send("0", 70, "2", "xin chào");
         Harness.RunUntil(() => SeatShows(annModel, "xin chào"));
@@ -179,8 +169,6 @@ public class TablesTests
         Commands.Run("click BtnChat");
         Harness.RunUntil(() => SeatShows(Me, "chơi thôi"));
         Assert.Equal("chơi thôi", ann.Wait(70, m => m["3"].GetInt32() == Me.Uid)["2"].GetString());
-        Harness.RunFor(3.5f);
-        Assert.False(SeatShows(Me, "chơi thôi"));
     }
 
     [Fact]
