@@ -13,9 +13,14 @@ public static partial class Scenes
     {
         Host.RegisterScene("PlayTienlenScene", () => Table<PlayTienLenController, IngamePlayerController>("PlayTienlenScene", 4,
             "BtnDanh:DanhAction", "BtnBoLuot:BoLuotAction", "BtnBoChon:BoChonAction", "BtnXepBai:ResortCardAction"));
-        Host.RegisterScene("SamLocScene", () => Table<SamLocController, IngamePlayerController>("SamLocScene", 5,
-            "BtnDanh:DanhAction", "BtnBoLuot:BoLuotAction", "BtnBoChon:BoChonAction", "BtnXepBai:ResortCardAction",
-            "BtnBaoSam:BaoSamAction", "BtnHuySam:HuySamAction"));
+        Host.RegisterScene("SamLocScene", () =>
+        {
+            GameObject root = Table<SamLocController, IngamePlayerController>("SamLocScene", 5,
+                "BtnDanh:DanhAction", "BtnBoLuot:BoLuotAction", "BtnBoChon:BoChonAction", "BtnXepBai:ResortCardAction",
+                "BtnBaoSam:BaoSamAction", "BtnHuySam:HuySamAction").gameObject;
+            // The declare notice's text lies on its panel.
+            Child(root, "TxtBaoSam").transform.SetParent(Child(root, "BaoSamText").transform, false);
+        });
     }
 
     /// <summary>

@@ -44,7 +44,7 @@ public class IngamePlayerController : MonoBehaviour
         UserUI.SetActive(true);
         TxtName.text = userData.UserName;
         UpdatePlayerMoney(userData);
-        TxtStatus.text = userData.Owner ? "Chủ bàn" : userData.IsObserve ? "Đang xem" : userData.Ready ? "Sẵn sàng" : string.Empty;
+        TxtStatus.text = userData.Owner ? "Chủ bàn" : userData.Ready ? "Sẵn sàng" : string.Empty;
     }
 
     /// <summary>Clears what a hand left on the seat: cards, turn, status, result.</summary>
