@@ -32,6 +32,7 @@ public static partial class Scenes
         RegisterTables();
         RegisterBaCay();
         RegisterXiToLieng();
+        RegisterOtherGames();
     }
 
     // Each part of the game adds its scenes and prefabs in a file of its own.
@@ -39,6 +40,7 @@ public static partial class Scenes
     static partial void RegisterTables();
     static partial void RegisterBaCay();
     static partial void RegisterXiToLieng();
+    static partial void RegisterOtherGames();
 
     internal static T Root<T>(GameObject root) where T : BaseGameController
     {

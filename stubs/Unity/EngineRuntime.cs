@@ -34,7 +34,15 @@ namespace UnityEngine
     {
         public static Object Load(string path) { return Load(path, typeof(GameObject)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+        /// <summary>A folder holds the blank assets of that type loaded from it so far.</summary>
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            List<T> found = new List<T>();
+            lock (Host.Sync)
+                foreach (KeyValuePair<string, Object> a in Host.assets)
+                    if (a.Key.StartsWith(typeof(T).FullName + ":" + path + "/") && a.Value is T t) found.Add(t);
+            return found.ToArray();
+        }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 
         public static Object Load(string path, Type systemTypeInstance)
