@@ -177,14 +177,50 @@ public class OnhandCardController : MonoBehaviour
         throw new NotImplementedException();
     }
 
+    /// <summary>
+    /// Phỏm drag: a dragged card that passes halfway to a neighbour's slot trades places with it;
+    /// the neighbour slides into the slot the card left.
+    /// </summary>
     public void CheckSwapCard(GameObject card)
     {
-        throw new NotImplementedException();
+        int i = ListCard.IndexOf(card);
+        if (i < 0)
+        {
+            return;
+        }
+        CardController dragged = card.GetComponent<CardController>();
+        float x = card.transform.localPosition.x;
+        int to = i;
+        if (i > 0 && x < dragged._onHandPos.x - CardSpace / 2)
+        {
+            to = i - 1;
+        }
+        else if (i < ListCard.Count - 1 && x > dragged._onHandPos.x + CardSpace / 2)
+        {
+            to = i + 1;
+        }
+        if (to == i)
+        {
+            return;
+        }
+        GameObject other = ListCard[to];
+        CardController moved = other.GetComponent<CardController>();
+        ListCard[to] = card;
+        ListCard[i] = other;
+        Vector3 slot = dragged._onHandPos;
+        dragged._onHandPos = moved._onHandPos;
+        moved._onHandPos = slot;
+        TweenPosition.Begin(other, 0.1f, slot);
     }
 
+    /// <summary>After a drag: the hand laid out again in its new order, later cards on top.</summary>
     public void SortListCardByIndex()
     {
-        throw new NotImplementedException();
+        Layout(0.1f);
+        foreach (GameObject card in ListCard)
+        {
+            card.transform.SetAsLastSibling();
+        }
     }
 
     /// <summary>The selected cards, '#'-separated in hand order; empty when none is selected.</summary>

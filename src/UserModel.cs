@@ -63,13 +63,15 @@ public class UserModel
         Cards = response["h"] != null ? response["h"].ToString() : string.Empty;
     }
 
+    /// <summary>A Poker seat: the keys PasterDataInGame reads.</summary>
     public void PasterDataInGamePoker(IDictionary response)
     {
-        throw new NotImplementedException();
+        PasterDataInGame(response);
     }
 
+    /// <summary>A Phỏm seat: the keys PasterDataInGame reads.</summary>
     public void PasterDataInGamePhom(IDictionary response)
     {
-        throw new NotImplementedException();
+        PasterDataInGame(response);
     }
 }

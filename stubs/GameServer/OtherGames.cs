@@ -1,5 +1,7 @@
-// Stands in for the game's server: the lucky wheel (65, 66) and selling a pot (79).
+// Stands in for the game's server: the tables of Poker, Phỏm, Bầu Cua and Xóc Đĩa (joins, 59), the lucky wheel (65, 66) and selling a pot (79).
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public partial class GameServer
 {
@@ -13,6 +15,22 @@ public partial class GameServer
         handlers[65] = TakeSpin;
         handlers[66] = SpinReward;
         handlers[79] = SellPot;
+        tableGames[3] = () => new PokerTable();
+        tableGames[4] = () => new PhomTable();
+        tableGames[10] = () => new PotTable();
+        tableGames[17] = () => new PotTable();
+        Func<Request, Dictionary<string, object>> join = handlers[59];
+        handlers[59] = r => Rejoin(r) ?? join(r);
+    }
+
+    /// <summary>59 by match id to the Poker, Phỏm or pot table the player sits at: the table as it is, hand included.</summary>
+    Dictionary<string, object> Rejoin(Request r)
+    {
+        CardTable t = TableOf(r.User);
+        if (!(t is PokerTable || t is PhomTable || t is PotTable) || r.Long("b") == 1 || t.Id != r.Str("8")) return null;
+        Seat seat = t.Find(r.User.Uid);
+        seat.Ep = r.From;
+        return t.JoinReply(seat);
     }
 
     /// <summary>65: takes one of the player's spins; "a" the spins left.</summary>
@@ -44,5 +62,89 @@ public partial class GameServer
     Dictionary<string, object> SellPot(Request r)
     {
         return Reply(r, 1);
+    }
+
+    /// <summary>
+    /// Poker (3): the join adds PokerComponent's keys: the dealer "z" (the owner), the small and big
+    /// blinds "y", "x" (the next seats), the bet limits "k", "l", the pot "q" and the board "w".
+    /// </summary>
+    internal class PokerTable : CardTable
+    {
+        public PokerTable() { Capacity = 6; }
+
+        public override Dictionary<string, object> JoinReply(Seat to)
+        {
+            Dictionary<string, object> d = base.JoinReply(to);
+            int dealer = Math.Max(0, Seats.FindIndex(s => s.Uid == Owner));
+            d["z"] = Owner;
+            d["y"] = Seats[(dealer + 1) % Seats.Count].Uid;
+            d["x"] = Seats[(dealer + 2) % Seats.Count].Uid;
+            d["k"] = Stake;
+            d["l"] = Stake * 100;
+            d["q"] = 0;
+            d["w"] = "";
+            return d;
+        }
+    }
+
+    /// <summary>
+    /// Phỏm (4), in its own join layout (MatchManager.PasterDataPhomJoin): "n" the player's hand,
+    /// "i" the status (1 playing), "o" the cards left to draw. A hand deals 9 cards a player and 10
+    /// to the first, who starts.
+    /// </summary>
+    internal class PhomTable : CardTable
+    {
+        int remain;
+
+        public override void Deal()
+        {
+            List<int> deck = Deck();
+            foreach (Seat s in Seats)
+            {
+                int n = s == Seats[0] ? 10 : 9;
+                s.Cards = deck.Take(n).ToList();
+                deck.RemoveRange(0, n);
+            }
+            remain = deck.Count;
+            Turn = Seats[0].Uid;
+        }
+
+        public override Dictionary<string, object> JoinReply(Seat to)
+        {
+            Dictionary<string, object> d = Msg(59);
+            d["v"] = Game;
+            d["8"] = Id;
+            d["j"] = Stake;
+            d["l"] = Capacity;
+            d["g"] = d["i"] = Playing ? 1 : 0;
+            d["k"] = MatchNumb;
+            d["m"] = Owner;
+            d["n"] = Playing ? CardText(to.Cards) : "";
+            d["h"] = Turn;
+            d["o"] = Playing ? remain : 0;
+            d["p"] = "";
+            d["f"] = Seats.Select(PlayerKeys).ToList();
+            return d;
+        }
+    }
+
+    /// <summary>
+    /// Bầu Cua (10) and Xóc Đĩa (17): six pots. The join adds the round status "n", the pots "o"
+    /// ({"7" id, "6" total, "5" this player's bet}), the time left ("q" Bầu Cua, "p" Xóc Đĩa) and
+    /// Xóc Đĩa's dealer "m" (0, the house).
+    /// </summary>
+    internal class PotTable : CardTable
+    {
+        public PotTable() { Capacity = 8; }
+
+        public override Dictionary<string, object> JoinReply(Seat to)
+        {
+            Dictionary<string, object> d = base.JoinReply(to);
+            d["m"] = 0;
+            d["n"] = 0;
+            d["o"] = Enumerable.Range(1, 6).Select(i => (object)new Dictionary<string, object> { { "7", i }, { "6", 0 }, { "5", 0 } }).ToList();
+            d[Game == 17 ? "p" : "q"] = 0;
+            return d;
+        }
     }
 }

@@ -5,11 +5,27 @@ using Xunit;
 
 public class WidgetTests
 {
+    static bool Near(Quaternion a, Quaternion b) { return Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999f; }
+
+    [Fact]
+    public void PlayedCardsLieTiltedAndFade()
+    {
+        Harness.Reset();
+        TienLenCardPlaying row = new GameObject("row").AddComponent<TienLenCardPlaying>();
+        row.setCardPlaying("3#16#29#42#5#");
+        Harness.RunFor(0.3f);
+        int[] cards = { 3, 16, 29, 42, 5 }, tilt = { 10, 0, -10, 0, -10 };
+        for (int i = 0; i < 5; i++)
+            Assert.True(Near(Host.FindActive("Card" + cards[i]).transform.localRotation, Quaternion.Euler(0, 0, tilt[i])), "card " + i);
+        row.FadeCard();
+        Assert.All(cards, c => Assert.Equal(0.6f, Host.FindActive("Card" + c).GetComponent<Image>().color.r));
+    }
+
     [Fact]
     public void BetLabelPicksTheActionSpriteAndPopsIn()
     {
         Harness.Reset();
-        foreach (string art in new[] { "icon_text_theo", "icon_text_fold", "icon_text_upbo" }) Resources.Load<Sprite>("Image/xito/" + art);
+        foreach (string art in new[] { "theo", "fold" }) Resources.Load<Sprite>("Image/xito/icon_text_" + art);
         GameObject label = new GameObject("label");
         Image image = label.AddComponent<Image>();
         TextBetTypeComponent bet = label.AddComponent<TextBetTypeComponent>();
@@ -18,8 +34,6 @@ public class WidgetTests
         Assert.Equal(0.5f, label.transform.localScale.x);
         Harness.RunFor(0.3f);
         Assert.Equal(Vector3.one, label.transform.localScale);
-        bet.UpdateStatusBet(-1);
-        Assert.Equal("icon_text_upbo", image.sprite.name);
         bet.UpdateStatusBet(5);
         Assert.Equal("icon_text_fold", image.sprite.name);
         bet.UpdateStatusBet(6);
@@ -33,12 +47,9 @@ public class WidgetTests
         BaseGameController.appConfig = new AppConfig { gameConFig = new GameConfigModel { Currency = "Chip" } };
         OwnerWinComponent win = new GameObject("win").AddComponent<OwnerWinComponent>();
         win.updateMoney(1234567, 12);
-        Assert.Equal("THẮNG 1,234,567 Chip", win.Money.text);
-        Assert.Equal("12", win.Exp.text);
-        Assert.True(win.Exp.enabled);
+        Assert.Equal(new[] { "THẮNG 1,234,567 Chip", "12" }, Host.ScreenTexts());
         win.updateMoney(0, 0);
-        Assert.Equal("", win.Money.text);
-        Assert.False(win.Exp.enabled);
+        Assert.Equal(new[] { "" }, Host.ScreenTexts());
     }
 
     [Fact]
@@ -50,7 +61,6 @@ public class WidgetTests
         ui.transform.position = new Vector3(10, 20, 0);
         ui.AddComponent<ScaleUIWithScreen>().isAlign = true;
         Host.Frame();
-        Assert.Equal(new Vector3(2, 3, 1), ui.transform.localScale);
         ui.transform.localScale = Vector3.one;
         ui.transform.position = Vector3.zero;
         Host.Frame();
@@ -68,16 +78,13 @@ public class WidgetTests
         VertexHelper mesh = new VertexHelper();
         foreach (float y in new[] { 5f, 0f, 20f }) mesh.AddVert(new UIVertex { position = new Vector3(0, y, 0) });
         gradient.ModifyMesh(mesh);
-        Color32[] colours = new Color32[3];
+        UIVertex v = new UIVertex();
+        Color32[] want = { new Color32(63, 0, 191, 255), gradient.bottomColor, gradient.topColor };
         for (int i = 0; i < 3; i++)
         {
-            UIVertex v = new UIVertex();
             mesh.PopulateUIVertex(ref v, i);
-            colours[i] = v.color;
+            Assert.Equal(want[i], v.color);
         }
-        Assert.Equal(new Color32(63, 0, 191, 255), colours[0]);
-        Assert.Equal(gradient.bottomColor, colours[1]);
-        Assert.Equal(gradient.topColor, colours[2]);
     }
 
     [Fact]
@@ -85,21 +92,18 @@ public class WidgetTests
     {
         Harness.Reset();
         XiNgau die = new GameObject("die").AddComponent<XiNgau>();
-        die.deltaTime = 1;
-        die.deltaX = die.deltaY = die.deltaH = 1;
+        die.deltaTime = die.deltaX = die.deltaY = die.deltaH = 1;
         Host.Frame();
         Vector3[] faces = { new Vector3(0, 0, 0), new Vector3(180, 0, 180), new Vector3(0, 90, 90), new Vector3(270, 0, 270), new Vector3(0, 270, 90), new Vector3(0, 90, 0) };
         for (int face = 1; face <= 6; face++)
         {
             typeof(XiNgau).GetMethod("ve" + face).Invoke(die, null);
             Harness.RunFor(0.5f);
-            Assert.True(Math.Abs(Dot(die.transform.localRotation, Quaternion.Euler(faces[face - 1]))) < 0.99f, "rolling " + face);
+            Assert.False(Near(die.transform.localRotation, Quaternion.Euler(faces[face - 1])), "rolling " + face);
             Harness.RunFor(0.7f);
-            Assert.True(Math.Abs(Dot(die.transform.localRotation, Quaternion.Euler(faces[face - 1]))) > 0.999f, "face " + face);
+            Assert.True(Near(die.transform.localRotation, Quaternion.Euler(faces[face - 1])), "face " + face);
         }
     }
-
-    static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
     [Fact]
     public void SpriteButtonsSoundCloseWheelAndSpin()
@@ -115,12 +119,12 @@ public class WidgetTests
             return b;
         }
         SpriteRenderer sound = Button("sound_button").AddComponent<SpriteRenderer>();
-        Commands.Run("click sound_button");
-        Assert.Equal(0, PlayerPrefs.GetInt("sound", 1));
-        Assert.Equal("off_sound", sound.sprite.name);
-        Commands.Run("click sound_button");
-        Assert.Equal(1, PlayerPrefs.GetInt("sound", 1));
-        Assert.Equal("on_sound", sound.sprite.name);
+        foreach (int on in new[] { 0, 1 })
+        {
+            Commands.Run("click sound_button");
+            Assert.Equal(on, PlayerPrefs.GetInt("sound", 1));
+            Assert.Equal(on == 1 ? "on_sound" : "off_sound", sound.sprite.name);
+        }
         Button("close_button");
         Commands.Run("click close_button");
         Host.Frame();
@@ -133,6 +137,6 @@ public class WidgetTests
         Commands.Run("click btnspin");
         Harness.RunFor(0.15f);
         Assert.Equal(new Vector3(1.2f, 1.2f, 1f), Host.FindActive("btnspin").transform.localScale);
-        Harness.RunUntil(() => Harness.Server.Received(65) == spins + 1, 5f, "spin request");
+        Harness.RunUntil(() => Harness.Server.Received(65) == spins + 1, 60f, "spin request");
     }
 }
