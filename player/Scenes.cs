@@ -34,6 +34,7 @@ public static partial class Scenes
         RegisterBaCay();
         RegisterXiToLieng();
         RegisterSocial();
+        RegisterOtherGames();
     }
 
     // Each part of the game adds its scenes and prefabs in a file of its own.
@@ -44,6 +45,7 @@ public static partial class Scenes
     static partial void RegisterBaCay();
     static partial void RegisterXiToLieng();
     static partial void RegisterSocial();
+    static partial void RegisterOtherGames();
 
     internal static T Root<T>(GameObject root) where T : BaseGameController
     {
