@@ -767,6 +767,9 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
 
 	private void updateUIWinMyplayer(long money, long exp)
 	{
+		// Only a win shows; a loss or no result (-1) hides the panel.
+		WinOwner.SetActive (money > 0);
+		WinOwner.GetComponent<OwnerWinComponent> ().updateMoney (money, exp);
 	}
 
 
