@@ -56,6 +56,7 @@ public class IngamePlayerController : MonoBehaviour
         RemoveBetStatus();
         TxtMoneyWin.text = string.Empty;
         TxtRank.text = string.Empty;
+        BetView.SetActive(false);
         if (ImgEndGame != null)
         {
             Destroy(ImgEndGame);
@@ -63,9 +64,12 @@ public class IngamePlayerController : MonoBehaviour
         }
     }
 
+    /// <summary>The seat of a player who left a Ba Cây table: no hand, bet or turn left on it.</summary>
     public void ResetUINonLock()
     {
-        throw new NotImplementedException();
+        OnHandCardView.GetComponent<OnhandCardController>().ClearOnHandCard();
+        BetView.SetActive(false);
+        PlayerThingking(false);
     }
 
     /// <summary>The turn indicator.</summary>
@@ -79,9 +83,11 @@ public class IngamePlayerController : MonoBehaviour
         TxtMoney.text = MPHelper.FormatMoney(userData.Money);
     }
 
+    /// <summary>The player's bet in this hand, beside the seat.</summary>
     public void UpdatePlayerBet(UserModel userData)
     {
-        throw new NotImplementedException();
+        BetView.SetActive(userData.MoneyBet > 0);
+        BetView.GetComponent<BetViewComponent>().UpdateBetMoney(userData.MoneyBet);
     }
 
     public void UpdateBetMoney(UserModel userData)

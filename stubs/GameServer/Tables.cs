@@ -326,6 +326,7 @@ public partial class GameServer
             Dictionary<string, object> left = Msg(6);
             left["3"] = s.Uid;
             left["a"] = Owner;
+            left["z"] = Owner; // Ba Cây: the dealer after that
             SendAll(left);
         }
 
