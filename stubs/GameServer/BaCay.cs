@@ -6,6 +6,9 @@ using System.Threading.Tasks;
 
 public partial class GameServer
 {
+    /// <summary>Ba Cây: the pause (ms) after the dealer choice and between the reveal and the end.</summary>
+    public int BaCayPause = 2500;
+
     partial void RegisterBaCay()
     {
         tableGames[1] = () => new BaCayTable();
@@ -14,7 +17,7 @@ public partial class GameServer
     /// <summary>
     /// The table owner is the dealer ("chương"). Each player but the dealer stakes the table stake
     /// and may raise it once to at most 20 stakes (or the balance); bots keep the stake. When all
-    /// have bet (or after 15 s) the cards are shown (47) and, 2 s later, the end (5): points are
+    /// have bet (or after 15 s) the cards are shown (47) and, a pause later, the end (5): points are
     /// the sum of the three cards' ranks modulo 10 (cards ace..9), and each player wins his bet
     /// from the dealer with more points, else loses it to him. The dealer is chosen (63 "3" the
     /// dealer giving up the bank, 0 for none, "z" 0; then 86) at a table's first hand, and when he
@@ -25,7 +28,7 @@ public partial class GameServer
     {
         // Bet kinds, as BacayPlayActionType in the game.
         const int Fold = -1, Call = 1, Raise = 2, AllIn = 3;
-        const int MaxStakes = 20, BetTime = 15000, BotTime = 500, RevealTime = 2000, ChoiceTime = 2500, EndShowTime = 7500;
+        const int MaxStakes = 20, BetTime = 15000, BotTime = 300, EndShowTime = 5500, ChoiceShowTime = 2000;
         readonly Dictionary<long, long> bets = new Dictionary<long, long>();
         bool betting;
         long holdUntil;
@@ -35,7 +38,7 @@ public partial class GameServer
             Capacity = 6;
         }
 
-        public static int Points(IEnumerable<int> cards)
+        static int Points(IEnumerable<int> cards)
         {
             return cards.Sum(c => (c - 1) % 13 + 1) % 10;
         }
@@ -82,7 +85,7 @@ public partial class GameServer
                 none["z"] = 0;
                 SendAll(none);
                 ChooseDealer(Seats);
-                wait = Math.Max(wait, ChoiceTime);
+                wait = Math.Max(wait, Server.BaCayPause);
             }
             Later(wait, StartBetting);
         }
@@ -165,7 +168,7 @@ public partial class GameServer
                 Later(BotTime, () =>
                 {
                     SendAll(Msg(47));
-                    Later(RevealTime, End);
+                    Later(Server.BaCayPause, End);
                 });
             }
         }
@@ -193,7 +196,8 @@ public partial class GameServer
                 { "a", s.Leaving ? 1 : 0 }, { "b", CardText(s.Cards) }, { "c", Points(s.Cards) + " điểm" } }).ToList();
             SendAll(end);
             if (change && staying.Count > 0) ChooseDealer(staying);
-            holdUntil = Environment.TickCount64 + (change ? EndShowTime : 0);
+            // The next hand's bets wait for the end (and the dealer choice) to be shown.
+            holdUntil = Environment.TickCount64 + EndShowTime + (change ? ChoiceShowTime : 0);
             Finish();
         }
     }
