@@ -22,6 +22,9 @@ public static partial class Scenes
             slider.AddComponent<Slider>().maxValue = 100;
             Root<SplashViewController>(root);
         });
+        // The message dialog shows only its close button; the question dialog adds btn1 (yes).
+        Host.RegisterPrefab("Popups/Notification", () => Dialog("Notification", "btn1", "btn2"));
+        Host.RegisterPrefab("Popups/Popup", () => Dialog("Popup", "btn2"));
         foreach (string name in BaseScenes)
         {
             string scene = name;
@@ -46,6 +49,16 @@ public static partial class Scenes
     static partial void RegisterXiToLieng();
     static partial void RegisterSocial();
     static partial void RegisterOtherGames();
+
+    static GameObject Dialog(string name, params string[] hidden)
+    {
+        GameObject root = new GameObject(name);
+        new GameObject("Dialog").transform.SetParent(root.transform);
+        DialogManager dialog = root.AddComponent<CanvasManager>().Dialog.AddComponent<DialogManager>();
+        foreach (string button in hidden)
+            ((GameObject)typeof(DialogManager).GetField(button).GetValue(dialog)).SetActive(false);
+        return root;
+    }
 
     internal static T Root<T>(GameObject root) where T : BaseGameController
     {
