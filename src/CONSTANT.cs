@@ -1,3 +1,8 @@
+/// <summary>
+/// Reply keys of the Liêng messages, with the meanings the other tables give the same keys: "c" the
+/// first to act (as Tiến Lên's deal), "q" the pot (as the join), "l" the players' balances or end
+/// records, "d" the seat order.
+/// </summary>
 public static class CONSTANT
 {
     public const string ERROR_CODE = "9";
