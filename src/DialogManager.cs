@@ -11,6 +11,8 @@ public class DialogManager : MonoBehaviour
     public GameObject btn1;
     public GameObject btn2;
     public GameObject btnClose;
+    /// <summary>Set on a dialog placed in a scene to be shown again (Xì Tố's card choice): closing hides it.</summary>
+    public bool HideOnClose;
 
     void Awake()
     {
@@ -38,6 +40,9 @@ public class DialogManager : MonoBehaviour
     public void CloseAction()
     {
         showDialog(false);
-        Destroy(PopupRoot());
+        if (!HideOnClose)
+        {
+            Destroy(PopupRoot());
+        }
     }
 }

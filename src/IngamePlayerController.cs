@@ -79,14 +79,17 @@ public class IngamePlayerController : MonoBehaviour
         TxtMoney.text = MPHelper.FormatMoney(userData.Money);
     }
 
+    /// <summary>The player's bet in this hand, beside the seat.</summary>
     public void UpdatePlayerBet(UserModel userData)
     {
-        throw new NotImplementedException();
+        BetView.SetActive(userData.MoneyBet > 0);
+        BetView.GetComponent<BetViewComponent>().UpdateBetMoney(userData.MoneyBet);
     }
 
+    /// <summary>As UpdatePlayerBet (Xì Tố calls it by both names).</summary>
     public void UpdateBetMoney(UserModel userData)
     {
-        throw new NotImplementedException();
+        UpdatePlayerBet(userData);
     }
 
     /// <summary>The action label over the avatar, codes -1..5 as TextBetTypeComponent draws them.</summary>
@@ -113,9 +116,13 @@ public class IngamePlayerController : MonoBehaviour
         }
     }
 
+    /// <summary>A new street clears the last action's label; a fold stays.</summary>
     public void resetBetType()
     {
-        throw new NotImplementedException();
+        if (mBetType != -1)
+        {
+            RemoveBetStatus();
+        }
     }
 
     /// <summary>Money won (+) or lost (-) in this hand.</summary>
@@ -125,9 +132,11 @@ public class IngamePlayerController : MonoBehaviour
         TxtMoneyWin.color = money >= 0 ? Color.yellow : Color.gray;
     }
 
+    /// <summary>The win, draw or lose image of a Xì Tố or Liêng hand; the bets have gone to the pot.</summary>
     public void EndgameStatus(XiToTurnUser endUserData)
     {
-        throw new NotImplementedException();
+        EndgameStatus(endUserData.WinMoney);
+        BetView.SetActive(false);
     }
 
     /// <summary>The win, draw or lose image of the hand's result.</summary>
@@ -142,9 +151,11 @@ public class IngamePlayerController : MonoBehaviour
         ImgEndGame.transform.SetParent(transform);
     }
 
+    /// <summary>The Liêng hand: 0..9 points, 10 three face cards, 11 a run, 12 three of a kind.</summary>
     public void ShowLiengEndPoint(int cardType)
     {
-        throw new NotImplementedException();
+        string[] kinds = { "Ảnh", "Liêng", "Sáp" };
+        TxtRank.text = cardType < 10 ? cardType + " Điểm" : kinds[Math.Min(cardType, 12) - 10];
     }
 
     /// <summary>Tiến Lên rank: 1..4 finishing order, 100 winner, 101 loser.</summary>

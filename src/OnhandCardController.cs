@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A hand of cards beside a seat, drawn from '#'-separated card values, face up or blind. The
@@ -16,9 +17,12 @@ public class OnhandCardController : MonoBehaviour
     public List<GameObject> listCardEat = new List<GameObject>();
     public int SortCardType;
     internal bool interactive;
+    [SerializeField]
+    Text TxtCardType;
 
     const float CardSpace = 30f;
     const float DealTime = 0.3f;
+    const float FocusRise = 20f;
 
     public static int[] ParseCards(string cards)
     {
@@ -112,69 +116,115 @@ public class OnhandCardController : MonoBehaviour
         Draw(centerCard, ParseCards(cards), false, false);
     }
 
+    /// <summary>Deals this player's own Liêng cards face up, replacing what was held.</summary>
     public void DrawLiengCard(GameObject centerCard, string cards)
     {
-        throw new NotImplementedException();
+        Draw(centerCard, ParseCards(cards), false, true);
     }
 
     public void DrawLiengBlindCard(GameObject centerCard, int numberCards)
     {
-        throw new NotImplementedException();
+        DrawBlindCard(centerCard, numberCards);
     }
 
+    /// <summary>Deals a Xì Tố hand face up (-1 face down), replacing what was held.</summary>
     public void DrawXitoCard(GameObject centerCard, string cards)
     {
-        throw new NotImplementedException();
+        Draw(centerCard, ParseCards(cards), false, true);
     }
 
+    /// <summary>Adds face-down cards: the deal of another player (whose hand was cleared) or a card only its owner sees.</summary>
     public void DrawXitoBlindCard(GameObject centerCard, int numberCards)
     {
-        throw new NotImplementedException();
+        for (int i = 0; i < numberCards; i++)
+        {
+            AddCard(-1, centerCard);
+        }
+        Layout(DealTime);
     }
 
+    /// <summary>Back at a table: the cards this player has open to the table (-1 for the hidden one) are marked open.</summary>
     public void XitoRejoindDrawCard(string cards)
     {
-        throw new NotImplementedException();
+        foreach (int value in ParseCards(cards).Where(v => v >= 0))
+        {
+            OpenCard(value.ToString());
+        }
     }
 
+    /// <summary>A new street: the card is dealt face up at the end of the hand.</summary>
     public void XiToAddNewCard(GameObject centerCard, string cards)
     {
-        throw new NotImplementedException();
+        foreach (int value in ParseCards(cards))
+        {
+            AddCard(value, centerCard);
+        }
+        Layout(DealTime);
     }
 
+    /// <summary>This player opens a card to the table: it shows face up and, if dealt first, moves second, where the others see it (the first is the hidden one).</summary>
     public void OpenCard(string card)
     {
-        throw new NotImplementedException();
+        GameObject opened = ListCard.FirstOrDefault(c => c.GetComponent<CardController>()._cardValue == int.Parse(card));
+        if (opened == null)
+        {
+            return;
+        }
+        opened.GetComponent<CardController>().OpenCard(card);
+        if (ListCard.IndexOf(opened) == 0 && ListCard.Count > 1)
+        {
+            ListCard.Remove(opened);
+            ListCard.Insert(1, opened);
+            Layout(0.2f);
+        }
     }
 
+    /// <summary>Another player's face-down card at index turns face up.</summary>
     public void OpenBlind(int index, string card)
     {
-        throw new NotImplementedException();
+        if (index < ListCard.Count)
+        {
+            ListCard[index].GetComponent<CardController>().OpenCard(card);
+        }
     }
 
+    /// <summary>The end of a Liêng hand: another player's cards face up.</summary>
     public void OpenCardEndGame(string cards)
     {
-        throw new NotImplementedException();
+        Draw(null, ParseCards(cards), false, false);
     }
 
+    /// <summary>The end of a Xì Tố hand: the whole hand face up.</summary>
     public void OpenCardXitoEndGame(GameObject centerCard, string cards)
     {
-        throw new NotImplementedException();
+        Draw(centerCard, ParseCards(cards), false, false);
     }
 
+    /// <summary>The name of the hand's type, 0 high card ... 8 straight flush.</summary>
     public void UpdateXiToTypeCard(int cardType)
     {
-        throw new NotImplementedException();
+        string[] types = { "Mậu Thầu", "Đôi", "Thú", "Sám Cô", "Sảnh", "Thùng", "Cù Lũ", "Tứ Quý", "Thùng Phá Sảnh" };
+        TxtCardType.text = cardType >= 0 && cardType < types.Length ? types[cardType] : string.Empty;
     }
 
+    /// <summary>Raises the cards that make the hand's type.</summary>
     public void ShowForcusCard(string cards)
     {
-        throw new NotImplementedException();
+        int[] values = ParseCards(cards);
+        foreach (GameObject card in ListCard)
+        {
+            CardController controller = card.GetComponent<CardController>();
+            TweenPosition.Begin(card, 0.2f, controller._onHandPos + new Vector3(0f, values.Contains(controller._cardValue) ? FocusRise : 0f, 0f));
+        }
     }
 
+    /// <summary>Greys the hand of a player who folded.</summary>
     public void OffOnCard()
     {
-        throw new NotImplementedException();
+        foreach (GameObject card in ListCard)
+        {
+            card.GetComponent<CardController>().FadeCard();
+        }
     }
 
     public void CheckSwapCard(GameObject card)
@@ -236,6 +286,7 @@ public class OnhandCardController : MonoBehaviour
             Destroy(card);
         }
         ListCard.Clear();
+        TxtCardType.text = string.Empty;
     }
 
     /// <summary>Keeps only the cards the server says are still in the hand.</summary>

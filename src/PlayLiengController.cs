@@ -345,6 +345,10 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
 						updateTotalBet(potMoney, true);
 						//Update draw card to view
 						BtnXemBai.GetComponentInChildren<Text>().text = "XEM BÀI";
+						BtnAllIn.SetActive(true);
+						BtnUpBo.SetActive(true);
+						BtnTo.SetActive(true);
+						BtnXemBai.SetActive(true);
 						UpdateUI();
 						updateMatchDetail();
 						drawCardGetPokerLieng(cards);

@@ -508,6 +508,10 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                     {
                         TotalBet.text = "Tổng: "+MPHelper.FormatMoney(potMoney);
                         BtnXemBai.GetComponentInChildren<Text>().text = "XEM BÀI";
+                        BtnAllIn.SetActive(true);
+                        BtnUpBo.SetActive(true);
+                        BtnTo.SetActive(true);
+                        BtnXemBai.SetActive(true);
                         UpdateUI();
                         drawCardGetPokerXito(cards);
                         updateMatchDetail();

@@ -17,8 +17,8 @@ public class XitoSelectCardController : MonoBehaviour
         GameObject[] _choices = { Card1, Card2 };
         for (int i = 0; i < _choices.Length && i < _cards.Length; i++)
         {
-            _choices[i].name = _cards[i];
             _choices[i].GetComponent<CardController>().OpenCard(_cards[i]);
+            _choices[i].name = _cards[i];
         }
     }
 }

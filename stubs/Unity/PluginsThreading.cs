@@ -7,9 +7,23 @@ namespace BeardedManStudios.Threading
 {
     public class Task
     {
+        // One background thread runs the actions in the order they were given, so replies handled
+        // this way reach the main thread in the order they arrived.
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> queue = Worker();
+
+        static System.Collections.Concurrent.BlockingCollection<Action> Worker()
+        {
+            System.Collections.Concurrent.BlockingCollection<Action> actions = new System.Collections.Concurrent.BlockingCollection<Action>();
+            new System.Threading.Thread(() => {
+                foreach (Action action in actions.GetConsumingEnumerable())
+                    action();
+            }) { IsBackground = true }.Start();
+            return actions;
+        }
+
         public static Task Run(Action expression, int delayOrSleep = 0)
         {
-            System.Threading.ThreadPool.QueueUserWorkItem(_ => {
+            queue.Add(() => {
                 try {
                     if (delayOrSleep > 0)
                         System.Threading.Thread.Sleep(delayOrSleep);
