@@ -7,23 +7,23 @@ namespace BeardedManStudios.Threading
 {
     public class Task
     {
-        // One background thread runs the actions in the order they were given, so replies handled
-        // this way reach the main thread in the order they arrived.
-        static readonly System.Collections.Concurrent.BlockingCollection<Action> queue = Worker();
+        // One worker thread, first in first out: replies handed to it one a frame are handled in the
+        // order they came, as they are when frames are 1/60 s apart, however fast tests run frames.
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> work = StartWorker();
 
-        static System.Collections.Concurrent.BlockingCollection<Action> Worker()
+        static System.Collections.Concurrent.BlockingCollection<Action> StartWorker()
         {
-            System.Collections.Concurrent.BlockingCollection<Action> actions = new System.Collections.Concurrent.BlockingCollection<Action>();
+            var queue = new System.Collections.Concurrent.BlockingCollection<Action>();
             new System.Threading.Thread(() => {
-                foreach (Action action in actions.GetConsumingEnumerable())
+                foreach (Action action in queue.GetConsumingEnumerable())
                     action();
             }) { IsBackground = true }.Start();
-            return actions;
+            return queue;
         }
 
         public static Task Run(Action expression, int delayOrSleep = 0)
         {
-            queue.Add(() => {
+            work.Add(() => {
                 try {
                     if (delayOrSleep > 0)
                         System.Threading.Thread.Sleep(delayOrSleep);
@@ -41,6 +41,7 @@ public class UnityMainThreadDispatcher : MonoBehaviour
 {
     static readonly List<UnityMainThreadDispatcher> instances = new List<UnityMainThreadDispatcher>();
     static readonly Queue<Action> queue = new Queue<Action>();
+    static UnityMainThreadDispatcher last; // like the plug-in's object, which outlives scene loads
 
     public static UnityMainThreadDispatcher Instance()
     {
@@ -50,6 +51,8 @@ public class UnityMainThreadDispatcher : MonoBehaviour
                     return instances[i];
                 instances.RemoveAt(i);
             }
+            if ((object)last != null)
+                return last;
         }
         throw new Exception("UnityMainThreadDispatcher could not find the UnityMainThreadDispatcher object. Please ensure you have added it to your scene.");
     }
@@ -62,8 +65,10 @@ public class UnityMainThreadDispatcher : MonoBehaviour
 
     void Awake()
     {
-        lock (instances)
+        lock (instances) {
             instances.Add(this);
+            last = this;
+        }
     }
 
     void Update()
