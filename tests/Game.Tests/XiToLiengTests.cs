@@ -12,22 +12,15 @@ public class XiToLiengTests
     static int stakes = 700;
     static readonly string[] XiToTypes = { "Mậu Thầu", "Đôi", "Thú", "Sám Cô", "Sảnh", "Thùng", "Cù Lũ", "Tứ Quý", "Thùng Phá Sảnh" };
 
-    /// <summary>
-    /// Logs in and quick-plays the game at a stake no other test uses: a new table with two bots.
-    /// Then back in by the table's id, so the join reply lists every player (the bots' joins may
-    /// arrive while the scene loads); a bot owns the table then and starts when this player is ready.
-    /// </summary>
+    /// <summary>Logs in and quick-plays the game at a stake no other test uses: a table of this player (its owner), which two bots join.</summary>
     static C Play<C>(int game, string scene, out long stake) where C : BaseGamePlayController<IngamePlayerController>
     {
         Harness.LogIn();
         stake = Interlocked.Increment(ref stakes);
         Commands.Run("send QuickPlayGame true x " + game + " " + stake);
         Harness.RunUntilScene(scene);
-        C first = Host.FindActive(scene).GetComponent<C>(), table = first;
-        Harness.RunUntil(() => first.isFinishLoad, 30f, "the new table");
-        Commands.Run("send JoinGame false " + first._MatchManager.Match_id + " " + game);
-        Harness.RunUntil(() => Host.FindActive(scene) != null && (table = Host.FindActive(scene).GetComponent<C>()) != first
-            && table.isFinishLoad && table.BtnReady.activeInHierarchy, 30f, "back at the table");
+        C table = Host.FindActive(scene).GetComponent<C>();
+        Harness.RunUntil(() => table.isFinishLoad && table._MatchManager.ListPlayer.Count == 3 && table.BtnStart.activeInHierarchy, 30f, "the table");
         return table;
     }
 
@@ -55,7 +48,7 @@ public class XiToLiengTests
     /// <summary>Deals a Xì Tố hand and opens its first card, which then shows second, where the table sees it; returns this player's hand at his first turn.</summary>
     static OnhandCardController DealAndOpen(PlayXiToViewController t)
     {
-        Commands.Run("click BtnReady");
+        Commands.Run("click BtnStart");
         OnhandCardController mine = Hand(t, 0);
         Harness.RunUntil(() => mine.ListCard.Count == 2 && Host.FindActive(Cards(mine)[0].ToString()) != null && t.BtnXemBai.activeInHierarchy, 30f, "the deal and the card choice");
         Assert.DoesNotContain(-1, Cards(mine));
@@ -102,7 +95,7 @@ public class XiToLiengTests
         Assert.Equal(5, Cards(Hand(t, 2)).Count(v => v > 0));
 
         // The next hand: the card choice and the bet buttons come back; all in.
-        Harness.RunUntil(() => t.BtnReady.activeInHierarchy, 30f, "Ready again");
+        Harness.RunUntil(() => t.BtnStart.activeInHierarchy, 30f, "Start again");
         DealAndOpen(t);
         Commands.Run("click BtnAllIn");
         Harness.RunUntil(() => Harness.Shows("Tất Tay") && t._MatchManager.GetPlayerByUid(BaseGameController.myPlayer.Uid).Money == 0, 30f, "all in");
@@ -113,7 +106,7 @@ public class XiToLiengTests
     {
         long s;
         PlayLiengController t = Play<PlayLiengController>(13, "Lieng", out s);
-        Commands.Run("click BtnReady");
+        Commands.Run("click BtnStart");
         OnhandCardController mine = Hand(t, 0);
         Harness.RunUntil(() => mine.ListCard.Count == 3 && MyTurn(t), 30f, "the deal");
         Assert.DoesNotContain(-1, Cards(mine));
