@@ -36,11 +36,6 @@ public static partial class Scenes
         });
     }
 
-    static object Field(object script, string name)
-    {
-        return script.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(script);
-    }
-
     static Button PopupButton(GameObject popup, string name)
     {
         GameObject button = new GameObject(name);
