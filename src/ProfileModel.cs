@@ -1,25 +1,6 @@
-using System.Collections;
-
 /// <summary>
-/// Another player's profile, as reply 67 gives it.
+/// Another player's profile, as reply 67 gives it: the same fields and keys as a friends-list entry.
 /// </summary>
-public class ProfileModel
+public class ProfileModel : FriendModel
 {
-    public int Uid;
-    public string UserName;
-    public string Avatar;
-    public int Level;
-    public long Money;
-
-    /// <summary>
-    /// Reads reply 67: "3" uid, "4" user name, "5" balance, "a" avatar, "b" level.
-    /// </summary>
-    public void PasterDataInGame(IDictionary response)
-    {
-        Uid = int.Parse(response["3"].ToString());
-        UserName = response["4"].ToString();
-        Money = long.Parse(response["5"].ToString());
-        Avatar = response["a"].ToString();
-        Level = int.Parse(response["b"].ToString());
-    }
 }

@@ -90,13 +90,10 @@ public class UDPConnection
             {
                 bytes = udp.Receive(ref from);
             }
-            catch (ObjectDisposedException)
+            catch (Exception)
             {
-                return;
-            }
-            catch (SocketException)
-            {
-                if (udp.Client == null) return;
+                // Closing the socket ends the thread; other errors (a refused datagram) do not.
+                if (udp != client || udp.Client == null) return;
                 continue;
             }
             IDictionary reply = MiniJSON.Json.Deserialize(Encoding.UTF8.GetString(bytes)) as IDictionary;

@@ -64,9 +64,13 @@ public partial class GameServer
                 if (DateTime.UtcNow < txPhaseStart.AddSeconds(lengths[txPhase])) continue;
                 txPhaseStart = DateTime.UtcNow;
                 txPhase = (txPhase + 1) % 3;
-                if (txPhase == 0) TxNewRound();
-                else if (txPhase == 1) TxClose();
-                else TxResult();
+                try
+                {
+                    if (txPhase == 0) TxNewRound();
+                    else if (txPhase == 1) TxClose();
+                    else TxResult();
+                }
+                catch (Exception e) { Console.WriteLine("tai xiu round failed: " + e.Message); }
             }
         }
     }
