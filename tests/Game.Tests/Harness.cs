@@ -20,6 +20,9 @@ public static class Harness
 
     static GameServer StartServer()
     {
+        // Tests run frames on a pool thread that sleeps between them; give the pool room for the
+        // server's and the client's own work beside it.
+        ThreadPool.SetMinThreads(16, 16);
         GameServer server = new GameServer(Settings);
         server.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.UdpPort);
