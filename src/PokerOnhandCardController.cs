@@ -35,12 +35,6 @@ public class PokerOnhandCardController : OnhandCardController
         }
     }
 
-    /// <summary>The card drawn in the dealer choice, face up.</summary>
-    public new void OpenCardEndGame(string cards)
-    {
-        OpenCardEndGameScale(cards, 1f);
-    }
-
     /// <summary>Another player's hand opened at the end, at the given scale.</summary>
     public void OpenCardEndGameScale(string cards, float scale)
     {
