@@ -13,9 +13,14 @@ public class EndMatchImageComponent : MonoBehaviour
         icon.sprite = icon.enabled ? Resources.Load<Sprite>(spriteName) : null;
     }
 
-    /// <summary>A positive amount shows the win icon, a negative one the lose icon, zero none.</summary>
+    /// <summary>A positive amount shows the seat's WIN icon, a negative one its LOSE icon, zero none.</summary>
     public void updateIcon(long winMoney)
     {
-        updateIcon(winMoney > 0 ? "Zenrorio/Bacay/thang" : winMoney < 0 ? "Zenrorio/Bacay/thua" : string.Empty);
+        if (winMoney == 0)
+        {
+            updateIcon(string.Empty);
+            return;
+        }
+        transform.parent.GetComponent<BacayPlayControler>().updateTypeEndMatch(winMoney > 0 ? BacayPlayControler.WIN : BacayPlayControler.LOSE);
     }
 }

@@ -512,6 +512,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                         BtnUpBo.SetActive(true);
                         BtnTo.SetActive(true);
                         BtnXemBai.SetActive(true);
+                        checkMyTurn(0, false);
                         UpdateUI();
                         drawCardGetPokerXito(cards);
                         updateMatchDetail();

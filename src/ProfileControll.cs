@@ -12,6 +12,14 @@ public class ProfileControll : MonoBehaviour
 
     public void pasterDataResponse(IDictionary response)
     {
-        MoveMoneyController.ShowReply(TxtMessage, response);
+        // Another player's profile (67) carries that player's balance in "5".
+        if (response["3"] == null || response["3"].ToString() == BaseGameController.myPlayer.Uid.ToString())
+        {
+            MoveMoneyController.ShowReply(TxtMessage, response);
+        }
+        else if (response["2"] != null)
+        {
+            TxtMessage.text = response["2"].ToString();
+        }
     }
 }

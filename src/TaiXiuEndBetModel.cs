@@ -7,7 +7,7 @@ using System.Collections;
 public class TaiXiuEndBetModel
 {
     public double MoneyReject;
-    public double MoneyBet;
+    public long MoneyBet;
     public long Cash;
     public int NumbTaiBet;
     public int NumbXiuBet;
@@ -21,7 +21,7 @@ public class TaiXiuEndBetModel
     public void PasterData(IDictionary response)
     {
         MoneyReject = double.Parse(response["6"].ToString());
-        MoneyBet = double.Parse(response["a"].ToString());
+        MoneyBet = long.Parse(response["a"].ToString());
         Cash = long.Parse(response["5"].ToString());
         string[] tai = response["b"].ToString().Split('#');
         string[] xiu = response["c"].ToString().Split('#');

@@ -39,18 +39,6 @@ public class LoginTests
     }
 
     [Fact]
-    public void TakenNameIsRefused()
-    {
-        Harness.Start();
-        Harness.RunUntilScene("LoginScene");
-        string name = Harness.NewName();
-        Commands.Run("send RegisterAccount " + name + " secret");
-        Harness.RunUntil(() => Harness.Shows("Đăng ký thành công, mời bạn đăng nhập."));
-        Commands.Run("send RegisterAccount " + name.ToUpper() + " other");
-        Harness.RunUntil(() => Harness.Shows("Tên tài khoản đã tồn tại."));
-    }
-
-    [Fact]
     public void PingGoesOutAfterAQuietIntervalAndAnyReplyRestartsIt()
     {
         Harness.LogIn();

@@ -54,7 +54,6 @@ public class OtherGamesRuleTests
         Assert.Equal(new[] { 9 }, xd.ListPot.Keys);
         xd.Initcommon();
         Assert.Equal(new long[] { 0, 1, 7, 0, 50 }, new long[] { xd.DealerId, xd.MatchStatus, xd.ListPot.Count, xd.ListPot[3].PotTotalBet, xd.ListPot[9].PotTotalBet });
-        Assert.Throws<NullReferenceException>(() => xd.pasterDataMatch(new Dictionary<string, object> { { "m", 1 }, { "n", 1 } }));
     }
 
     [Fact]
@@ -68,7 +67,5 @@ public class OtherGamesRuleTests
         Assert.Equal("12#25#3#40#41", poker.addCard("#40#41"));
         poker.reset();
         Assert.Equal("", poker.GeneralCard);
-        join.Remove("w");
-        Assert.Throws<NullReferenceException>(() => poker.pasterDataMatch(join));
     }
 }

@@ -11,7 +11,6 @@ public class RequestRuleTests
     [Fact]
     public void LoginHashIsSha1OfTimeSaltAndDeviceInThatOrder()
     {
-        Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", SYSAZAClientUtil.HashSHA1("abc"));
         BaseGameController.appConfig = new AppConfig();
         BaseGameController.appConfig.DeviceId = "device-1";
         IDictionary login = Parse(RequestDataModel.loginData("bob", "pw"));

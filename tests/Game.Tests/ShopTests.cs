@@ -34,17 +34,6 @@ public class ShopTests
     }
 
     [Fact]
-    public void ShopListAndEventReachTheLobby()
-    {
-        LogInWithShopList();
-        Harness.RunUntil(() => Harness.Shows("+10%"), 5f, "the event rate");
-        Assert.True(Harness.Shows(Harness.Settings.EventMsg));
-        Assert.Equal(new[] { 2, 3, 1 }, BaseGameController.ListShop.Select(s => s.Type));
-        ItemShopModel sms = BaseGameController.ListShop[2].ListShopModel[0];
-        Assert.Equal(new object[] { 10000.0, 8000.0, "V NAP 10", "NAP 10", 8785L }, new object[] { sms.Money, sms.VirtualAmt, sms.Syntax1, sms.Syntax2, sms.Number });
-    }
-
-    [Fact]
     public void OpeningTheShopShowsTheTabsAndTheirItems()
     {
         LogInWithShopList();

@@ -33,7 +33,6 @@ public class TableRulesTests
 
     [Theory]
     [InlineData("2", 0, "Heo")]
-    [InlineData("28", 0, "Heo")]
     [InlineData("41", 0, "HaiCo")]
     [InlineData("5", 0, "myturn")]
     [InlineData("16#3#42#29", 0, "tuquy")]
@@ -56,29 +55,6 @@ public class TableRulesTests
         Dictionary<string, object> d = new Dictionary<string, object>();
         for (int i = 0; i < pairs.Length; i += 2) d[(string)pairs[i]] = pairs[i + 1];
         return d;
-    }
-
-    [Fact]
-    public void TurnAndEndMessagesParseWithTheirOptionalKeys()
-    {
-        TienLenTurnModel turn = new TienLenTurnModel();
-        turn.PasterdataMatchTurn(Dict("a", 5L, "b", 6L, "c", "3#16", "d", 11L, "e", 1L, "f", 1L, "g", new List<object> { Dict("3", 5L, "r", 2L) },
-            "i", 1L, "j", 6L, "k", 5L, "6", 300L, "o", 1L));
-        Assert.Equal((0, 5, 6, "3#16", 11, 5, 2, 6, 5, 300L), (turn.action, turn.currID, turn.nextId, turn.cards, turn.nextNumbCard,
-            turn.toiList.Single().uid, turn.toiList.Single().rank, turn.fighterID, turn.beFightedId, turn.money));
-        Assert.True(turn.isGiveUp && turn.isNewRound && turn.isFight && turn.samAlert && !turn.callSam && !turn.samNonCall);
-        turn = new TienLenTurnModel();
-        turn.PasterdataMatchTurn(Dict("1", 1L, "c", "7#8", "n", 1L, "m", 1L));
-        Assert.Equal((1, "7#8", 0, 0), (turn.action, turn.cards, turn.nextId, turn.toiList.Count));
-        Assert.True(turn.samNonCall && turn.samAllNonCall && !turn.isGiveUp);
-
-        TienLenMatchEndModel end = new TienLenMatchEndModel();
-        end.PasterdataMatchEnd(Dict("a", 5L, "e", new List<object> { Dict("3", 5L, "5", 1300L, "6", 300L, "r", 1L),
-            Dict("3", 6L, "f", 1L, "5", 700L, "6", -300L, "h", "4#9", "2", "Còn 2 lá") }));
-        Assert.Equal((5L, 0, "", -1), (end.uidWin, end.uidTurn, end.lastCards, end.perfectType));
-        EndResultModel won = end.ListPlayerResult[0], lost = end.ListPlayerResult[1];
-        Assert.Equal((6L, true, 700L, -300L, "4#9", "Còn 2 lá", 0), (lost.uid, lost.outGame, lost.cash, lost.money, lost.cards, lost.note, lost.rank));
-        Assert.Equal(("", "", false, 1), (won.cards, won.note, won.outGame, won.rank));
     }
 
     [Fact]

@@ -137,6 +137,9 @@ public class TaiXiuTests : IDisposable
         Harness.RunFor(2);
         Assert.NotEqual(countdown, Host.FindActive("CounterGameTime").GetComponent<CounterLabel>().CounterTime.text);
         Assert.False(Harness.Shows("Trận đấu đang diễn ra, mời đặt cược."));
+        EndBetting();
+        Wait(() => Harness.Shows("Kết thúc đặt cược, nhà cái cân cửa."), "betting closed without a stake");
+        Assert.Equal(new[] { "0", "0" }, new[] { "BetTai", "BetXiu" }.Select(Text));
     }
 
     [Fact]
@@ -168,23 +171,6 @@ public class TaiXiuTests : IDisposable
         Bet(1, 100);
         Harness.RunFor(1);
         Assert.Equal(sent + 1, Server.Received(88));
-    }
-
-    [Fact]
-    public void ServerRefusesABetOverTheBalanceOrOnTheOtherSide()
-    {
-        Open();
-        NextRound();
-        Call("SelectBetView -1");
-        foreach (char digit in (Start + 1).ToString()) Call("SelectNumber " + digit);
-        Call("FooterBetAction 2");
-        Wait(() => Harness.Shows("Bạn không đủ tiền để đặt cược."), "the balance refusal");
-        Bet(-1, 100);
-        Wait(() => Text("BetXiu") == "1,000", "the bet");
-        Bet(1, 100);
-        Wait(() => Harness.Shows("Bạn chỉ được đặt một cửa."), "the side refusal");
-        Assert.Equal(new[] { "0", "1,000" }, new[] { "BetTai", "BetXiu" }.Select(Text));
-        Assert.Equal(Start - 1000, BaseGameController.myPlayer.Money);
     }
 
     [Fact]

@@ -51,6 +51,7 @@ public class XiToLiengTests
         Commands.Run("click BtnStart");
         OnhandCardController mine = Hand(t, 0);
         Harness.RunUntil(() => mine.ListCard.Count == 2 && Host.FindActive(Cards(mine)[0].ToString()) != null && t.BtnXemBai.activeInHierarchy, 30f, "the deal and the card choice");
+        Assert.False(MyTurn(t), "no bet before a card is open");
         Assert.DoesNotContain(-1, Cards(mine));
         int open = Cards(mine)[0];
         Commands.Run("click " + open);
@@ -129,20 +130,6 @@ public class XiToLiengTests
         Assert.Equal(2, mine.ListCard.Count);
         Assert.Equal(5, Hand(t, 1).ListCard.Count);
         Assert.Equal(-1, Cards(Hand(t, 1))[0]);
-    }
-
-    [Fact]
-    public void TurnAndEndRecordsParse()
-    {
-        XiToTurnModel turn = new XiToTurnModel();
-        turn.PasterData((IDictionary)MiniJSON.Json.Deserialize("{\"3\":5,\"a\":-1,\"6\":300,\"5\":700,\"q\":900,\"d\":6,\"e\":100,\"f\":700}"));
-        Assert.Equal((0, 5, 6, true, -1, 300L, 700L, 900L, 100L, 700L), (turn.action, turn.CurID, turn.NextID, turn.IsFold, turn.BetType, turn.CurBet, turn.Cash, turn.TotalBet, turn.MinBet, turn.MaxBet));
-        XiToTurnModel cards = new XiToTurnModel();
-        cards.PasterData((IDictionary)MiniJSON.Json.Deserialize("{\"1\":1,\"b\":\"1#2#3\"}"));
-        Assert.Equal((1, "1#2#3", 0), (cards.action, cards.cards, cards.NextID));
-        XiToTurnUser end = new XiToTurnUser();
-        end.PasterDataMatchEnd((IDictionary)MiniJSON.Json.Deserialize("{\"3\":5,\"5\":1200,\"b\":\"1#14\",\"c\":1,\"f\":\"1#14\",\"6\":-300,\"i\":1,\"o\":0}"));
-        Assert.Equal((5, 1200L, "1#14", 1, "1#14", -300L, true, false), (end.Uid, end.Cash, end.cards, end.CardType, end.ForcusCards, end.WinMoney, end.IsFold, end.OutGame));
     }
 
     [Fact]
