@@ -75,9 +75,12 @@ public partial class GameServer
         }
     }
 
-    void TxPush(Func<User, Dictionary<string, object>> message)
+    /// <summary>To every player in the room, and to the sessions of `also` out of it.</summary>
+    void TxPush(Func<User, Dictionary<string, object>> message, ICollection<User> also = null)
     {
-        foreach (KeyValuePair<IPEndPoint, User> p in txPlayers.ToList())
+        IEnumerable<KeyValuePair<IPEndPoint, User>> to = txPlayers;
+        if (also != null) to = to.Concat(sessions.Where(s => also.Contains(s.Value) && !txPlayers.ContainsKey(s.Key)));
+        foreach (KeyValuePair<IPEndPoint, User> p in to.ToList())
         {
             Dictionary<string, object> d = message(p.Value);
             d["9"] = 1;
@@ -149,7 +152,8 @@ public partial class GameServer
         }
         txHistory.Add(result);
         if (txHistory.Count > 20) txHistory.RemoveAt(0);
-        TxPush(u => new Dictionary<string, object> { { "0", 91 }, { "a", string.Join("#", dice) }, { "b", result }, { "c", won.GetValueOrDefault(u) }, { "5", u.Balance } });
+        // The end reaches those who bet even when they have closed the popup (left the room): the lobby takes the balance from it.
+        TxPush(u => new Dictionary<string, object> { { "0", 91 }, { "a", string.Join("#", dice) }, { "b", result }, { "c", won.GetValueOrDefault(u) }, { "5", u.Balance } }, won.Keys);
     }
 
     Dictionary<string, object> TxJoin(Request r)

@@ -263,12 +263,20 @@ public class TaiXiuTests : IDisposable
     public void CloseSendsTheQuitAndAnEndMessageReturnsHomeWithTheBalance()
     {
         Open();
+        NextRound();
+        Bet(-1, 200);
+        Wait(() => Text("BetXiu") == "2,000", "the bet");
         int quits = Server.Received(6);
         Call("CloseAction");
         Assert.False(BaseGameController.PopupTaiXiu.activeSelf);
         Harness.RunUntil(() => Server.Received(6) == quits + 1, 30f, "the quit");
         Harness.RunFor(1);
         Assert.Equal("HomeScene", Host.ActiveScene);
+        Assert.True(Harness.Shows(MPHelper.FormatMoney(Start - 2000)));
+        // Out of the room, the round's end still comes to who bet: Xỉu, the bigger side, hands the stake back.
+        Server.TaiXiuBetSeconds = Server.TaiXiuCloseSeconds = 0;
+        Harness.RunUntil(() => BaseGameController.myPlayer.Money == Start && Harness.Shows(MPHelper.FormatMoney(Start)), 30f, "the round's end");
+        Server.TaiXiuBetSeconds = Server.TaiXiuCloseSeconds = 1000;
         Commands.Run("call MinigameComponent.MiniGameAction 5");
         Harness.RunUntilScene("LuckySpinScene");
         Commands.Run("call MinigameComponent.MiniGameAction 1");
