@@ -14,7 +14,7 @@ public partial class GameServer
     /// <summary>The dice of every result; null gives random dice.</summary>
     public int[] TaiXiuDice;
 
-    const string TxRoom = "TX";
+    const string TxRoom = "TX"; // a match id is the room's and a round's: "TX" and the round in play at the join
 
     class TxBet
     {
@@ -27,6 +27,7 @@ public partial class GameServer
     readonly Dictionary<IPEndPoint, User> txPlayers = new Dictionary<IPEndPoint, User>();
     readonly List<TxBet> txBets = new List<TxBet>(); // the latest bet last
     readonly List<int> txHistory = new List<int>();
+    readonly Dictionary<int, int> txResults = new Dictionary<int, int>(); // round: 1 Tài, 2 Xỉu
     readonly Dictionary<long, List<Dictionary<string, object>>> txRecords = new Dictionary<long, List<Dictionary<string, object>>>();
     readonly Dictionary<User, long> txWins = new Dictionary<User, long>();
     readonly Random txRandom = new Random();
@@ -37,8 +38,8 @@ public partial class GameServer
     {
         Claim(59, r => r.Long("a") == 18, TxJoin);
         Claim(6, r => r.Long("v") == 18, TxQuit);
-        Claim(48, r => r.Str("8") == TxRoom, r => Reply(r, 1));
-        Claim(88, r => r.Str("8") == TxRoom, TxBetRequest);
+        Claim(48, r => r.Str("8").StartsWith(TxRoom), TxMatchInfo);
+        Claim(88, r => r.Str("8").StartsWith(TxRoom), TxBetRequest);
         Claim(95, r => r.Long("a") == 18, TxHistoryRequest);
         Claim(93, r => r.Long("a") == 18, TxTop);
         new Thread(TxLoop) { IsBackground = true }.Start();
@@ -152,6 +153,7 @@ public partial class GameServer
         }
         txHistory.Add(result);
         if (txHistory.Count > 20) txHistory.RemoveAt(0);
+        txResults[txRound] = result;
         // The end reaches those who bet even when they have closed the popup (left the room): the lobby takes the balance from it.
         TxPush(u => new Dictionary<string, object> { { "0", 91 }, { "a", string.Join("#", dice) }, { "b", result }, { "c", won.GetValueOrDefault(u) }, { "5", u.Balance } }, won.Keys);
     }
@@ -165,7 +167,7 @@ public partial class GameServer
         if (txPhase == 1) left += TaiXiuResultSeconds;
         Dictionary<string, object> d = Reply(r, 1);
         d["v"] = 18;
-        d["8"] = TxRoom;
+        d["8"] = TxRoom + txRound;
         d["e"] = txPhase == 0 ? 2 : 1;
         d["a"] = TxSide(1);
         d["b"] = TxSide(-1);
@@ -175,6 +177,15 @@ public partial class GameServer
         d["g"] = (int)TaiXiuResultSeconds;
         d["h"] = txRound;
         d["5"] = r.User.Balance;
+        return d;
+    }
+
+    /// <summary>48: the round the match id names; "a" its result (1 Tài, 2 Xỉu) once it has one.</summary>
+    Dictionary<string, object> TxMatchInfo(Request r)
+    {
+        int round, result;
+        Dictionary<string, object> d = Reply(r, 1);
+        if (int.TryParse(r.Str("8").Substring(TxRoom.Length), out round) && txResults.TryGetValue(round, out result)) d["a"] = result;
         return d;
     }
 

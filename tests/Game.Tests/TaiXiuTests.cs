@@ -46,6 +46,16 @@ public class TaiXiuTests : IDisposable
         Wait(() => BaseGameController.PopupTaiXiu != null && Host.FindActive("MatchID") != null && Text("MatchID").Length > 1, "the join");
     }
 
+    /// <summary>Runs the room's phases through at once until a new round's betting opens, then holds it.</summary>
+    static void FreshRound()
+    {
+        Server.TaiXiuBetSeconds = Server.TaiXiuCloseSeconds = Server.TaiXiuResultSeconds = 0;
+        Thread.Sleep(500);
+        Server.TaiXiuBetSeconds = 1000;
+        Thread.Sleep(100);
+        Server.TaiXiuCloseSeconds = Server.TaiXiuResultSeconds = 1000;
+    }
+
     static void EndBetting()
     {
         Server.TaiXiuBetSeconds = 0;
@@ -119,10 +129,7 @@ public class TaiXiuTests : IDisposable
     public void JoinShowsTheRoundTheSidesTheCountdownAndTheHistory()
     {
         Server.TaiXiuDice = null;
-        Server.TaiXiuBetSeconds = Server.TaiXiuCloseSeconds = Server.TaiXiuResultSeconds = 0;
-        Thread.Sleep(500);
-        Server.TaiXiuBetSeconds = 1000;
-        Thread.Sleep(100);
+        FreshRound();
         Open();
         Assert.Equal("#" + Model.MatchNumb, Text("MatchID"));
         Assert.Equal(new[] { "1", "1", "2,000", "5,000", "0", "0" }, new[] { "NumbTaiPlayer", "NumbXiuPlayer", "TotalBetTai", "TotalBetXiu", "BetTai", "BetXiu" }.Select(Text));
@@ -190,8 +197,8 @@ public class TaiXiuTests : IDisposable
     [Fact]
     public void RoundBalancesPaysTheWinnerAndStartsTheNext()
     {
+        FreshRound();
         Open();
-        NextRound();
         int round = Model.MatchNumb;
         Bet(1, 100);
         Wait(() => Text("BetTai") == "1,000", "the bet");
@@ -208,7 +215,9 @@ public class TaiXiuTests : IDisposable
         Assert.Equal(Start + 1000, BaseGameController.myPlayer.Money);
         NextRound();
         Assert.Equal("#" + (round + 1), Text("MatchID"));
-        Assert.False(Host.FindActive("WinTai").GetComponent<Animator>().enabled);
+        // The new round asks about the round joined (48) and highlights its win again.
+        Wait(() => Host.FindActive("WinTai").GetComponent<Animator>().enabled, "the last win again");
+        Assert.False(Host.FindActive("WinXiu").GetComponent<Animator>().enabled);
     }
 
     [Fact]
