@@ -87,8 +87,11 @@ public partial class GameServer
         d["a"] = (u.Uid % 20 + 1).ToString();
         d["b"] = 1;
         d["c"] = 0;
-        d["8"] = 0;
-        d["v"] = 0;
+        // A seat held in a hand that is running (e.g. the account's other client sits in it): its table and game, which the lobby rejoins.
+        CardTable table = TableOf(u);
+        bool held = table != null && table.Playing && !table.Find(u.Uid).Watching;
+        d["8"] = held ? long.Parse(table.Id) : 0;
+        d["v"] = held ? table.Game : 0;
         return d;
     }
 

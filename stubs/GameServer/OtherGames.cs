@@ -19,18 +19,6 @@ public partial class GameServer
         tableGames[4] = () => new PhomTable();
         tableGames[10] = () => new PotTable();
         tableGames[17] = () => new PotTable();
-        Func<Request, Dictionary<string, object>> join = handlers[59];
-        handlers[59] = r => Rejoin(r) ?? join(r);
-    }
-
-    /// <summary>59 by match id to the Poker, Phỏm or pot table the player sits at: the table as it is, hand included.</summary>
-    Dictionary<string, object> Rejoin(Request r)
-    {
-        CardTable t = TableOf(r.User);
-        if (!(t is PokerTable || t is PhomTable || t is PotTable) || r.Long("b") == 1 || t.Id != r.Str("8")) return null;
-        Seat seat = t.Find(r.User.Uid);
-        seat.Ep = r.From;
-        return t.JoinReply(seat);
     }
 
     /// <summary>65: takes one of the player's spins; "a" the spins left.</summary>

@@ -97,6 +97,14 @@ public partial class GameServer
         {
             table = tables.FirstOrDefault(t => t.Id == r.Str("8"));
             if (table == null) return Reply(r, 0, "Bàn chơi không tồn tại.");
+            Seat held = table.Find(r.User.Uid);
+            if (held != null)
+            {
+                // Back to a table the player sits at (a rejoin): the table as it is, hand included.
+                if (TableOf(r.User) != table) LeaveTable(r.User);
+                held.Ep = r.From;
+                return table.JoinReply(held);
+            }
             if (table.Seats.Count >= table.Capacity) return Reply(r, 0, "Bàn chơi đã đủ người.");
         }
         if (r.User.Balance < table.Stake) return Reply(r, 0, "Bạn không đủ tiền để vào bàn.");

@@ -140,6 +140,24 @@ public class TablesTests
     }
 
     [Fact]
+    public void LogInAgainDuringAHandRejoinsItsTable()
+    {
+        using TableClient ann = new TableClient();
+        ann.OwnTable(8, NewStake());
+        ann.Send("0", 62);
+        ann.Wait(3);
+        Harness.Start();
+        OnhandCardController.IsChiaBai = false;
+        Harness.RunUntilScene("LoginScene");
+        Commands.Run("send loginData " + ann.Name + " pw");
+        ann.Wait(99);
+        Harness.RunUntilScene("PlayTienlenScene");
+        Harness.RunUntil(() => Table.IsPlaying && Me != null && Me.PlayerUI != null && Cards(Me).Length == 13, 30, "the hand");
+        Assert.Equal(ann.Cards.OrderBy(c => c), Cards(Me).OrderBy(c => c));
+        Assert.Equal(ann.Uid, Table.curTurnId);
+    }
+
+    [Fact]
     public void QuitLeavesToTheRoomAndAnotherPlayerLeavingFreesTheSeat()
     {
         using TableClient ann = AnnsTable();
