@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 
 public partial class GameServer
 {
@@ -58,19 +57,6 @@ public partial class GameServer
         bool Covers(Seat s, int players)
         {
             return s.Money >= MaxStakes * Stake * (players - 1);
-        }
-
-        /// <summary>Runs the step later, unless the hand has ended or another has begun.</summary>
-        void Later(int ms, Action step)
-        {
-            int hand = MatchNumb;
-            Task.Delay(Math.Max(ms, 0)).ContinueWith(_ =>
-            {
-                lock (Server.gate)
-                {
-                    if (Playing && MatchNumb == hand) step();
-                }
-            });
         }
 
         public override void Deal()

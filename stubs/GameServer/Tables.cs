@@ -298,6 +298,19 @@ public partial class GameServer
 
         public virtual void Deal() { }
 
+        /// <summary>Runs the step later, unless the hand has ended or another has begun.</summary>
+        public void Later(int ms, Action step)
+        {
+            int hand = MatchNumb;
+            System.Threading.Tasks.Task.Delay(Math.Max(ms, 0)).ContinueWith(_ =>
+            {
+                lock (Server.gate)
+                {
+                    if (Playing && MatchNumb == hand) step();
+                }
+            });
+        }
+
         /// <summary>An in-hand request; a refusal, or null when the table sent its messages.</summary>
         public virtual Dictionary<string, object> Act(Seat s, Request r) { return null; }
 

@@ -5,6 +5,9 @@ using System.Linq;
 
 public partial class GameServer
 {
+    /// <summary>Sâm's declare window in seconds (the client counts 20).</summary>
+    public double SamDeclareSeconds = 20;
+
     /// <summary>
     /// The first user at the table leads. A play must hold cards of the hand and, on a play of the
     /// round, as many cards with a higher top card. Bots pass, and lead their lowest card. When
@@ -67,7 +70,7 @@ public partial class GameServer
             }
             if (sam)
             {
-                // The declare window: bots cancel at once, users answer with "c".
+                // The declare window: bots cancel at once, users answer with "c"; when its time is up, those who have not answered have cancelled.
                 foreach (Seat s in Seats.Where(p => !p.Bot)) deciding.Add(s.Uid);
                 foreach (Seat bot in Seats.Where(p => p.Bot))
                 {
@@ -75,6 +78,10 @@ public partial class GameServer
                     cancel["m"] = 1;
                     SendAll(cancel);
                 }
+                Later((int)(Server.SamDeclareSeconds * 1000), () =>
+                {
+                    foreach (long uid in deciding.ToList()) Decide(Find(uid), false);
+                });
             }
             BotsMove();
         }
@@ -93,26 +100,8 @@ public partial class GameServer
             }
             if (r.Has("c"))
             {
-                if (!deciding.Remove(s.Uid)) return Reply(r, 0, "Đã hết thời gian báo sâm.");
-                Dictionary<string, object> answer = TurnMsg(s);
-                if (r.Long("c") == 1)
-                {
-                    declared = Turn = s.Uid;
-                    deciding.Clear();
-                    answer["l"] = 1;
-                }
-                else
-                {
-                    answer["m"] = 1;
-                    answer["n"] = deciding.Count == 0 ? 1 : 0;
-                }
-                if (deciding.Count == 0)
-                {
-                    answer["b"] = Turn;
-                    answer["d"] = Find(Turn).Cards.Count;
-                }
-                SendAll(answer);
-                BotsMove();
+                if (!deciding.Contains(s.Uid)) return Reply(r, 0, "Đã hết thời gian báo sâm.");
+                Decide(s, r.Long("c") == 1);
                 return null;
             }
             if (deciding.Count > 0) return Reply(r, 0, "Đang chờ báo sâm.");
@@ -137,6 +126,31 @@ public partial class GameServer
             }
             BotsMove();
             return null;
+        }
+
+        /// <summary>A player's answer in the declare window: Sâm declared, or cancelled; the last answer starts play.</summary>
+        void Decide(Seat s, bool sam)
+        {
+            deciding.Remove(s.Uid);
+            Dictionary<string, object> answer = TurnMsg(s);
+            if (sam)
+            {
+                declared = Turn = s.Uid;
+                deciding.Clear();
+                answer["l"] = 1;
+            }
+            else
+            {
+                answer["m"] = 1;
+                answer["n"] = deciding.Count == 0 ? 1 : 0;
+            }
+            if (deciding.Count == 0)
+            {
+                answer["b"] = Turn;
+                answer["d"] = Find(Turn).Cards.Count;
+            }
+            SendAll(answer);
+            BotsMove();
         }
 
         Dictionary<string, object> TurnMsg(Seat s)

@@ -117,12 +117,14 @@ public class TablesTests
     {
         long stake = NewStake();
         MyTable(12, "SamLocScene", stake);
+        Harness.Server.SamDeclareSeconds = 3;
         Commands.Run("click BtnStart");
         Harness.RunUntil(() => Cards(Me).Length == 10 && Harness.Shows("Chờ người chơi báo sâm.") && Harness.Shows("0:20"));
+        Harness.Server.SamDeclareSeconds = 20;
         Assert.Null(Host.FindActive("BtnDanh"));
         Harness.RunUntil(() => Table.ListPlayer.Where(p => p != Me).All(p => SeatShows(p, "Hủy sâm")), 30, "bots cancel");
-        Commands.Run("click BtnHuySam");
-        Harness.RunUntil(() => Host.FindActive("BtnDanh") != null && Host.FindActive("BtnDanh").GetComponent<Button>().interactable, 30, "play starts");
+        // No answer: when the window's time is up this player has cancelled, and play starts.
+        Harness.RunUntil(() => Host.FindActive("BtnDanh") != null && Host.FindActive("BtnDanh").GetComponent<Button>().interactable && SeatShows(Me, "Hủy sâm"), 600, "play starts");
         Assert.Null(Host.FindActive("BtnHuySam"));
 
         Select(Cards(Me).Take(9).ToArray());
