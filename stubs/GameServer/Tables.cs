@@ -31,9 +31,10 @@ public partial class GameServer
         tableGames[12] = () => new TienLenTable(10, true);
     }
 
+    /// <summary>The table the user sits at; one being left at the end of its hand only when there is no other.</summary>
     CardTable TableOf(User user)
     {
-        return user == null ? null : tables.FirstOrDefault(t => t.Find(user.Uid) != null);
+        return user == null ? null : tables.Where(t => t.Find(user.Uid) != null).OrderBy(t => t.Find(user.Uid).Leaving).FirstOrDefault();
     }
 
     CardTable NewTable(int game, long stake)
@@ -122,11 +123,23 @@ public partial class GameServer
             t.SendAll(t.Joined(AddBot(t)));
     }
 
-    /// <summary>Takes the user off the table they sit at (moving to another table).</summary>
+    /// <summary>
+    /// Takes the user off the table they sit at (moving to another table). From a hand, as quit
+    /// does, at its end; the player has gone, so until then the table moves for the seat as for a bot.
+    /// </summary>
     void LeaveTable(User user)
     {
         CardTable t = TableOf(user);
-        if (t != null) t.Leave(t.Find(user.Uid));
+        if (t == null) return;
+        Seat seat = t.Find(user.Uid);
+        if (!t.Playing || seat.Watching)
+        {
+            t.Leave(seat);
+            return;
+        }
+        seat.Leaving = true;
+        seat.Ep = null;
+        t.BotsMove();
     }
 
     Dictionary<string, object> Quit(Request r)
@@ -206,6 +219,8 @@ public partial class GameServer
         long botMoney;
 
         public bool Bot { get { return User == null; } }
+        /// <summary>A bot, or a player gone from the table during the hand (no client): the table moves for it.</summary>
+        public bool Auto { get { return User == null || Ep == null; } }
         public long Money
         {
             get { return User != null ? User.Balance : botMoney; }
@@ -297,6 +312,9 @@ public partial class GameServer
         }
 
         public virtual void Deal() { }
+
+        /// <summary>The moves of the seats the table plays (Seat.Auto) while it is their turn.</summary>
+        public virtual void BotsMove() { }
 
         /// <summary>Runs the step later, unless the hand has ended or another has begun.</summary>
         public void Later(int ms, Action step)

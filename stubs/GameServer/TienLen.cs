@@ -211,12 +211,12 @@ public partial class GameServer
             SendAll(m);
         }
 
-        void BotsMove()
+        public override void BotsMove()
         {
             for (int guard = 0; Playing && deciding.Count == 0 && guard < 500; guard++)
             {
                 Seat bot = Find(Turn);
-                if (bot == null || !bot.Bot) return;
+                if (bot == null || !bot.Auto) return;
                 if (top.Count == 0) Play(bot, new List<int> { bot.Cards[0] });
                 else Pass(bot);
             }

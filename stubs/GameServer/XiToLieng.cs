@@ -149,11 +149,11 @@ public partial class GameServer
             return null;
         }
 
-        void BotsMove()
+        public override void BotsMove()
         {
             for (int guard = 0; Playing && guard < 500; guard++)
             {
-                Seat bot = turn >= 0 ? (players[turn].Bot ? players[turn] : null) : lieng ? null : players.FirstOrDefault(p => p.Bot && In(p) && hands[p].Opened == 0);
+                Seat bot = turn >= 0 ? (players[turn].Auto ? players[turn] : null) : lieng ? null : players.FirstOrDefault(p => p.Auto && In(p) && hands[p].Opened == 0);
                 if (bot == null) return;
                 if (turn < 0) Open(bot, bot.Cards[0]);
                 else Bet(bot, false, 0);

@@ -160,6 +160,25 @@ public class TablesTests
     }
 
     [Fact]
+    public void JoiningAnotherTableDuringAHandLeavesAtItsEnd()
+    {
+        using TableClient ann = new TableClient();
+        HandWith(ann, NewStake());
+        int me = BaseGameController.myPlayer.Uid;
+        Commands.Run("send QuickPlayGame true x 12 " + NewStake());
+        Harness.RunUntilScene("SamLocScene");
+        // The seat left behind plays as a bot does (it leads its lowest card, then passes): ann plays her cards out.
+        while (ann.Cards.Count > 0)
+        {
+            ann.Wait(4, m => m.ContainsKey("b") && m["b"].GetInt32() == ann.Uid);
+            ann.Play(ann.Cards.Last());
+        }
+        Assert.Contains(ann.Wait(5)["e"].EnumerateArray(), p => p.GetProperty("3").GetInt32() == me && p.GetProperty("f").GetInt32() == 1);
+        ann.Wait(6, m => m["3"].GetInt32() == me);
+        Harness.RunFor(1);
+    }
+
+    [Fact]
     public void QuitLeavesToTheRoomAndAnotherPlayerLeavingFreesTheSeat()
     {
         using TableClient ann = AnnsTable();
