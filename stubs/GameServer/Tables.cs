@@ -7,6 +7,8 @@ using System.Net;
 public partial class GameServer
 {
     public const long DefaultStake = 100;
+    /// <summary>The ms from the end of a hand to the kick of a player out of money: the client shows the end for 4 s.</summary>
+    public const int KickPause = 4500;
 
     /// <summary>A new table of each game; each game's part adds its own (RegisterBaCay, ...).</summary>
     readonly Dictionary<int, Func<CardTable>> tableGames = new Dictionary<int, Func<CardTable>>();
@@ -334,7 +336,8 @@ public partial class GameServer
 
         /// <summary>
         /// After the end message: every player waits for the next Ready (bots are ready), those who
-        /// quit during the hand leave, and a user whose balance is below the stake is kicked.
+        /// quit during the hand leave, and a user whose balance is below the stake leaves and is
+        /// kicked once the client has shown the end (KickPause).
         /// </summary>
         public void Finish()
         {
@@ -348,8 +351,14 @@ public partial class GameServer
                     Dictionary<string, object> kick = Msg(6);
                     kick["3"] = s.Uid;
                     kick["b"] = 1;
-                    Send(s, kick);
                     Leave(s);
+                    System.Threading.Tasks.Task.Delay(KickPause).ContinueWith(_ =>
+                    {
+                        lock (Server.gate)
+                        {
+                            if (Server.TableOf(s.User) == null) Send(s, kick);
+                        }
+                    });
                 }
             }
         }

@@ -96,7 +96,11 @@ public class TableRulesTests
         Commands.Run("click BtnBoLuot");
         ann.Wait(4, m => m["b"].GetInt32() == ann.Uid && m.ContainsKey("f"));
         ann.Play(ann.Cards.ToArray());
-        Harness.RunUntilScene("RoomScene");
+        // The end is shown first; the kick comes after it.
+        Harness.RunUntil(() => !TablesTests.Table.IsPlaying, 30, "the end");
+        Harness.RunFor(1);
+        Assert.Equal("PlayTienlenScene", Host.ActiveScene);
+        Harness.RunUntil(() => Host.ActiveScene == "RoomScene", 600, "the kick");
         Harness.RunUntil(() => Harness.Shows("Bạn đã bị kick ra khỏi bàn."));
     }
 }
