@@ -29,6 +29,7 @@ public partial class GameServer
         const int Fold = -1, Call = 1, Raise = 2, AllIn = 3;
         const int MaxStakes = 20, BetTime = 15000, BotTime = 300, EndShowTime = 5500, ChoiceShowTime = 2000;
         readonly Dictionary<long, long> bets = new Dictionary<long, long>();
+        readonly HashSet<long> folded = new HashSet<long>();
         bool betting;
         long holdUntil;
 
@@ -95,6 +96,7 @@ public partial class GameServer
         {
             List<int> deck = BaCayDeck();
             bets.Clear();
+            folded.Clear();
             foreach (Seat s in Seats.Where(p => !p.Watching))
             {
                 s.Cards = deck.Take(3).ToList();
@@ -123,7 +125,7 @@ public partial class GameServer
             Later(BetTime, () => { foreach (Seat s in Seats.Where(s => bets.ContainsKey(s.Uid) && bets[s.Uid] > 0).ToList()) Bet(s, Stake, Call); });
         }
 
-        /// <summary>A bet: "6" the amount (up to the table stake: a call), "b" 1 a fold (the stake stays).</summary>
+        /// <summary>A bet: "6" the amount (up to the table stake: a call), "b" 1 a fold (the stake stays, and is lost).</summary>
         public override Dictionary<string, object> Act(Seat s, Request r)
         {
             if (!betting) return Reply(r, 0, "Đã hết thời gian đặt cược.");
@@ -142,6 +144,7 @@ public partial class GameServer
             if (!betting || bets[s.Uid] < 0) return;
             s.Money += bets[s.Uid] - amount;
             bets[s.Uid] = -amount;
+            if (type == Fold) folded.Add(s.Uid);
             Dictionary<string, object> bet = Msg(4);
             bet["3"] = s.Uid;
             bet["a"] = type;
@@ -168,7 +171,7 @@ public partial class GameServer
             foreach (Seat s in Seats.Where(p => bets.ContainsKey(p.Uid)))
             {
                 long bet = -bets[s.Uid];
-                won[s] = Points(s.Cards) > dealerPoints ? bet : -bet;
+                won[s] = !folded.Contains(s.Uid) && Points(s.Cards) > dealerPoints ? bet : -bet;
                 won[dealer] -= won[s];
                 if (won[s] > 0) s.Money += 2 * bet;
             }

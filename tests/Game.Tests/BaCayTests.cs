@@ -116,8 +116,10 @@ public class BaCayTests : IDisposable
     {
         StartHand(3500);
         Betting();
-        Commands.Run("call BacayViewController.CallAllInPopupAction");
+        Commands.Run("call BacayViewController.UpboAction");
         Wait(() => Harness.Shows("Chờ bắt đầu ván mới."), "the end");
+        // A folded hand loses its bet, whatever its points.
+        Assert.Equal("-3,500", Seat(Me).MoneyWin.text);
         Commands.Run("click BtnBack");
         Harness.RunFor(1);
         Assert.False(Harness.Shows("Bạn có muốn thoát game không?"));
