@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 
 public partial class GameServer
 {
@@ -30,6 +29,7 @@ public partial class GameServer
         const int Fold = -1, Call = 1, Raise = 2, AllIn = 3;
         const int MaxStakes = 20, BetTime = 15000, BotTime = 300, EndShowTime = 5500, ChoiceShowTime = 2000;
         readonly Dictionary<long, long> bets = new Dictionary<long, long>();
+        readonly HashSet<long> folded = new HashSet<long>();
         bool betting;
         long holdUntil;
 
@@ -58,19 +58,6 @@ public partial class GameServer
         bool Covers(Seat s, int players)
         {
             return s.Money >= MaxStakes * Stake * (players - 1);
-        }
-
-        /// <summary>Runs the step later, unless the hand has ended or another has begun.</summary>
-        void Later(int ms, Action step)
-        {
-            int hand = MatchNumb;
-            Task.Delay(Math.Max(ms, 0)).ContinueWith(_ =>
-            {
-                lock (Server.gate)
-                {
-                    if (Playing && MatchNumb == hand) step();
-                }
-            });
         }
 
         public override void Deal()
@@ -109,6 +96,7 @@ public partial class GameServer
         {
             List<int> deck = BaCayDeck();
             bets.Clear();
+            folded.Clear();
             foreach (Seat s in Seats.Where(p => !p.Watching))
             {
                 s.Cards = deck.Take(3).ToList();
@@ -137,7 +125,7 @@ public partial class GameServer
             Later(BetTime, () => { foreach (Seat s in Seats.Where(s => bets.ContainsKey(s.Uid) && bets[s.Uid] > 0).ToList()) Bet(s, Stake, Call); });
         }
 
-        /// <summary>A bet: "6" the amount (up to the table stake: a call), "b" 1 a fold (the stake stays).</summary>
+        /// <summary>A bet: "6" the amount (up to the table stake: a call), "b" 1 a fold (the stake stays, and is lost).</summary>
         public override Dictionary<string, object> Act(Seat s, Request r)
         {
             if (!betting) return Reply(r, 0, "Đã hết thời gian đặt cược.");
@@ -156,6 +144,7 @@ public partial class GameServer
             if (!betting || bets[s.Uid] < 0) return;
             s.Money += bets[s.Uid] - amount;
             bets[s.Uid] = -amount;
+            if (type == Fold) folded.Add(s.Uid);
             Dictionary<string, object> bet = Msg(4);
             bet["3"] = s.Uid;
             bet["a"] = type;
@@ -182,7 +171,7 @@ public partial class GameServer
             foreach (Seat s in Seats.Where(p => bets.ContainsKey(p.Uid)))
             {
                 long bet = -bets[s.Uid];
-                won[s] = Points(s.Cards) > dealerPoints ? bet : -bet;
+                won[s] = !folded.Contains(s.Uid) && Points(s.Cards) > dealerPoints ? bet : -bet;
                 won[dealer] -= won[s];
                 if (won[s] > 0) s.Money += 2 * bet;
             }

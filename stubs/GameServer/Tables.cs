@@ -7,6 +7,8 @@ using System.Net;
 public partial class GameServer
 {
     public const long DefaultStake = 100;
+    /// <summary>The ms from the end of a hand to the kick of a player out of money: the client shows the end for 4 s.</summary>
+    public const int KickPause = 4500;
 
     /// <summary>A new table of each game; each game's part adds its own (RegisterBaCay, ...).</summary>
     readonly Dictionary<int, Func<CardTable>> tableGames = new Dictionary<int, Func<CardTable>>();
@@ -31,9 +33,10 @@ public partial class GameServer
         tableGames[12] = () => new TienLenTable(10, true);
     }
 
+    /// <summary>The table the user sits at; one being left at the end of its hand only when there is no other.</summary>
     CardTable TableOf(User user)
     {
-        return user == null ? null : tables.FirstOrDefault(t => t.Find(user.Uid) != null);
+        return user == null ? null : tables.Where(t => t.Find(user.Uid) != null).OrderBy(t => t.Find(user.Uid).Leaving).FirstOrDefault();
     }
 
     CardTable NewTable(int game, long stake)
@@ -97,6 +100,14 @@ public partial class GameServer
         {
             table = tables.FirstOrDefault(t => t.Id == r.Str("8"));
             if (table == null) return Reply(r, 0, "Bàn chơi không tồn tại.");
+            Seat held = table.Find(r.User.Uid);
+            if (held != null)
+            {
+                // Back to a table the player sits at (a rejoin): the table as it is, hand included.
+                if (TableOf(r.User) != table) LeaveTable(r.User);
+                held.Ep = r.From;
+                return table.JoinReply(held);
+            }
             if (table.Seats.Count >= table.Capacity) return Reply(r, 0, "Bàn chơi đã đủ người.");
         }
         if (r.User.Balance < table.Stake) return Reply(r, 0, "Bạn không đủ tiền để vào bàn.");
@@ -114,11 +125,23 @@ public partial class GameServer
             t.SendAll(t.Joined(AddBot(t)));
     }
 
-    /// <summary>Takes the user off the table they sit at (moving to another table).</summary>
+    /// <summary>
+    /// Takes the user off the table they sit at (moving to another table). From a hand, as quit
+    /// does, at its end; the player has gone, so until then the table moves for the seat as for a bot.
+    /// </summary>
     void LeaveTable(User user)
     {
         CardTable t = TableOf(user);
-        if (t != null) t.Leave(t.Find(user.Uid));
+        if (t == null) return;
+        Seat seat = t.Find(user.Uid);
+        if (!t.Playing || seat.Watching)
+        {
+            t.Leave(seat);
+            return;
+        }
+        seat.Leaving = true;
+        seat.Ep = null;
+        t.BotsMove();
     }
 
     Dictionary<string, object> Quit(Request r)
@@ -198,6 +221,8 @@ public partial class GameServer
         long botMoney;
 
         public bool Bot { get { return User == null; } }
+        /// <summary>A bot, or a player gone from the table during the hand (no client): the table moves for it.</summary>
+        public bool Auto { get { return User == null || Ep == null; } }
         public long Money
         {
             get { return User != null ? User.Balance : botMoney; }
@@ -290,12 +315,29 @@ public partial class GameServer
 
         public virtual void Deal() { }
 
+        /// <summary>The moves of the seats the table plays (Seat.Auto) while it is their turn.</summary>
+        public virtual void BotsMove() { }
+
+        /// <summary>Runs the step later, unless the hand has ended or another has begun.</summary>
+        public void Later(int ms, Action step)
+        {
+            int hand = MatchNumb;
+            System.Threading.Tasks.Task.Delay(Math.Max(ms, 0)).ContinueWith(_ =>
+            {
+                lock (Server.gate)
+                {
+                    if (Playing && MatchNumb == hand) step();
+                }
+            });
+        }
+
         /// <summary>An in-hand request; a refusal, or null when the table sent its messages.</summary>
         public virtual Dictionary<string, object> Act(Seat s, Request r) { return null; }
 
         /// <summary>
         /// After the end message: every player waits for the next Ready (bots are ready), those who
-        /// quit during the hand leave, and a user whose balance is below the stake is kicked.
+        /// quit during the hand leave, and a user whose balance is below the stake leaves and is
+        /// kicked once the client has shown the end (KickPause).
         /// </summary>
         public void Finish()
         {
@@ -309,8 +351,14 @@ public partial class GameServer
                     Dictionary<string, object> kick = Msg(6);
                     kick["3"] = s.Uid;
                     kick["b"] = 1;
-                    Send(s, kick);
                     Leave(s);
+                    System.Threading.Tasks.Task.Delay(KickPause).ContinueWith(_ =>
+                    {
+                        lock (Server.gate)
+                        {
+                            if (Server.TableOf(s.User) == null) Send(s, kick);
+                        }
+                    });
                 }
             }
         }

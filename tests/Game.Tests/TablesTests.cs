@@ -117,12 +117,14 @@ public class TablesTests
     {
         long stake = NewStake();
         MyTable(12, "SamLocScene", stake);
+        Harness.Server.SamDeclareSeconds = 3;
         Commands.Run("click BtnStart");
         Harness.RunUntil(() => Cards(Me).Length == 10 && Harness.Shows("Chờ người chơi báo sâm.") && Harness.Shows("0:20"));
+        Harness.Server.SamDeclareSeconds = 20;
         Assert.Null(Host.FindActive("BtnDanh"));
         Harness.RunUntil(() => Table.ListPlayer.Where(p => p != Me).All(p => SeatShows(p, "Hủy sâm")), 30, "bots cancel");
-        Commands.Run("click BtnHuySam");
-        Harness.RunUntil(() => Host.FindActive("BtnDanh") != null && Host.FindActive("BtnDanh").GetComponent<Button>().interactable, 30, "play starts");
+        // No answer: when the window's time is up this player has cancelled, and play starts.
+        Harness.RunUntil(() => Host.FindActive("BtnDanh") != null && Host.FindActive("BtnDanh").GetComponent<Button>().interactable && SeatShows(Me, "Hủy sâm"), 600, "play starts");
         Assert.Null(Host.FindActive("BtnHuySam"));
 
         Select(Cards(Me).Take(9).ToArray());
@@ -137,6 +139,43 @@ public class TablesTests
         Harness.RunUntil(() => Table.IsPlaying && Cards(Me).Length == 10 && Host.FindActive("BtnBaoSam") != null);
         Commands.Run("click BtnBaoSam");
         Harness.RunUntil(() => Harness.Shows("Người chơi " + Me.UserName + " đã báo sâm") && Table.curTurnId == Me.Uid);
+    }
+
+    [Fact]
+    public void LogInAgainDuringAHandRejoinsItsTable()
+    {
+        using TableClient ann = new TableClient();
+        ann.OwnTable(8, NewStake());
+        ann.Send("0", 62);
+        ann.Wait(3);
+        Harness.Start();
+        OnhandCardController.IsChiaBai = false;
+        Harness.RunUntilScene("LoginScene");
+        Commands.Run("send loginData " + ann.Name + " pw");
+        ann.Wait(99);
+        Harness.RunUntilScene("PlayTienlenScene");
+        Harness.RunUntil(() => Table.IsPlaying && Me != null && Me.PlayerUI != null && Cards(Me).Length == 13, 30, "the hand");
+        Assert.Equal(ann.Cards.OrderBy(c => c), Cards(Me).OrderBy(c => c));
+        Assert.Equal(ann.Uid, Table.curTurnId);
+    }
+
+    [Fact]
+    public void JoiningAnotherTableDuringAHandLeavesAtItsEnd()
+    {
+        using TableClient ann = new TableClient();
+        HandWith(ann, NewStake());
+        int me = BaseGameController.myPlayer.Uid;
+        Commands.Run("send QuickPlayGame true x 12 " + NewStake());
+        Harness.RunUntilScene("SamLocScene");
+        // The seat left behind plays as a bot does (it leads its lowest card, then passes): ann plays her cards out.
+        while (ann.Cards.Count > 0)
+        {
+            ann.Wait(4, m => m.ContainsKey("b") && m["b"].GetInt32() == ann.Uid);
+            ann.Play(ann.Cards.Last());
+        }
+        Assert.Contains(ann.Wait(5)["e"].EnumerateArray(), p => p.GetProperty("3").GetInt32() == me && p.GetProperty("f").GetInt32() == 1);
+        ann.Wait(6, m => m["3"].GetInt32() == me);
+        Harness.RunFor(1);
     }
 
     [Fact]

@@ -46,6 +46,16 @@ public class TaiXiuTests : IDisposable
         Wait(() => BaseGameController.PopupTaiXiu != null && Host.FindActive("MatchID") != null && Text("MatchID").Length > 1, "the join");
     }
 
+    /// <summary>Runs the room's phases through at once until a new round's betting opens, then holds it.</summary>
+    static void FreshRound()
+    {
+        Server.TaiXiuBetSeconds = Server.TaiXiuCloseSeconds = Server.TaiXiuResultSeconds = 0;
+        Thread.Sleep(500);
+        Server.TaiXiuBetSeconds = 1000;
+        Thread.Sleep(100);
+        Server.TaiXiuCloseSeconds = Server.TaiXiuResultSeconds = 1000;
+    }
+
     static void EndBetting()
     {
         Server.TaiXiuBetSeconds = 0;
@@ -119,10 +129,7 @@ public class TaiXiuTests : IDisposable
     public void JoinShowsTheRoundTheSidesTheCountdownAndTheHistory()
     {
         Server.TaiXiuDice = null;
-        Server.TaiXiuBetSeconds = Server.TaiXiuCloseSeconds = Server.TaiXiuResultSeconds = 0;
-        Thread.Sleep(500);
-        Server.TaiXiuBetSeconds = 1000;
-        Thread.Sleep(100);
+        FreshRound();
         Open();
         Assert.Equal("#" + Model.MatchNumb, Text("MatchID"));
         Assert.Equal(new[] { "1", "1", "2,000", "5,000", "0", "0" }, new[] { "NumbTaiPlayer", "NumbXiuPlayer", "TotalBetTai", "TotalBetXiu", "BetTai", "BetXiu" }.Select(Text));
@@ -176,8 +183,8 @@ public class TaiXiuTests : IDisposable
     [Fact]
     public void RoundBalancesPaysTheWinnerAndStartsTheNext()
     {
+        FreshRound();
         Open();
-        NextRound();
         int round = Model.MatchNumb;
         Bet(1, 100);
         Wait(() => Text("BetTai") == "1,000", "the bet");
@@ -194,7 +201,9 @@ public class TaiXiuTests : IDisposable
         Assert.Equal(Start + 1000, BaseGameController.myPlayer.Money);
         NextRound();
         Assert.Equal("#" + (round + 1), Text("MatchID"));
-        Assert.False(Host.FindActive("WinTai").GetComponent<Animator>().enabled);
+        // The new round asks about the round joined (48) and highlights its win again.
+        Wait(() => Host.FindActive("WinTai").GetComponent<Animator>().enabled, "the last win again");
+        Assert.False(Host.FindActive("WinXiu").GetComponent<Animator>().enabled);
     }
 
     [Fact]
@@ -249,12 +258,20 @@ public class TaiXiuTests : IDisposable
     public void CloseSendsTheQuitAndAnEndMessageReturnsHomeWithTheBalance()
     {
         Open();
+        NextRound();
+        Bet(-1, 200);
+        Wait(() => Text("BetXiu") == "2,000", "the bet");
         int quits = Server.Received(6);
         Call("CloseAction");
         Assert.False(BaseGameController.PopupTaiXiu.activeSelf);
         Harness.RunUntil(() => Server.Received(6) == quits + 1, 30f, "the quit");
         Harness.RunFor(1);
         Assert.Equal("HomeScene", Host.ActiveScene);
+        Assert.True(Harness.Shows(MPHelper.FormatMoney(Start - 2000)));
+        // Out of the room, the round's end still comes to who bet: Xỉu, the bigger side, hands the stake back.
+        Server.TaiXiuBetSeconds = Server.TaiXiuCloseSeconds = 0;
+        Harness.RunUntil(() => BaseGameController.myPlayer.Money == Start && Harness.Shows(MPHelper.FormatMoney(Start)), 30f, "the round's end");
+        Server.TaiXiuBetSeconds = Server.TaiXiuCloseSeconds = 1000;
         Commands.Run("call MinigameComponent.MiniGameAction 5");
         Harness.RunUntilScene("LuckySpinScene");
         Commands.Run("call MinigameComponent.MiniGameAction 1");
