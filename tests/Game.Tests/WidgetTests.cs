@@ -134,9 +134,10 @@ public class WidgetTests
         Commands.Run("click vongquay");
         Harness.RunUntilScene("LuckySpinScene");
         int spins = Harness.Server.Received(65);
+        Transform button = Host.FindActive("btnspin").transform;
         Commands.Run("click btnspin");
-        Harness.RunFor(0.15f);
-        Assert.Equal(new Vector3(1.2f, 1.2f, 1f), Host.FindActive("btnspin").transform.localScale);
+        // The 0.15 s tween ends at 1.2, then another takes the button back.
+        Harness.RunUntil(() => Math.Abs(button.localScale.x - 1.2f) < 1e-3f && Math.Abs(button.localScale.y - 1.2f) < 1e-3f, 0.2f, "the end of the tween");
         Harness.RunUntil(() => Harness.Server.Received(65) == spins + 1, 60f, "spin request");
     }
 }
