@@ -141,7 +141,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled { get { return enabled && go != null && !destroyed && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -149,7 +148,6 @@ namespace UnityEngine
         internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCo(this, routine); }
         public void StopCoroutine(Coroutine routine) { Host.StopCo(routine); }
-        public void StopAllCoroutines() { Host.StopAll(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -163,7 +161,7 @@ namespace UnityEngine
         public Vector3 position { get { return par == null ? lp : par.position + lp; } set { lp = par == null ? value : value - par.position; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { set { lr = Quaternion.Euler(value); } }
         public Transform parent { get { return par; } set { SetParent(value); } }
         public int childCount { get { lock (Host.Sync) return kids.Count; } }
 

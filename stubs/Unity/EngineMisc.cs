@@ -58,8 +58,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static bool HasKey(string key) { lock (values) return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (values) values.Remove(key); }
         public static void Save() { }
         internal static void Clear() { lock (values) values.Clear(); }
     }

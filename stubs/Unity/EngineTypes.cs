@@ -54,20 +54,6 @@ namespace UnityEngine
                 (float)(cx * cy * sz - sx * sy * cz), (float)(cx * cy * cz + sx * sy * sz));
         }
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double d = 180.0 / Math.PI;
-                double ex = Math.Asin(Math.Clamp(2.0 * (w * x - y * z), -1.0, 1.0)) * d;
-                double ey = Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y)) * d;
-                double ez = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z)) * d;
-                return new Vector3(Deg(ex), Deg(ey), Deg(ez));
-            }
-        }
-
-        static float Deg(double a) { a %= 360.0; return (float)(a < 0 ? a + 360.0 : a); }
-
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp(t, 0f, 1f);

@@ -581,12 +581,6 @@ namespace UnityEngine
             lock (Sync) coroutines.Remove(co);
         }
 
-        internal static void StopAll(MonoBehaviour mb)
-        {
-            foreach (Coroutine co in Snapshot(coroutines))
-                if (co.owner == (object)mb) StopCo(co);
-        }
-
         internal static void StopInactive()
         {
             foreach (Coroutine co in Snapshot(coroutines))

@@ -61,9 +61,8 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         float val;
-        public float minValue { get; set; }
         public float maxValue { get; set; } = 1f;
-        public float value { get { return Mathf.Clamp(val, minValue, maxValue); } set { val = Mathf.Clamp(value, minValue, maxValue); } }
+        public float value { get { return Mathf.Clamp(val, 0f, maxValue); } set { val = Mathf.Clamp(value, 0f, maxValue); } }
     }
 
     public class Scrollbar : Selectable

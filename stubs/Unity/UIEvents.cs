@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { lock (calls) calls.Add(call); }
-        public void RemoveListener(UnityAction call) { lock (calls) calls.Remove(call); }
-        public void RemoveAllListeners() { lock (calls) calls.Clear(); }
 
         public void Invoke()
         {
@@ -28,8 +26,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { lock (calls) calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { lock (calls) calls.Remove(call); }
-        public void RemoveAllListeners() { lock (calls) calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -44,7 +40,7 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() { return isActiveAndEnabled; }
+        public virtual bool IsActive() { return enabled && go != null && !destroyed && go.activeInHierarchy; }
     }
 
     public class EventSystem : UIBehaviour
