@@ -23,17 +23,23 @@ public static partial class Scenes
             ((Button)Field(bet, "BtnAllIn")).onClick.AddListener(table.CallAllInPopupAction);
             PopupButton(popup, "BtnPlus").onClick.AddListener(bet.SelectBtnPlus);
             PopupButton(popup, "BtnMinus").onClick.AddListener(bet.SelectBtnMinus);
-            Text[] ticks = new Text[3];
-            for (int i = 0; i < ticks.Length; i++)
-            {
-                GameObject tick = new GameObject("Tick" + i);
-                tick.transform.SetParent(popup.transform);
-                ticks[i] = tick.AddComponent<Text>();
-            }
-            typeof(BetCallController).GetField("ListMajorTick", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bet, ticks);
+            MajorTicks(popup, bet);
             popup.SetActive(false);
             ((GameObject)Field(table, "TimerPlay")).SetActive(false);
         });
+    }
+
+    /// <summary>The labels of the raise slider's three major ticks.</summary>
+    static void MajorTicks(GameObject popup, BetCallController bet)
+    {
+        Text[] ticks = new Text[3];
+        for (int i = 0; i < ticks.Length; i++)
+        {
+            GameObject tick = new GameObject("Tick" + i);
+            tick.transform.SetParent(popup.transform);
+            ticks[i] = tick.AddComponent<Text>();
+        }
+        typeof(BetCallController).GetField("ListMajorTick", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bet, ticks);
     }
 
     static Button PopupButton(GameObject popup, string name)

@@ -23,7 +23,7 @@ public static partial class Scenes
         Host.RegisterScene("Lieng", () => BetTable<PlayLiengController>("Lieng"));
     }
 
-    /// <summary>A table that bets: XEM BÀI (call or check), Tố (the raise popup: plus, minus, call, all-in), Tố Hết, Úp Bỏ.</summary>
+    /// <summary>A table that bets: XEM BÀI (call or check), Tố (the raise popup: plus, minus, slider ticks, call, all-in), Tố Hết, Úp Bỏ.</summary>
     static C BetTable<C>(string name) where C : BaseGamePlayController<IngamePlayerController>
     {
         C table = Table<C, IngamePlayerController>(name, 5, "BtnXemBai:ViewCardAction", "BtnTo:ToAction", "BtnAllIn:AllInAction", "BtnUpBo:UpboAction");
@@ -38,6 +38,7 @@ public static partial class Scenes
             child.transform.SetParent(popup.transform);
             child.AddComponent<Button>().onClick.AddListener(() => typeof(BetCallController).GetMethod(parts[1]).Invoke(bet, null));
         }
+        MajorTicks(popup, bet);
         popup.SetActive(false);
         return table;
     }

@@ -74,8 +74,9 @@ public class XiToLiengTests
         int[] bot = Cards(Hand(t, 1));
         Assert.True(bot[0] == -1 && bot[1] > 0, "a bot's opened card shows to the table");
 
-        // Tố: the popup's range is capped at 50 stakes, plus moves a fifth of it (10 stakes); the bots call.
+        // Tố: the popup's range is capped at 50 stakes, its ticks mark 10, 25 and 40, plus moves a fifth of it (10 stakes); the bots call.
         Commands.Run("click BtnTo");
+        Assert.True(new[] { 10, 25, 40 }.All(k => Harness.Shows(MPHelper.FormatMoney(k * s))), "the ticks");
         Commands.Run("click BtnPlus");
         Commands.Run("click BtnCall");
         Harness.RunUntil(() => Harness.Shows(MPHelper.FormatGameMoney(11 * s)), 30f, "my bet");
