@@ -9,7 +9,9 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>The scenes whose controller is not in this code: BaseGameController still handles their replies.</summary>
-    static readonly string[] BaseScenes = { "LoginScene", "RoomScene", "Tai Xiu", "LuckySpinScene", "Poker", "Phom", "Bau Cua", "Xoc Dia" };
+    static readonly string[] BaseScenes = { "LoginScene", "RoomScene", "Tai Xiu", "LuckySpinScene" };
+    /// <summary>The tables whose controller is not in this code: the table controller they derive from handles their replies.</summary>
+    static readonly string[] TableScenes = { "Poker", "Phom", "Bau Cua", "Xoc Dia" };
 
     public static void Register()
     {
@@ -29,6 +31,11 @@ public static partial class Scenes
         {
             string scene = name;
             Host.RegisterScene(scene, () => Root<BaseGameController>(new GameObject(scene)));
+        }
+        foreach (string name in TableScenes)
+        {
+            string scene = name;
+            Host.RegisterScene(scene, () => Root<BaseGamePlayController<IngamePlayerController>>(new GameObject(scene)));
         }
         RegisterLobby();
         RegisterShop();

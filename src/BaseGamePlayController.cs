@@ -74,13 +74,19 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
         return table;
     }
 
+    /// <summary>Replays the replies the scene has not replayed itself, such as those of the frame after its Start.</summary>
     IEnumerator FinishLoad()
     {
         yield return null;
         isFinishLoad = true;
+        foreach (IDictionary response in listRespone.ToList())
+        {
+            pasterDataResponse(response);
+        }
+        listRespone.Clear();
     }
 
-    /// <summary>Until the table has loaded, replies wait in listRespone; the scene replays them.</summary>
+    /// <summary>Until the table has loaded, replies wait in listRespone; the scene or FinishLoad replays them.</summary>
     protected override void Update()
     {
         if (isFinishLoad)

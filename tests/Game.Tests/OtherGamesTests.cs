@@ -126,6 +126,10 @@ public class OtherGamesTests
             if (game == 3) Assert.Equal(new long[] { m.OwnerID, 100, 10000 }, new[] { m.pokerComponent.DealerId, m.pokerComponent.MinOnBet, m.pokerComponent.MaxOnBet });
             if (game == 10) Assert.Equal(6, m.BauCuaComponent.ListPot.Count);
             if (game == 17) Assert.Equal(6, m.XocdiaComponent.ListPot.Count);
+            // Once the table has started, the wheel is refused.
+            Host.Frame();
+            Commands.Run("call MinigameComponent.MiniGameAction 5");
+            Harness.RunUntil(() => Harness.Shows("Bạn đang chơi game, vui lòng ra màn hình home để sử dụng tính năng này."), 5f, "the wheel refused at " + game);
         }
         Assert.False(m.IsPlaying);
         Assert.Equal("", m.onHandCard);
