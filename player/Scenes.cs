@@ -32,6 +32,8 @@ public static partial class Scenes
             string scene = name;
             Host.RegisterScene(scene, () => Root<BaseGameController>(new GameObject(scene)));
         }
+        // The room list holds the out-game header as well.
+        Host.RegisterScene("RoomScene", () => Header(Root<BaseGameController>(new GameObject("RoomScene")).gameObject));
         foreach (string name in TableScenes)
         {
             string scene = name;
@@ -65,6 +67,15 @@ public static partial class Scenes
         foreach (string button in hidden)
             ((GameObject)typeof(DialogManager).GetField(button).GetValue(dialog)).SetActive(false);
         return root;
+    }
+
+    /// <summary>The header of an out-game scene (tag "HeaderOutGame"), its unread count inside the unread badge.</summary>
+    static void Header(GameObject root)
+    {
+        GameObject header = new GameObject("HeaderOutGame") { tag = "HeaderOutGame" };
+        header.transform.SetParent(root.transform);
+        HeaderOutGameController controller = header.AddComponent<HeaderOutGameController>();
+        Move(controller, Get<GameObject>(controller, "UnReadMsg"), "TxtUnReadMsg");
     }
 
     internal static T Root<T>(GameObject root) where T : BaseGameController

@@ -15,6 +15,8 @@ public static partial class Scenes
             GameObject list = new GameObject("ScrollGame");
             list.transform.SetParent(root.transform);
             HomeController home = Root<HomeController>(root);
+            // The unread count is shown inside its badge.
+            Move(home, Get<GameObject>(home, "UnReadMsg"), "TxtUnReadMsg");
             typeof(HomeController).GetField("MiniGameTemd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(home, Resources.Load("Prefabs/MiniGame"));
             foreach (string name in LobbyGames)
             {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// LuckySpinScene: its controller is not in this code, so BaseGameController is the root; the wheel
-/// hangs on the background (tag "BG"), where ButtonController's "btnspin" finds it.
+/// hangs on the background (tag "BG"), where ButtonController's "btnspin" finds it; the out-game header.
 /// </summary>
 public static partial class Scenes
 {
@@ -19,6 +19,7 @@ public static partial class Scenes
             spin.transform.SetParent(bg.transform);
             spin.AddComponent<ButtonController>();
             Root<BaseGameController>(root);
+            Header(root);
         });
     }
 }

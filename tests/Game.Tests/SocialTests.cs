@@ -99,12 +99,12 @@ public class SocialTests
     }
 
     [Fact]
-    public void ReadingAMessageSends75AndLowersTheLobbyAndHeaderCounts()
+    public void ReadingAMessageSends75AndLowersTheHeaderAndLobbyCounts()
     {
         Harness.LogIn();
         Assert.Equal(3, BaseGameController.myPlayer.UnreadMsg);
-        GameObject header = new GameObject("Header") { tag = "HeaderOutGame" };
-        header.AddComponent<HeaderOutGameController>();
+        Commands.Run("click XITO");
+        Harness.RunUntilScene("RoomScene");
         Open(GameTagAction.TagMessages);
         Harness.RunUntil(() => Rows("MsgCell").Count == 5, 10f, "the messages");
         List<GameObject> rows = Rows("MsgCell");
@@ -117,14 +117,20 @@ public class SocialTests
         Host.Click(rows[0]);
         Assert.False(Kid(rows[0], "imgNew").activeSelf);
         Assert.Equal(2, BaseGameController.myPlayer.UnreadMsg);
-        Assert.Equal("2", TextOf(Host.FindActive("HomeScene"), "TxtUnReadMsg"));
-        Assert.Equal("2", TextOf(header, "TxtUnReadMsg"));
+        Assert.Equal("2", TextOf(Host.FindActive("UnReadMsg"), "TxtUnReadMsg"));
         Harness.RunUntil(() => Harness.Server.Received(75) == read + 1, 10f, "the read message");
 
-        BaseGameController.myPlayer.UnreadMsg = 0;
-        Host.Click(rows[1]);
+        // In the lobby the count hides with its badge at 0.
+        Commands.Run("call BaseGameController.BackAction");
+        Harness.RunUntilScene("HomeScene");
+        Open(GameTagAction.TagMessages);
+        Harness.RunUntil(() => Rows("MsgCell").Count == 5, 10f, "the messages in the lobby");
+        Host.Click(Rows("MsgCell")[1]);
+        Assert.Equal("1", TextOf(Host.FindActive("UnReadMsg"), "TxtUnReadMsg"));
+        Host.Click(Rows("MsgCell")[2]);
         Assert.Equal(0, BaseGameController.myPlayer.UnreadMsg);
         Assert.Null(Host.FindActive("UnReadMsg"));
+        Assert.Null(Host.FindActive("TxtUnReadMsg"));
     }
 
     [Fact]
