@@ -1,4 +1,4 @@
-// Unity's part for the leaderboard, friends/messages and settings popups: their prefabs and the links their authored objects hold.
+// Unity's part for the leaderboard, friends/messages, settings, event, cash-out, profile and move-money popups: their prefabs and the links their authored objects hold.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -68,6 +68,12 @@ public static partial class Scenes
                 toggle.onValueChanged.AddListener(on => settings.OnToggleChange(toggle));
             }
         }));
+
+        // Their forms are not in this code: each shows the message of its replies.
+        Host.RegisterPrefab("Popups/PopupEvent", () => Popup<EventController>("PopupEvent", popup => { }, popup => { }));
+        Host.RegisterPrefab("Popups/PopupDoiThuong", () => Popup<CashOutController>("PopupDoiThuong", popup => { }, popup => { }));
+        Host.RegisterPrefab("Popups/PopupProfile", () => Popup<ProfileControll>("PopupProfile", popup => { }, popup => { }));
+        Host.RegisterPrefab("Popups/PopupMoveMoney", () => Popup<MoveMoneyController>("PopupMoveMoney", popup => { }, popup => { }));
     }
 
     /// <summary>A popup root with its CanvasManager and a Dialog carrying DialogManager and the popup's script.</summary>

@@ -192,7 +192,8 @@ public class LobbyTests
         Home.OutGameAction((int)GameTagAction.TagFacebookFanpage);
         Harness.RunFor(1.5f);
         Assert.Equal(new[] { "fb://page/000000000000000", "https://www.facebook.com/examplegame/" }, Host.OpenedUrls);
-        var popups = new[] { (GameTagAction.TagMoveMoney, 21), (GameTagAction.TagCashOut, 64), (GameTagAction.TagEvent, 74), (GameTagAction.TagMyProfile, 68) };
+        var popups = new[] { (GameTagAction.TagMoveMoney, 21), (GameTagAction.TagCashOut, 64), (GameTagAction.TagEvent, 74), (GameTagAction.TagMyProfile, 67) };
+        int top = Harness.Server.Received(52);
         foreach (var (tag, reply) in popups)
         {
             Home.OutGameAction((int)tag);
@@ -201,5 +202,8 @@ public class LobbyTests
             Assert.Equal(reply * 1000, BaseGameController.myPlayer.Money);
             Assert.True(Harness.Shows(MPHelper.FormatMoney(reply * 1000)));
         }
+        // The profile reply stays with the profile popup: no leaderboard starts in it and asks for its list.
+        Harness.RunFor(1);
+        Assert.Equal(top, Harness.Server.Received(52));
     }
 }
