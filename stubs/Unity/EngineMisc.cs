@@ -1,6 +1,7 @@
 // Stand-in for plain UnityEngine services and simple components: Application, PlayerPrefs, Debug, Time, assets, attributes.
 using System;
 using System.Collections.Generic;
+using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -15,7 +16,16 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; }
         public static string version { get { return "1.0"; } }
-        public static NetworkReachability internetReachability { get { return Host.Reachability; } }
+
+        /// <summary>The machine's own state (a network interface other than loopback is up), unless a test sets Host.Reachability.</summary>
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                if (Host.Reachability != null) return Host.Reachability.Value;
+                return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+            }
+        }
 
         public static void OpenURL(string url)
         {

@@ -38,7 +38,7 @@ namespace UnityEngine
         public static List<string> OpenedUrls { get; } = new List<string>();
         public static List<string> PlayedClips { get; } = new List<string>();
         public static List<Exception> Errors { get; } = new List<Exception>();
-        public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability? Reachability { get; set; }
 
         public static void RegisterScene(string name, Action build) { lock (Sync) scenes[name] = build; }
         public static void RegisterPrefab(string path, Func<GameObject> build) { lock (Sync) prefabs[path] = build; }
@@ -107,7 +107,7 @@ namespace UnityEngine
                 ActiveScene = "";
                 QuitRequested = false;
                 quitDone = false;
-                Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                Reachability = null;
             }
             Time.timeScale = 1f;
             UnityMainThreadDispatcher.ClearQueue();

@@ -46,6 +46,8 @@ public static class Harness
         Settings.CashOut = false;
         UDPConnection.getInstance().disconnectServer();
         Host.Reset();
+        // The tests do not depend on the machine's network.
+        Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         lock (GlobalData.ListRespone.SyncRoot) GlobalData.ListRespone.Clear();
         GlobalData.newGame = null;
         GlobalData.matchManager = null;
