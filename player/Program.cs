@@ -9,7 +9,8 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Starts the game as Unity would: registers the scene table, loads SplashScene and runs frames in
 /// real time, with console commands between frames. --local-server starts the server stand-in on
-/// loopback and points the settings GAME_SERVER and HTTP_PROXY at it.
+/// loopback and points the settings GAME_SERVER and HTTP_PROXY at it. PlayerPrefs are kept in the
+/// file the setting PLAYER_PREFS names, by default playerprefs.json in the working folder.
 /// </summary>
 public static class Program
 {
@@ -27,6 +28,8 @@ public static class Program
             Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.UdpPort);
             Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + server.HttpPort);
         }
+        string prefs = Environment.GetEnvironmentVariable("PLAYER_PREFS");
+        Host.PlayerPrefsFile = string.IsNullOrEmpty(prefs) ? "playerprefs.json" : prefs;
         Scenes.Register();
         SceneManager.LoadScene("SplashScene");
         Console.WriteLine("commands: " + Commands.Help);

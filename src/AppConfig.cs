@@ -3,8 +3,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Client settings and the server's app config. GetAppConfig and SaveAppConfig keep the settings,
-/// the last login channel and the last config reply in PlayerPrefs.
+/// Client settings and the server's app config. GetAppConfig and SaveAppConfig keep the settings
+/// and the last login channel in PlayerPrefs; the config reply is asked for at each launch.
 /// </summary>
 public class AppConfig
 {
@@ -24,7 +24,6 @@ public class AppConfig
     public int PartnerID = 1;
     public string DeviceId = SystemInfo.deviceUniqueIdentifier;
     public string CapCha = string.Empty;
-    string configData;
 
     public void GetAppConfig()
     {
@@ -33,11 +32,6 @@ public class AppConfig
         Vibrate = PlayerPrefs.GetInt("Vibrate", 1) == 1;
         Invited = PlayerPrefs.GetInt("Invited", 1) == 1;
         LastChanelLogin = PlayerPrefs.GetInt("LastChanelLogin", 0);
-        string saved = PlayerPrefs.GetString("GameConfig", string.Empty);
-        if (saved.Length > 0)
-        {
-            PasterDataConfig((IDictionary)MiniJSON.Json.Deserialize(saved));
-        }
     }
 
     public void SaveAppConfig()
@@ -47,10 +41,6 @@ public class AppConfig
         PlayerPrefs.SetInt("Vibrate", Vibrate ? 1 : 0);
         PlayerPrefs.SetInt("Invited", Invited ? 1 : 0);
         PlayerPrefs.SetInt("LastChanelLogin", LastChanelLogin);
-        if (configData != null)
-        {
-            PlayerPrefs.SetString("GameConfig", configData);
-        }
         PlayerPrefs.Save();
     }
 
@@ -95,6 +85,5 @@ public class AppConfig
             config.percentSafe = gameConFig.percentSafe;
         }
         gameConFig = config;
-        configData = System.Text.Json.JsonSerializer.Serialize(response);
     }
 }

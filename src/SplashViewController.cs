@@ -104,8 +104,8 @@ public class SplashViewController : BaseGameController
         // if appconfig is empty
         if (BaseGameController.appConfig.gameConFig == null)
         {
-            // Without a cached config, the splash waits on the server reply. With one, it goes
-            // straight to login.
+            // Without a config, the splash waits on the server reply. With the one asked for
+            // earlier in this run, it goes straight to login.
             StartCoroutine(WaitForHttpRequest(RequestDataModel.GetAppConfig()));
         }
         else

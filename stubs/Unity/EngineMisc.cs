@@ -1,9 +1,11 @@
 // Stand-in for plain UnityEngine services and simple components: Application, PlayerPrefs, Debug, Time, assets, attributes.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -53,23 +55,35 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
     }
 
+    /// <summary>Kept in Host.PlayerPrefsFile (read at first use, written on Save) as Unity keeps them on disk; in memory when it is null.</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        static readonly object gate = new object();
+        static Dictionary<string, int> values;
 
-        static T Get<T>(string key, T defaultValue)
+        static Dictionary<string, int> Values()
         {
-            lock (values) return values.TryGetValue(key, out object v) && v is T ? (T)v : defaultValue;
+            if (values == null)
+                values = Host.PlayerPrefsFile != null && File.Exists(Host.PlayerPrefsFile)
+                    ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(Host.PlayerPrefsFile))
+                    : new Dictionary<string, int>();
+            return values;
         }
 
-        static void Set(string key, object value) { lock (values) values[key] = value; }
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            lock (gate) return Values().TryGetValue(key, out int v) ? v : defaultValue;
+        }
 
-        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-        public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static void Save() { }
-        internal static void Clear() { lock (values) values.Clear(); }
+        public static void SetInt(string key, int value) { lock (gate) Values()[key] = value; }
+
+        public static void Save()
+        {
+            lock (gate)
+                if (Host.PlayerPrefsFile != null) File.WriteAllText(Host.PlayerPrefsFile, JsonSerializer.Serialize(Values()));
+        }
+
+        internal static void Clear() { lock (gate) values = null; }
     }
 
     public static class Debug

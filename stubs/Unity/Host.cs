@@ -39,6 +39,8 @@ namespace UnityEngine
         public static List<string> PlayedClips { get; } = new List<string>();
         public static List<Exception> Errors { get; } = new List<Exception>();
         public static NetworkReachability? Reachability { get; set; }
+        /// <summary>The file PlayerPrefs are kept in; null keeps them in memory (the tests).</summary>
+        public static string PlayerPrefsFile { get; set; }
 
         public static void RegisterScene(string name, Action build) { lock (Sync) scenes[name] = build; }
         public static void RegisterPrefab(string path, Func<GameObject> build) { lock (Sync) prefabs[path] = build; }

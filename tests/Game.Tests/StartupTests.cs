@@ -17,19 +17,22 @@ public class StartupTests
     }
 
     [Fact]
-    public void SavedConfigGoesStraightOnWithoutAsking()
+    public void SplashAgainGoesStraightOnAndALaunchAfterSavingAsksAgain()
     {
         Harness.Start();
         Harness.RunUntilScene("LoginScene");
         BaseGameController.appConfig.SaveAppConfig();
-        string saved = PlayerPrefs.GetString("GameConfig", "");
-        Harness.Reset();
-        PlayerPrefs.SetString("GameConfig", saved);
         int asked = Harness.Server.Received(50);
+        float start = Time.time;
         SceneManager.LoadScene("SplashScene");
         Harness.RunUntilScene("LoginScene");
         Assert.Equal(asked, Harness.Server.Received(50));
-        Assert.True(Time.time < 1.5f);
+        Assert.True(Time.time - start < 1.5f);
+        // A new launch reads the saved settings, not a config.
+        BaseGameController.appConfig = null;
+        SceneManager.LoadScene("SplashScene");
+        Harness.RunUntilScene("LoginScene");
+        Assert.Equal(asked + 1, Harness.Server.Received(50));
     }
 
     [Fact]
