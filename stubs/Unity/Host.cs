@@ -38,6 +38,7 @@ namespace UnityEngine
         public static List<string> OpenedUrls { get; } = new List<string>();
         public static List<string> PlayedClips { get; } = new List<string>();
         public static List<Exception> Errors { get; } = new List<Exception>();
+        /// <summary>What Application.internetReachability gives, when a test sets it; null gives the machine's own state.</summary>
         public static NetworkReachability? Reachability { get; set; }
         /// <summary>The file PlayerPrefs are kept in; null keeps them in memory (the tests).</summary>
         public static string PlayerPrefsFile { get; set; }
