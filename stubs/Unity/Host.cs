@@ -38,7 +38,10 @@ namespace UnityEngine
         public static List<string> OpenedUrls { get; } = new List<string>();
         public static List<string> PlayedClips { get; } = new List<string>();
         public static List<Exception> Errors { get; } = new List<Exception>();
-        public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// <summary>What Application.internetReachability gives, when a test sets it; null gives the machine's own state.</summary>
+        public static NetworkReachability? Reachability { get; set; }
+        /// <summary>The file PlayerPrefs are kept in; null keeps them in memory (the tests).</summary>
+        public static string PlayerPrefsFile { get; set; }
 
         public static void RegisterScene(string name, Action build) { lock (Sync) scenes[name] = build; }
         public static void RegisterPrefab(string path, Func<GameObject> build) { lock (Sync) prefabs[path] = build; }
@@ -107,7 +110,7 @@ namespace UnityEngine
                 ActiveScene = "";
                 QuitRequested = false;
                 quitDone = false;
-                Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                Reachability = null;
             }
             Time.timeScale = 1f;
             UnityMainThreadDispatcher.ClearQueue();
@@ -579,12 +582,6 @@ namespace UnityEngine
             if (co == null) return;
             co.done = true;
             lock (Sync) coroutines.Remove(co);
-        }
-
-        internal static void StopAll(MonoBehaviour mb)
-        {
-            foreach (Coroutine co in Snapshot(coroutines))
-                if (co.owner == (object)mb) StopCo(co);
         }
 
         internal static void StopInactive()
