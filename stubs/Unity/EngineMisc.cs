@@ -55,7 +55,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
     }
 
-    /// <summary>Kept in Host.PlayerPrefsFile (read at first use, written on Save) as Unity keeps them on disk; in memory when it is null.</summary>
+    /// <summary>Kept in Host.PlayerPrefsFile (read at first use, written on Save and at quit) as Unity keeps them on disk; in memory when it is null.</summary>
     public static class PlayerPrefs
     {
         static readonly object gate = new object();

@@ -127,6 +127,7 @@ namespace UnityEngine
             quitDone = true;
             foreach (MonoBehaviour mb in Snapshot(behaviours))
                 if (!mb.destroyed && !mb.go.asset) Call(mb, "OnApplicationQuit");
+            PlayerPrefs.Save(); // as Unity writes them when the application quits
         }
 
         public static List<GameObject> AllObjects()

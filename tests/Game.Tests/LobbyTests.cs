@@ -205,5 +205,9 @@ public class LobbyTests
         // The profile reply stays with the profile popup: no leaderboard starts in it and asks for its list.
         Harness.RunFor(1);
         Assert.Equal(top, Harness.Server.Received(52));
+        // Another player's profile carries that player's balance, not this one's.
+        Push("{\"0\":67,\"9\":1,\"2\":\"other\",\"3\":" + (BaseGameController.myPlayer.Uid + 1) + ",\"5\":50000000}");
+        Harness.RunUntil(() => Harness.Shows("other"), 5f, "the other profile");
+        Assert.Equal(67000, BaseGameController.myPlayer.Money);
     }
 }
