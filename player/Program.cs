@@ -68,7 +68,7 @@ public static class Program
                 {
                     Console.WriteLine("error: " + (e.InnerException ?? e).Message);
                 }
-                continue;
+                // A frame follows each command, as one follows each tap: what it opened has started.
             }
             Host.Frame();
             frames++;
