@@ -8,8 +8,8 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-    /// <summary>The scenes whose controller is not in this code: BaseGameController still handles their replies.</summary>
-    static readonly string[] BaseScenes = { "LoginScene", "RoomScene", "Tai Xiu", "LuckySpinScene" };
+    /// <summary>The scenes whose controller is not in this code: BaseGameController still handles their replies (RoomScene and LuckySpinScene, which hold more, are built on their own).</summary>
+    static readonly string[] BaseScenes = { "LoginScene", "Tai Xiu" };
     /// <summary>The tables whose controller is not in this code: the table controller they derive from handles their replies.</summary>
     static readonly string[] TableScenes = { "Poker", "Phom", "Bau Cua", "Xoc Dia" };
 
