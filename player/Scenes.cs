@@ -69,13 +69,14 @@ public static partial class Scenes
         return root;
     }
 
-    /// <summary>The header of an out-game scene (tag "HeaderOutGame"), its unread count inside the unread badge.</summary>
+    /// <summary>The header of an out-game scene (tag "HeaderOutGame"), its unread count inside the unread badge, hidden until Start finds unread messages.</summary>
     static void Header(GameObject root)
     {
         GameObject header = new GameObject("HeaderOutGame") { tag = "HeaderOutGame" };
         header.transform.SetParent(root.transform);
         HeaderOutGameController controller = header.AddComponent<HeaderOutGameController>();
         Move(controller, Get<GameObject>(controller, "UnReadMsg"), "TxtUnReadMsg");
+        Get<GameObject>(controller, "UnReadMsg").SetActive(false);
     }
 
     internal static T Root<T>(GameObject root) where T : BaseGameController

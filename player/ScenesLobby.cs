@@ -15,8 +15,9 @@ public static partial class Scenes
             GameObject list = new GameObject("ScrollGame");
             list.transform.SetParent(root.transform);
             HomeController home = Root<HomeController>(root);
-            // The unread count is shown inside its badge.
+            // The unread count is shown inside its badge, hidden until Start finds unread messages.
             Move(home, Get<GameObject>(home, "UnReadMsg"), "TxtUnReadMsg");
+            Get<GameObject>(home, "UnReadMsg").SetActive(false);
             typeof(HomeController).GetField("MiniGameTemd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(home, Resources.Load("Prefabs/MiniGame"));
             foreach (string name in LobbyGames)
             {

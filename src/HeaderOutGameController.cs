@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The header of the out-game screens (tag "HeaderOutGame"): its unread message mark.
+/// The header of the out-game screens (tag "HeaderOutGame"): its unread message mark, shown from the start of its scene.
 /// </summary>
 public class HeaderOutGameController : MonoBehaviour
 {
@@ -10,6 +10,11 @@ public class HeaderOutGameController : MonoBehaviour
     GameObject UnReadMsg = null;
     [SerializeField]
     Text TxtUnReadMsg = null;
+
+    void Start()
+    {
+        updateUnReadMsg();
+    }
 
     public void updateUnReadMsg()
     {

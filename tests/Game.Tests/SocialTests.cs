@@ -105,6 +105,7 @@ public class SocialTests
         Assert.Equal(3, BaseGameController.myPlayer.UnreadMsg);
         Commands.Run("click XITO");
         Harness.RunUntilScene("RoomScene");
+        Assert.Equal("3", TextOf(Host.FindActive("UnReadMsg"), "TxtUnReadMsg"));
         Open(GameTagAction.TagMessages);
         Harness.RunUntil(() => Rows("MsgCell").Count == 5, 10f, "the messages");
         List<GameObject> rows = Rows("MsgCell");
@@ -131,6 +132,13 @@ public class SocialTests
         Assert.Equal(0, BaseGameController.myPlayer.UnreadMsg);
         Assert.Null(Host.FindActive("UnReadMsg"));
         Assert.Null(Host.FindActive("TxtUnReadMsg"));
+        // With none unread, neither badge shows when its scene starts.
+        Commands.Run("click XITO");
+        Harness.RunUntilScene("RoomScene");
+        Assert.Null(Host.FindActive("UnReadMsg"));
+        Commands.Run("call BaseGameController.BackAction");
+        Harness.RunUntilScene("HomeScene");
+        Assert.Null(Host.FindActive("UnReadMsg"));
     }
 
     [Fact]
