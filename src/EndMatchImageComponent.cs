@@ -21,6 +21,6 @@ public class EndMatchImageComponent : MonoBehaviour
             updateIcon(string.Empty);
             return;
         }
-        transform.parent.GetComponent<BacayPlayControler>().updateTypeEndMatch(winMoney > 0 ? BacayPlayControler.WIN : BacayPlayControler.LOSE);
+        GetComponentInParent<BacayPlayControler>().updateTypeEndMatch(winMoney > 0 ? BacayPlayControler.WIN : BacayPlayControler.LOSE);
     }
 }

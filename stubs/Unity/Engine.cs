@@ -136,6 +136,17 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+
+        /// <summary>The first T on this object or up its parents; none is added.</summary>
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.par)
+            {
+                Component c = t.go.Find(typeof(T));
+                if (c != null) return (T)(object)c;
+            }
+            return default(T);
+        }
     }
 
     public class Behaviour : Component

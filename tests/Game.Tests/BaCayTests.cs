@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -161,5 +162,21 @@ public class BaCayTests : IDisposable
         seat.EndgameBacayStatus(new BacayEndModel { Uid = uid, WinMoney = won, Point = "7 điểm" }, 1, countWin, 3);
         Assert.Equal(icon, seat.EndGame.GetComponent<Image>().sprite.name);
         Assert.Equal("7", seat.Point.GetComponentInChildren<Text>().text);
+    }
+
+    [Theory]
+    [InlineData(500, "thang")]
+    [InlineData(-500, "thua")]
+    [InlineData(0, null)]
+    public void EndIconFromTheAmountAloneIsTheSeatsOwn(long won, string icon)
+    {
+        Harness.Reset();
+        SceneManager.LoadScene("Ba Cay");
+        Host.Frame();
+        BacayPlayControler seat = Table.ListPlayerUI[0].GetComponent<BacayPlayControler>();
+        seat.EndgameBacayStatus(new BacayEndModel { WinMoney = won, Point = "7 điểm" });
+        Image image = seat.EndGame.GetComponent<Image>();
+        Assert.Equal(icon, image.enabled ? image.sprite.name : null);
+        Assert.Single(seat.GetComponentsInChildren<BacayPlayControler>());
     }
 }
