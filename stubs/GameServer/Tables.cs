@@ -7,7 +7,7 @@ using System.Net;
 public partial class GameServer
 {
     public const long DefaultStake = 100;
-    /// <summary>The ms from the end of a hand to the kick of a player out of money: the client shows the end for 4 s.</summary>
+    /// <summary>The ms from the end of a hand to the 6 of a player who leaves with it (out of money, or gone during it): the client shows the end for 4 s.</summary>
     public const int KickPause = 4500;
 
     /// <summary>A new table of each game; each game's part adds its own (RegisterBaCay, ...).</summary>
@@ -103,9 +103,10 @@ public partial class GameServer
             Seat held = table.Find(r.User.Uid);
             if (held != null)
             {
-                // Back to a table the player sits at (a rejoin): the table as it is, hand included.
+                // Back to a table the player sits at (a rejoin): the table as it is, hand included, and the seat no longer leaves at its end.
                 if (TableOf(r.User) != table) LeaveTable(r.User);
                 held.Ep = r.From;
+                held.Leaving = false;
                 return table.JoinReply(held);
             }
             if (table.Seats.Count >= table.Capacity) return Reply(r, 0, "Bàn chơi đã đủ người.");
@@ -337,7 +338,7 @@ public partial class GameServer
         /// <summary>
         /// After the end message: every player waits for the next Ready (bots are ready), those who
         /// quit during the hand leave, and a user whose balance is below the stake leaves and is
-        /// kicked once the client has shown the end (KickPause).
+        /// kicked; the clients hear of both once they have shown the end (KickPause).
         /// </summary>
         public void Finish()
         {
@@ -345,13 +346,13 @@ public partial class GameServer
             foreach (Seat s in Seats.ToList())
             {
                 s.Ready = s.Bot || s.Uid == Owner;
-                if (s.Leaving) Leave(s);
+                if (s.Leaving) Leave(s, KickPause);
                 else if (!s.Bot && s.Money < Stake)
                 {
                     Dictionary<string, object> kick = Msg(6);
                     kick["3"] = s.Uid;
                     kick["b"] = 1;
-                    Leave(s);
+                    Leave(s, KickPause);
                     System.Threading.Tasks.Task.Delay(KickPause).ContinueWith(_ =>
                     {
                         lock (Server.gate)
@@ -363,8 +364,8 @@ public partial class GameServer
             }
         }
 
-        /// <summary>Takes the player off the table; the others get 6 with the owner after that.</summary>
-        public void Leave(Seat s)
+        /// <summary>Takes the player off the table; the others get 6 with the owner after that, pause ms later unless the player has sat down there again.</summary>
+        public void Leave(Seat s, int pause = 0)
         {
             Seats.Remove(s);
             if (Owner == s.Uid)
@@ -377,7 +378,18 @@ public partial class GameServer
             left["3"] = s.Uid;
             left["a"] = Owner;
             left["z"] = Owner; // Ba Cây: the dealer after that
-            SendAll(left);
+            if (pause == 0)
+            {
+                SendAll(left);
+                return;
+            }
+            System.Threading.Tasks.Task.Delay(pause).ContinueWith(_ =>
+            {
+                lock (Server.gate)
+                {
+                    if (Find(s.Uid) == null) SendAll(left);
+                }
+            });
         }
 
         /// <summary>A shuffled deck of the 52 card values.</summary>

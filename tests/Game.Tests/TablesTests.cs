@@ -160,22 +160,48 @@ public class TablesTests
     }
 
     [Fact]
-    public void JoiningAnotherTableDuringAHandLeavesAtItsEnd()
+    public void APlayerWhoJoinsAnotherTableDuringAHandIsInItsEndThenHerSeatEmpties()
+    {
+        using TableClient ann = new TableClient();
+        long stake = NewStake();
+        HandWith(ann, stake);
+        GameObject annSeat = Table.GetPlayerByUid(ann.Uid).PlayerUI;
+        long money = BaseGameController.myPlayer.Money;
+        ann.OwnTable(12, NewStake());
+        // Her seat plays as a bot does and passes, so this player leads each round and plays the hand out.
+        for (int left = 13; left > 0; left--)
+        {
+            Harness.RunUntil(() => Table.curTurnId == Me.Uid && Cards(Me).Length == left, 30, "my turn");
+            Select(Cards(Me)[0]);
+            Commands.Run("click BtnDanh");
+        }
+        Harness.RunUntil(() => !Table.IsPlaying, 30, "the end");
+        Assert.Equal(money + 3 * stake, BaseGameController.myPlayer.Money);
+        Harness.RunUntil(() => Table.GetPlayerByUid(ann.Uid) == null && !annSeat.GetComponent<IngamePlayerController>().UserUI.activeSelf, 600, "her seat emptied");
+    }
+
+    [Fact]
+    public void BackAtTheTableLeftDuringAHandTheSeatStaysAfterIt()
     {
         using TableClient ann = new TableClient();
         HandWith(ann, NewStake());
-        int me = BaseGameController.myPlayer.Uid;
+        string table = Table.Match_id;
         Commands.Run("send QuickPlayGame true x 12 " + NewStake());
         Harness.RunUntilScene("SamLocScene");
-        // The seat left behind plays as a bot does (it leads its lowest card, then passes): ann plays her cards out.
-        while (ann.Cards.Count > 0)
-        {
-            ann.Wait(4, m => m.ContainsKey("b") && m["b"].GetInt32() == ann.Uid);
-            ann.Play(ann.Cards.Last());
-        }
-        Assert.Contains(ann.Wait(5)["e"].EnumerateArray(), p => p.GetProperty("3").GetInt32() == me && p.GetProperty("f").GetInt32() == 1);
-        ann.Wait(6, m => m["3"].GetInt32() == me);
-        Harness.RunFor(1);
+        Commands.Run("send JoinGame false " + table + " 8");
+        Harness.RunUntilScene("PlayTienlenScene");
+        // Away, the seat led its lowest card as a bot does; it is back with the rest.
+        Harness.RunUntil(() => Table.IsPlaying && Me != null && Me.PlayerUI != null && Cards(Me).Length == 12, 30, "the hand");
+        ann.Wait(4, m => m.ContainsKey("b") && m["b"].GetInt32() == ann.Uid);
+        ann.Play(ann.Cards.Last());
+        Harness.RunUntil(() => Table.curTurnId == Me.Uid, 30, "my turn");
+        Commands.Run("click BtnBoLuot");
+        ann.Wait(4, m => m["b"].GetInt32() == ann.Uid && m.ContainsKey("f"));
+        ann.Play(ann.Cards.ToArray());
+        Harness.RunUntil(() => !Table.IsPlaying, 30, "the end");
+        Harness.RunFor(6);
+        Assert.Equal("PlayTienlenScene", Host.ActiveScene);
+        Assert.NotNull(Me);
     }
 
     [Fact]
