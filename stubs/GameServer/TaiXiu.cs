@@ -27,7 +27,6 @@ public partial class GameServer
     readonly Dictionary<IPEndPoint, User> txPlayers = new Dictionary<IPEndPoint, User>();
     readonly List<TxBet> txBets = new List<TxBet>(); // the latest bet last
     readonly List<int> txHistory = new List<int>();
-    readonly Dictionary<int, int> txResults = new Dictionary<int, int>(); // round: 1 Tài, 2 Xỉu
     readonly Dictionary<long, List<Dictionary<string, object>>> txRecords = new Dictionary<long, List<Dictionary<string, object>>>();
     readonly Dictionary<User, long> txWins = new Dictionary<User, long>();
     readonly Random txRandom = new Random();
@@ -153,7 +152,6 @@ public partial class GameServer
         }
         txHistory.Add(result);
         if (txHistory.Count > 20) txHistory.RemoveAt(0);
-        txResults[txRound] = result;
         // The end reaches those who bet even when they have closed the popup (left the room): the lobby takes the balance from it.
         TxPush(u => new Dictionary<string, object> { { "0", 91 }, { "a", string.Join("#", dice) }, { "b", result }, { "c", won.GetValueOrDefault(u) }, { "5", u.Balance } }, won.Keys);
     }
@@ -180,12 +178,11 @@ public partial class GameServer
         return d;
     }
 
-    /// <summary>48: the round the match id names; "a" its result (1 Tài, 2 Xỉu) once it has one.</summary>
+    /// <summary>48: "a" the latest result (1 Tài, 2 Xỉu), once there is one. The popup keeps the match id of its join, so it names only the room.</summary>
     Dictionary<string, object> TxMatchInfo(Request r)
     {
-        int round, result;
         Dictionary<string, object> d = Reply(r, 1);
-        if (int.TryParse(r.Str("8").Substring(TxRoom.Length), out round) && txResults.TryGetValue(round, out result)) d["a"] = result;
+        if (txHistory.Count > 0) d["a"] = txHistory[txHistory.Count - 1];
         return d;
     }
 

@@ -201,9 +201,13 @@ public class TaiXiuTests : IDisposable
         Assert.Equal(Start + 1000, BaseGameController.myPlayer.Money);
         NextRound();
         Assert.Equal("#" + (round + 1), Text("MatchID"));
-        // The new round asks about the round joined (48) and highlights its win again.
+        // Each new round asks for the latest result (48) and highlights its win again, though the popup still names the round joined.
         Wait(() => Host.FindActive("WinTai").GetComponent<Animator>().enabled, "the last win again");
         Assert.False(Host.FindActive("WinXiu").GetComponent<Animator>().enabled);
+        Server.TaiXiuDice = new[] { 1, 2, 3 };
+        NextRound();
+        Wait(() => Host.FindActive("WinXiu").GetComponent<Animator>().enabled, "the latest win");
+        Assert.False(Host.FindActive("WinTai").GetComponent<Animator>().enabled);
     }
 
     [Fact]
