@@ -92,7 +92,7 @@ public partial class GameServer
                 Send(r.From, made);
                 // The client changes scene on 58 and could drop pushes that come at once.
                 CardTable fill = table;
-                System.Threading.Tasks.Task.Delay(300).ContinueWith(_ => { lock (gate) FillWithBots(fill, 2); });
+                fill.After(300, () => FillWithBots(fill, 2));
                 return null;
             }
         }
@@ -319,17 +319,20 @@ public partial class GameServer
         /// <summary>The moves of the seats the table plays (Seat.Auto) while it is their turn.</summary>
         public virtual void BotsMove() { }
 
+        /// <summary>Runs the step ms later, under the server's lock.</summary>
+        public void After(int ms, Action step)
+        {
+            System.Threading.Tasks.Task.Delay(Math.Max(ms, 0)).ContinueWith(_ =>
+            {
+                lock (Server.gate) step();
+            });
+        }
+
         /// <summary>Runs the step later, unless the hand has ended or another has begun.</summary>
         public void Later(int ms, Action step)
         {
             int hand = MatchNumb;
-            System.Threading.Tasks.Task.Delay(Math.Max(ms, 0)).ContinueWith(_ =>
-            {
-                lock (Server.gate)
-                {
-                    if (Playing && MatchNumb == hand) step();
-                }
-            });
+            After(ms, () => { if (Playing && MatchNumb == hand) step(); });
         }
 
         /// <summary>An in-hand request; a refusal, or null when the table sent its messages.</summary>
@@ -353,13 +356,7 @@ public partial class GameServer
                     kick["3"] = s.Uid;
                     kick["b"] = 1;
                     Leave(s, KickPause);
-                    System.Threading.Tasks.Task.Delay(KickPause).ContinueWith(_ =>
-                    {
-                        lock (Server.gate)
-                        {
-                            if (Server.TableOf(s.User) == null) Send(s, kick);
-                        }
-                    });
+                    After(KickPause, () => { if (Server.TableOf(s.User) == null) Send(s, kick); });
                 }
             }
         }
@@ -383,13 +380,7 @@ public partial class GameServer
                 SendAll(left);
                 return;
             }
-            System.Threading.Tasks.Task.Delay(pause).ContinueWith(_ =>
-            {
-                lock (Server.gate)
-                {
-                    if (Find(s.Uid) == null) SendAll(left);
-                }
-            });
+            After(pause, () => { if (Find(s.Uid) == null) SendAll(left); });
         }
 
         /// <summary>A shuffled deck of the 52 card values.</summary>
