@@ -91,7 +91,8 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
 			break;
 		case BacayStatus.DatCuoc:
 			
-			if (myPlay.Owner) {
+			// A player who watches without a seat (not in the list) is neither dealer nor bettor.
+			if (myPlay != null && myPlay.Owner) {
 
 				{
 					BtnTo.SetActive (false);
@@ -104,7 +105,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
 					{
 						this.MatchStatus.text = "Bắt đầu đặt cược.";
 
-						BtnTo.SetActive (!myPlay.IsObserve);
+						BtnTo.SetActive (myPlay != null && !myPlay.IsObserve);
 						BtnTo.GetComponent<Button> ().interactable = true;
 					}
 				}
@@ -113,7 +114,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
 
 		case BacayStatus.LatBai:
 			
-			if (myPlay.Owner) {
+			if (myPlay != null && myPlay.Owner) {
 				this.MatchStatus.text = "Chia bài chờ kết quả.";
 			} else {
 				this.MatchStatus.text = "Chờ so bài với chương.";

@@ -92,16 +92,16 @@ public class BetCallController : MonoBehaviour
 		MatchMinbet = matchMinbet;
 		SliderBet.value = 0;
 
-		// The range is capped at 50 times the match minimum bet. With min 100, max 10000 and
-		// matchMinbet 100, the range is 5000, not 9900.
+		// The range is capped at Numb (50 unless setMaxNumb changed it) times the match minimum
+		// bet. With min 100, max 10000 and matchMinbet 100, the range is 5000, not 9900.
 		long total = maxbet - minbet;
-        if (total < 50 * matchMinbet)
+        if (total < Numb * matchMinbet)
         {
             MaxBet = total;
         }
         else
         {
-            MaxBet = 50 * matchMinbet;
+            MaxBet = Numb * matchMinbet;
         }
 		Curbet = MinBet;
 		BetText.GetComponent<BetViewComponent>().UpdateBetMoney(Curbet);

@@ -55,7 +55,9 @@ public class HistoryTXController : MonoBehaviour
         switch (_s_cmd)
         {
             case 95:
-                Task.Run(() =>
+                // On the main thread, so a reply never refills the list while
+                // UpdateUIListHistory sorts or reads it.
+                UnityMainThreadDispatcher.Instance().Enqueue(() =>
                 {
                     IList _resData = (IList)response["f"];
                     // Each reply replaces the whole list instead of appending to it.
@@ -74,7 +76,7 @@ public class HistoryTXController : MonoBehaviour
                         StartCoroutine(UpdateUIListHistory());
                     });
 
-                }, 0);
+                });
 
                 break;
             default:

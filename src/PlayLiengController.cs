@@ -230,10 +230,10 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
 	{
 		XiToTurnModel _turnModel = new XiToTurnModel();
 		_turnModel.PasterData(response);
-		// Action 1 only redraws this player's own cards from the turn data; pot, turn and buttons
-		// stay as they were.
+		// Action 1 only redraws this player's own cards from the turn data, on the main thread;
+		// pot, turn and buttons stay as they were.
 		if(_turnModel.action == 1){
-			RedrawLostCard(_turnModel);
+			UnityMainThreadDispatcher.Instance().Enqueue(() => RedrawLostCard(_turnModel));
 			return;
 		}
 		UserModel _curPlayer = _MatchManager.GetPlayerByUid(_turnModel.CurID);

@@ -366,9 +366,9 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
 
 			if (_turnModel.isGiveUp) {
 				MPSoundManager.getInstance().PlaySound ("fold");
-				// Assumes the id that passed is known; currPlayerTurn is not null-checked here as
-				// it is above.
-				currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().UpdateBetStatus(5);
+				// A pass by a player no longer seated shows on no seat.
+				if (currPlayerTurn != null)
+					currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().UpdateBetStatus(5);
 			}
 
             if (_turnModel.isNewRound) {
@@ -466,9 +466,9 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
                     myPlayer.IsOutGame = _userModel.IsOutGame;
                 }
 
-                // Coins fly from each loser to the winner; both loops assume the winner and every
-                // result uid are seated.
-                if (_userModel.Uid != _endModel.uidWin) {
+                // Coins fly from each loser to the winner, when the winner is still seated; both
+                // loops assume every result uid is seated.
+                if (_userModel.Uid != _endModel.uidWin && winPlayer != null) {
                     BaseGameController.ShowCoin(_userModel.PlayerUI.transform.root.gameObject, _userModel.PlayerUI, winPlayer.PlayerUI, new Vector3(30.0f, 70.0f, 0.0f));
                 }
                 
@@ -514,7 +514,7 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
                     myPlayer.IsOutGame = _userModel.IsOutGame;
                 }
 
-                if (_userModel.Uid != _endModel.uidWin) {
+                if (_userModel.Uid != _endModel.uidWin && winPlayer != null) {
                     BaseGameController.ShowCoin(_userModel.PlayerUI.transform.root.gameObject, _userModel.PlayerUI, winPlayer.PlayerUI, new Vector3(30.0f, 70.0f, 0.0f));
                 }
 

@@ -604,12 +604,15 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                             if (isNewRound)
                             {
                                 XiToNewRound(response);
-                                // The reveal dialog is closed when a new round starts, in case the
-                                // local player never picked a card.
-                                if (SelectCard.activeSelf)
+                                // The reveal dialog is closed, on the main thread, when a new round
+                                // starts, in case the local player never picked a card.
+                                UnityMainThreadDispatcher.Instance().Enqueue(() =>
                                 {
-                                    SelectCard.SetActive(false);
-                                }
+                                    if (SelectCard.activeSelf)
+                                    {
+                                        SelectCard.SetActive(false);
+                                    }
+                                });
                             }
                             else
                             {

@@ -183,8 +183,8 @@ public class PotBetController  : MonoBehaviour {
 			MPSoundManager.getInstance ().PlaySound ("onActAllIn");
 			for (int i = 0 ;i < ListChips.Count;i++){
 				GameObject chipMove = ListChips [i];
-				// Relative offset from the chip to the dealer, in world space.
-				TweenPosition tween = TweenPosition.Begin (chipMove, 1.0f, Dealder.GetComponent<RectTransform>().position - chipMove.transform.position);
+				// The dealer's place in the chip's parent space, where the tween moves the chip.
+				TweenPosition tween = TweenPosition.Begin (chipMove, 1.0f, chipMove.transform.parent.InverseTransformPoint (Dealder.GetComponent<RectTransform>().position));
 				// Clears finish callbacks so the timed Destroy alone disposes of the chip.
 				tween.onFinished.Clear();
 				Destroy (chipMove, 1.0f);

@@ -126,8 +126,11 @@ public class SamLocController : BaseGamePlayController<IngamePlayerController>
 			// samCallId above zero means someone had already declared before the rejoin.
 			if (_MatchManager.TienLenComponent.samCallId > 0) {
 				UserModel _samCallPlayer = _MatchManager.GetPlayerByUid (_MatchManager.TienLenComponent.samCallId);
-				BaoSamText.SetActive (true);
-				TxtBaoSam.text = "Người chơi " + _samCallPlayer.UserName + " đã báo sâm";
+				// Shown only while the player who declared is still in the list.
+				if (_samCallPlayer != null) {
+					BaoSamText.SetActive (true);
+					TxtBaoSam.text = "Người chơi " + _samCallPlayer.UserName + " đã báo sâm";
+				}
 			}
 		}
 
@@ -480,8 +483,8 @@ public class SamLocController : BaseGamePlayController<IngamePlayerController>
 		// TIENLEN CODE
 		if (_turnModel.isGiveUp == true) {
 			MPSoundManager.getInstance().PlaySound("fold");
-			// currPlayerTurn is dereferenced here without the null check used above.
-			if(currPlayerTurn.SamAlert == false){
+			// A pass by a player no longer in the list shows on no seat.
+			if(currPlayerTurn != null && currPlayerTurn.SamAlert == false){
 				currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().UpdateBetStatus(5);
 			}
 		}
@@ -543,9 +546,8 @@ public class SamLocController : BaseGamePlayController<IngamePlayerController>
 				BaseGameController.myPlayer.IsOutGame = _userModel.IsOutGame;
 			}
 			// show animation flying coin
-			if(_userModel.Uid != _endModel.uidWin){
-				// Every loser's coins fly to the winner; this relies on the winner being in the
-				// player list.
+			if(_userModel.Uid != _endModel.uidWin && winPlayer != null){
+				// Every loser's coins fly to the winner, when the winner is still in the player list.
 				BaseGameController.ShowCoin (_userModel.PlayerUI.transform.root.gameObject, _userModel.PlayerUI, winPlayer.PlayerUI, new Vector3(30, 70, 0));
 			}
 			MPHelper.DebugLog ("cards: " + _endResult.cards);

@@ -76,10 +76,11 @@ public class XiNgau : MonoBehaviour
         {
             x += speedX * Time.deltaTime;
         }
-        else
+        else if (rotXZ || rotXZ_2)
         {
-            // Whichever value reaches its target first stops all paths, so axes with larger deltas
-            // may stop short of their targets.
+            // Whichever value of the running path reaches its target first stops all paths, so
+            // axes with larger deltas may stop short of their targets. An axis the path does not
+            // turn about (X for the Y-Z paths, Y for the X-Z ones) stops nothing.
             end();
         }
 
@@ -87,7 +88,7 @@ public class XiNgau : MonoBehaviour
         {
             y += speedY * Time.deltaTime;
         }
-        else
+        else if (rotYZ || rotYZ_2)
         {
             end();
         }

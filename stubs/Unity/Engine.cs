@@ -170,6 +170,8 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Vector3 position { get { return par == null ? lp : par.position + lp; } set { lp = par == null ? value : value - par.position; } }
+        // Positions here carry no rotation or scale, so a world point is this one's local offset from it.
+        public Vector3 InverseTransformPoint(Vector3 world) { return world - position; }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localEulerAngles { set { lr = Quaternion.Euler(value); } }

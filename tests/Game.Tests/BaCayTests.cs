@@ -131,6 +131,16 @@ public class BaCayTests : IDisposable
         Harness.RunUntilScene("RoomScene");
     }
 
+    [Fact]
+    public void WatchingARevealWithoutASeatShowsThePhase()
+    {
+        Harness.LogIn();
+        LobbyTests.Push("{'0':59,'9':1,'v':1,'8':'199','c':100,'d':6,'e':1,'f':1,'b':1,'a':7,'m':1,'t':[{'3':7,'4':'Bot','5':5000}]}".Replace('\'', '"'));
+        Harness.RunUntilScene("Ba Cay");
+        Wait(() => Harness.Shows("Chờ so bài với chương."), "the reveal");
+        Assert.Null(Host.FindActive("BtnTo"));
+    }
+
     [Theory]
     [InlineData(10000, 5100, "1,000", "2,500", "4,000")] // 9,900 above the stake, capped at 50 stakes
     [InlineData(1100, 1100, "200", "500", "800")]

@@ -59,10 +59,13 @@ public class OtherGamesTests
         PotBetController pot = new GameObject("pot").AddComponent<PotBetController>();
         pot.PotId = 1;
         pot.BetArea.GetComponent<RectTransform>().sizeDelta = new Vector2(228, 128);
+        pot.transform.position = new Vector3(100, 50, 0);
+        pot.BetArea.transform.localPosition = new Vector3(-200, 0, 0);
         string[] Shown() => new[] { pot.Playermoney.text, pot.TotalMoney.text };
         GameObject Bet(UserModel who, long money)
         {
             ChipMoveController chip = new GameObject("chip").AddComponent<ChipMoveController>();
+            chip.transform.SetParent(pot.transform);
             chip.moveChipFromPointToPoint(new Vector3(-300, -200, 0), pot.GetRandomChipPos(), who.Uid);
             chip.Money = money;
             pot.ListChips.Add(chip.gameObject);
@@ -75,7 +78,7 @@ public class OtherGamesTests
         Harness.RunFor(0.6f);
         Assert.Equal(new[] { "200", "700" }, Shown());
         Vector3 spot = pot.ListChips[0].transform.localPosition;
-        Assert.True(Math.Abs(spot.x) <= 100 && Math.Abs(spot.y) <= 50);
+        Assert.True(Math.Abs(spot.x + 200) <= 100 && Math.Abs(spot.y) <= 50);
         pot.userDoubleBet(me);
         Assert.Equal(new[] { "400", "900", "800" }, Shown().Append(me.PlayerUI.GetComponent<PlayerController>().Money.text));
         pot.userCancelBet(other);
@@ -84,8 +87,13 @@ public class OtherGamesTests
         Harness.RunFor(0.45f);
         Assert.True(back.transform.localPosition.x < -250);
         GameObject[] chips = pot.ListChips.ToArray();
-        pot.showResultMatch(false, new GameObject("dealer"));
-        Harness.RunFor(1.1f);
+        GameObject dealer = new GameObject("dealer");
+        dealer.transform.position = new Vector3(0, 300, 0);
+        pot.showResultMatch(false, dealer);
+        Harness.RunFor(0.9f);
+        // Nine tenths of the way to the dealer.
+        Assert.All(chips, c => Assert.True(Math.Abs(c.transform.position.x) < 50 && Math.Abs(c.transform.position.y - 300) < 50));
+        Harness.RunFor(0.2f);
         Assert.Equal(3, chips.Length);
         Assert.All(chips, c => Assert.False(c));
         Assert.Equal(new[] { "0", "0" }, Shown());

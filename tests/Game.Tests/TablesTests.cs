@@ -98,6 +98,9 @@ public class TablesTests
         Select(Cards(Me).Last());
         Commands.Run("click BtnDanh");
         Harness.RunUntil(() => Table.curTurnId == ann.Uid);
+        // A pass reported for a player no longer seated shows on no seat; the turn goes on.
+        LobbyTests.Push("{\"0\":4,\"9\":1,\"8\":\"" + Table.Match_id + "\",\"a\":999999,\"b\":" + ann.Uid + ",\"e\":1}");
+        Harness.RunFor(0.2f);
         ann.Send("0", 4, "a", "", "b", 1);
         Harness.RunUntil(() => Table.curTurnId == Me.Uid && CentreCards() == 0);
         Select(Cards(Me));
@@ -126,6 +129,8 @@ public class TablesTests
         // No answer: when the window's time is up this player has cancelled, and play starts.
         Harness.RunUntil(() => Host.FindActive("BtnDanh") != null && Host.FindActive("BtnDanh").GetComponent<Button>().interactable && SeatShows(Me, "Hủy sâm"), 600, "play starts");
         Assert.Null(Host.FindActive("BtnHuySam"));
+        LobbyTests.Push("{\"0\":4,\"9\":1,\"8\":\"" + Table.Match_id + "\",\"a\":999999,\"b\":" + Me.Uid + ",\"e\":1}");
+        Harness.RunFor(0.2f);
 
         Select(Cards(Me).Take(9).ToArray());
         Commands.Run("click BtnDanh");

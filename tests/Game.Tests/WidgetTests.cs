@@ -92,7 +92,8 @@ public class WidgetTests
     {
         Harness.Reset();
         XiNgau die = new GameObject("die").AddComponent<XiNgau>();
-        die.deltaTime = die.deltaX = die.deltaY = die.deltaH = 1;
+        // A fresh die: the X-Z preset ve1 comes first, while the Y target is still zero.
+        die.deltaTime = die.deltaH = 1;
         Host.Frame();
         Vector3[] faces = { new Vector3(0, 0, 0), new Vector3(180, 0, 180), new Vector3(0, 90, 90), new Vector3(270, 0, 270), new Vector3(0, 270, 90), new Vector3(0, 90, 0) };
         for (int face = 1; face <= 6; face++)
