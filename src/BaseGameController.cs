@@ -154,6 +154,7 @@ public class BaseGameController : MonoBehaviour
         {
             popupLoading.GetComponent<LoadingController>().ShowLoading(false);
             Destroy(popupLoading, 0.5f);
+            popupLoading = null;
         }
     }
 
@@ -163,6 +164,8 @@ public class BaseGameController : MonoBehaviour
         {
             popupLoading.GetComponent<LoadingController>().ShowLoading(false);
             Destroy(popupLoading, 0.5f);
+            // A popup on its way out is not shown again; the next loading makes a new one.
+            popupLoading = null;
         }
         if (loadingRoutine != null)
         {
@@ -360,9 +363,10 @@ public class BaseGameController : MonoBehaviour
                 Task.Run(() =>
                 {
 
-                    ListShop.Clear();
                     UnityMainThreadDispatcher.Instance().Enqueue(() =>
                     {
+                        // Cleared where it is filled and read, on the main thread.
+                        ListShop.Clear();
                         if (response["j"] == null) return;
                         IList __list = (IList)response["j"];
                         for (int i = 0; i < __list.Count; i++)
@@ -684,6 +688,8 @@ public class BaseGameController : MonoBehaviour
     IEnumerator OpenFacebookPage()
     {
         yield return true;
+        // Only a pause after this page was asked for means the app opened it.
+        leftApp = false;
         Application.OpenURL("fb://page/000000000000000");
         yield return new WaitForSeconds(1);
         if (leftApp)

@@ -123,7 +123,7 @@ public class FriendsController : MonoBehaviour
     {
         FriendTab.SetActive(false);
         MsgTab.SetActive(false);
-        MsgTab.SetActive(false);
+        ChatTab.SetActive(false);
         FindFriendTab.SetActive(false);
     }
     public void SelectTapFriend()
@@ -322,8 +322,8 @@ public class FriendsController : MonoBehaviour
                     if (_listFriends.Count == 0)
                     {
                         // An empty page is taken to mean there are no more pages, so Next is
-                        // disabled.
-                        btnNextFriend.interactable = false;
+                        // disabled, on the main thread.
+                        UnityMainThreadDispatcher.Instance().Enqueue(() => btnNextFriend.interactable = false);
                     }
                     UnityMainThreadDispatcher.Instance().Enqueue(() =>
                     {
@@ -344,10 +344,10 @@ public class FriendsController : MonoBehaviour
                         _msg.PasterDataInGame(_dicFmsgs);
                         _data.Add(_msg);
                     }
-                    // As with friends, an empty message page disables Next.
+                    // As with friends, an empty message page disables Next, on the main thread.
                     if (_listMsgs.Count == 0)
                     {
-                        btnNextMsg.interactable = false;
+                        UnityMainThreadDispatcher.Instance().Enqueue(() => btnNextMsg.interactable = false);
                     }
                     listMsgPage[msgPage] = _data;
                     UnityMainThreadDispatcher.Instance().Enqueue(() =>

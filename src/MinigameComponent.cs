@@ -19,6 +19,9 @@ public class MinigameComponent : MonoBehaviour
 	// kiem tra mini game co duoc cau hinh
 	private bool checkMiniGame(int gameId) {
 		List<MiniGameObject> listMiniGame = BaseGameController.appConfig.gameConFig.listMiniGame;
+		// Without a configured list no mini game is active, as with an empty one.
+		if (listMiniGame == null)
+			return false;
 		for (int i = 0; i < listMiniGame.Count; i++) {
 			if (gameId == listMiniGame[i].IdGame) {
 				return listMiniGame[i].active;

@@ -29,11 +29,13 @@ public class PingToServer : MonoBehaviour
                         else
                         {
                                 Ping ping = new Ping("game-server.example");
+                                float timeout = Time.time + 3.0f;
 
                                 // Each ping cycle lasts at least 1s, then keeps waiting until the
-                                // ping completes.
+                                // ping completes or 3s have passed: a ping the server does not
+                                // answer never completes (its time is then -1).
                                 yield return new WaitForSeconds (1.0f);
-                                while (!ping.isDone)
+                                while (!ping.isDone && Time.time < timeout)
                                         yield return null;
 
                                 _ping = ping.time;

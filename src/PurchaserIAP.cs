@@ -59,14 +59,14 @@ namespace AssemblyCSharp
             BaseGameController.topController.showNotificationmsg("Giao dịch không thành công.");
         }
 
-        /// <summary>Sent over HTTP: "0" 80, "3" uid, "7" product id, "a" the receipt, URL-escaped.</summary>
+        /// <summary>Sent over HTTP: "0" 80, "3" uid, "7" product id, "a" the receipt.</summary>
         IEnumerator SendReceipt(Product product)
         {
             JSONObject msg = new JSONObject(JSONObject.Type.OBJECT);
             msg.AddField("0", IAP_RECEIPT);
             msg.AddField("3", BaseGameController.myPlayer.Uid);
             msg.AddField("7", product.definition.id);
-            msg.AddField("a", Uri.EscapeDataString(product.receipt));
+            msg.AddField("a", product.receipt);
             WWW request = new WWW("http://game.example:8282/webhandler?" + RequestDataModel.GetStringHttpRequest(msg));
             while (!request.isDone && request.error == null)
             {

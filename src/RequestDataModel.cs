@@ -569,7 +569,8 @@ public class RequestDataModel
 
     /// <summary>
     /// Flattens a message's top-level fields into a "key=value&amp;key=value" string, in the order
-    /// the fields were added. An empty message gives an empty string, and no value is URL-encoded.
+    /// the fields were added. An empty message gives an empty string; each value is URL-encoded, a
+    /// string as its own text, so an ampersand, equals sign or quote in it reaches the server as is.
     /// </summary>
     public static string GetStringHttpRequest(JSONObject jsonData)
     {
@@ -579,7 +580,8 @@ public class RequestDataModel
         for (int i = 0; i < jsonData.keys.Count; i++)
         {
             string tmp = string.Empty;
-            tmp = jsonData.keys[i] + "=" + jsonData.list[i];
+            JSONObject field = jsonData.list[i];
+            tmp = jsonData.keys[i] + "=" + Uri.EscapeDataString(field.type == JSONObject.Type.STRING ? field.str : field.ToString());
             if (i == 0)
             {
                 data = tmp;
@@ -590,8 +592,7 @@ public class RequestDataModel
 
             }
         }
-        // Removing the double quotes strips the JSON quoting from string values, so "a":"bob"
-        // becomes a=bob. Any quote inside a value is dropped along with them.
+        // Values are encoded above, so no quote of theirs is left for this to drop.
         data = data.Replace("\"", string.Empty);
 
         return data;

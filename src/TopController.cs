@@ -178,10 +178,10 @@ public class TopController : MonoBehaviour
                 }
                 switch (int.Parse (cmd)) {
                 case 52:
-                        // Parsing runs on a worker thread. Anything that touches Unity objects is
-                        // queued back through UnityMainThreadDispatcher, because the Unity API
-                        // must be called from the main thread.
-                        Task.Run (delegate() {
+                        // Parsing runs on the main thread through UnityMainThreadDispatcher, so
+                        // replies that come close together fill the lists one after the other and
+                        // never while LoadTopUserUI reads them.
+                        UnityMainThreadDispatcher.Instance ().Enqueue (delegate {
                                 ListUser.Clear ();
                                 _ListTopUser.Clear ();
 

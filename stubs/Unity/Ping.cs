@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.Ping: it reaches no host and is done at once with time 0.
+// Stands in for UnityEngine.Ping: it reaches no host, so, like a ping that gets no answer, it never
+// completes and its time stays -1.
 namespace UnityEngine
 {
     public class Ping
@@ -7,8 +8,8 @@ namespace UnityEngine
         {
         }
 
-        public bool isDone { get { return true; } }
+        public bool isDone { get { return false; } }
 
-        public int time { get { return 0; } }
+        public int time { get { return -1; } }
     }
 }

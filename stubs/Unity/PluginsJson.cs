@@ -60,6 +60,9 @@ public class JSONObject
     public List<string> keys = new List<string>();
     string value;
 
+    /// <summary>A string value's own text (null for other types).</summary>
+    public string str { get { return type == Type.STRING ? value : null; } }
+
     public JSONObject(Type t)
     {
         type = t;

@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -171,6 +175,18 @@ public class SocialTests
         Harness.RunFor(0.2f);
         Assert.Equal(5, Rows("FriendCell").Count);
         Assert.Equal("DaiGia", TextOf(Rows("FriendCell")[0], "UserName"));
+
+        // A name with an ampersand is searched for whole.
+        string odd = "Tom&Jerry" + Environment.ProcessId;
+        using (UdpClient other = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+        {
+            byte[] register = Encoding.UTF8.GetBytes(RequestDataModel.RegisterAccount(odd, "secret").ToString());
+            other.Send(register, register.Length, new IPEndPoint(IPAddress.Loopback, Harness.Server.UdpPort));
+        }
+        Commands.Run("click _swFindFriends");
+        Commands.Run("type Sender &Jerry" + Environment.ProcessId);
+        Commands.Run("click btnSearch");
+        Harness.RunUntil(() => Rows("FindFriendCell").Count == 1 && TextOf(Rows("FindFriendCell")[0], "UserName") == odd, 10f, "the one match");
     }
 
     [Fact]
