@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -178,11 +175,7 @@ public class SocialTests
 
         // A name with an ampersand is searched for whole.
         string odd = "Tom&Jerry" + Environment.ProcessId;
-        using (UdpClient other = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
-        {
-            byte[] register = Encoding.UTF8.GetBytes(RequestDataModel.RegisterAccount(odd, "secret").ToString());
-            other.Send(register, register.Length, new IPEndPoint(IPAddress.Loopback, Harness.Server.UdpPort));
-        }
+        Commands.Run("send RegisterAccount " + odd + " secret");
         Commands.Run("click _swFindFriends");
         Commands.Run("type Sender &Jerry" + Environment.ProcessId);
         Commands.Run("click btnSearch");
