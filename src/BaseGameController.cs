@@ -381,7 +381,7 @@ public class BaseGameController : MonoBehaviour
 
 
                 break;
-            case 69:
+            case (int)GameBoardServiceType.ADD_MONEY:
                 Task.Run(() =>
                 {
                     long cash = long.Parse(response["30"].ToString());

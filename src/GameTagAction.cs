@@ -1,6 +1,6 @@
 /// <summary>
 /// The out-game menu actions BaseGameController.OutGameAction takes as an int from its buttons;
-/// MinigameComponent passes 8 for the free-chip wheel.
+/// MinigameComponent passes TagFreeChip for the free-chip wheel.
 /// </summary>
 public enum GameTagAction
 {

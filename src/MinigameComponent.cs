@@ -102,7 +102,7 @@ public class MinigameComponent : MonoBehaviour
 				BaseGameController.topController.showNotificationmsg("Bạn đang chơi game, vui lòng ra màn hình home để sử dụng tính năng này.");
 				return;
 			}
-			BaseGameController.topController.OutGameAction(8);
+			BaseGameController.topController.OutGameAction((int)GameTagAction.TagFreeChip);
 
 			break;
 		case 3:

@@ -556,7 +556,7 @@ public class RequestDataModel
 
 	public static JSONObject GetAppConfig(){
 		JSONObject msg = new JSONObject(JSONObject.Type.OBJECT);
-		msg.AddField("0", 50);
+		msg.AddField("0", (int)GameBoardServiceType.GET_APP_CONFIG);
 		msg.AddField("a", BaseGameController.appConfig.PartnerID);
 		msg.AddField("b", BaseGameController.appConfig.ClientType);
 		msg.AddField("c", BaseGameController.appConfig.Version.ToString());

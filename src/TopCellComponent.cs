@@ -57,13 +57,13 @@ public class TopCellComponent : MonoBehaviour
         {
             Sprite imgBg = Resources.Load<Sprite>("Image/top/bg_id_top");
             ImgRank.GetComponent<Image>().sprite = imgBg;
-            // Only Type 1 and Type 2 pick a star sprite; any other type reuses whatever imgStar
+            // Only the money and level types pick a sprite; any other type reuses whatever imgStar
             // held before, including the serialized default.
-            if (userData.Type == 2)
+            if (userData.Type == (int)TopType.TypeLevel)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/gr_4_star");
             }
-            else if (userData.Type == 1)
+            else if (userData.Type == (int)TopType.TypeMoney)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_money_1");
             }
@@ -74,11 +74,11 @@ public class TopCellComponent : MonoBehaviour
         {
             Sprite imgBg = Resources.Load<Sprite>("Image/top/bg_id_top");
             ImgRank.GetComponent<Image>().sprite = imgBg;
-            if (userData.Type == 2)
+            if (userData.Type == (int)TopType.TypeLevel)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/gr_3_star");
             }
-            else if (userData.Type == 1)
+            else if (userData.Type == (int)TopType.TypeMoney)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_money_1");
             }
@@ -87,11 +87,11 @@ public class TopCellComponent : MonoBehaviour
         }
         else if(userData.Rank==3)
         {
-            if (userData.Type == 2)
+            if (userData.Type == (int)TopType.TypeLevel)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_star_yellow");
             }
-            else if (userData.Type == 1)
+            else if (userData.Type == (int)TopType.TypeMoney)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_money_1");
             }
@@ -101,11 +101,11 @@ public class TopCellComponent : MonoBehaviour
         }
         else
         {
-            if (userData.Type == 2)
+            if (userData.Type == (int)TopType.TypeLevel)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_star_black");
             }
-            else if (userData.Type == 1)
+            else if (userData.Type == (int)TopType.TypeMoney)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_money_2");
             }
