@@ -215,17 +215,17 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
 		base.pasterDataResponse (response);
 
 		// Responses with no "9" field are left to the base handler; this controller only reacts to
-		// actions that carry an earning code.
+		// actions that carry an error code.
 		if (response["9"] == null) {
 			return;
 		}
 
 		string _CMD = response["0"].ToString ();
-		var earning = Convert.ToInt32 (response["9"].ToString ());
+		var errorCode = Convert.ToInt32 (response["9"].ToString ());
 
-		// An earning of 0 clears sendData, so a loading coroutine whose 0.15 s delay has not yet
+		// An error code of 0 clears sendData, so a loading coroutine whose 0.15 s delay has not yet
 		// expired never shows the indicator.
-		if (earning == 0) {
+		if (errorCode == 0) {
 			sendData = false;
 			return;
 		}
@@ -244,14 +244,14 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
 			// Our own action echoed back is skipped here; the dealer handover only comes from
 			// other seats' events.
 			if (uid != myPlayer.Uid) {
-				var bit = 0;
+				var newOwner = 0;
 				// The "z" field is optional; without it the new dealer id is 0, which changeDealer
 				// treats as "choosing a dealer".
 				if (response["z"] != null) {
-					bit = int.Parse (response ["z"].ToString ());
+					newOwner = int.Parse (response ["z"].ToString ());
 
 				}
-				changeDealer (_MatchManager.OwnerID, bit);
+				changeDealer (_MatchManager.OwnerID, newOwner);
 
 				// The dealer change is applied on the calling thread, but the UI refresh is queued
 				// to the Unity main thread because UpdateUI touches scene objects.

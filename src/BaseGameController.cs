@@ -619,8 +619,8 @@ public class BaseGameController : MonoBehaviour
                 BaseGameController.appConfig.MsgTab = true;
                 GameObject __tagMsg = (GameObject)Instantiate(GameUIInstance.GetPopupFriends());
                 __tagMsg.SetActive(true);
-                DialogManager __tagFriends1 = __tagMsg.GetComponent<CanvasManager>().Dialog.GetComponent<DialogManager>();
-                __tagFriends1.showDialog(true);
+                DialogManager __tagMsgDg = __tagMsg.GetComponent<CanvasManager>().Dialog.GetComponent<DialogManager>();
+                __tagMsgDg.showDialog(true);
                 this.currentPopup = __tagMsg.GetComponent<CanvasManager>().Dialog;
                 break;
             case GameTagAction.TagFriends:
@@ -763,10 +763,10 @@ public class BaseGameController : MonoBehaviour
     public static void ShowCoin(GameObject Canvas, GameObject From , GameObject To , Vector3 deltaPos)
     {
         float currentScale = Canvas.GetComponent<RectTransform>().localScale.x;
-        GameObject __abc = Instantiate<GameObject>(GameUIInstance.GetCoinGroup(), From.transform.position + deltaPos * currentScale, Quaternion.identity) as GameObject;
-        __abc.transform.SetParent(Canvas.transform);
-        __abc.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        CoinAnim _coinAnim = __abc.GetComponent<CoinAnim>();
+        GameObject __coinGroup = Instantiate<GameObject>(GameUIInstance.GetCoinGroup(), From.transform.position + deltaPos * currentScale, Quaternion.identity) as GameObject;
+        __coinGroup.transform.SetParent(Canvas.transform);
+        __coinGroup.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        CoinAnim _coinAnim = __coinGroup.GetComponent<CoinAnim>();
         _coinAnim.StartInit(currentScale);
         _coinAnim.from = From;
         _coinAnim.to = To;

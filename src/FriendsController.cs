@@ -119,7 +119,7 @@ public class FriendsController : MonoBehaviour
     /// <summary>
     /// Hides every tab panel so each Select method can then show just one.
     /// </summary>
-    private void ShowTab()
+    private void HideTabs()
     {
         FriendTab.SetActive(false);
         MsgTab.SetActive(false);
@@ -128,7 +128,7 @@ public class FriendsController : MonoBehaviour
     }
     public void SelectTapFriend()
     {
-        ShowTab();
+        HideTabs();
         FriendTab.SetActive(true);
         // Page 1 acts as the "already loaded" marker, so reopening the tab does not refetch.
         if (!listFriendPage.ContainsKey(1))
@@ -138,7 +138,7 @@ public class FriendsController : MonoBehaviour
     }
     public void SelectTapFindFreind()
     {
-        ShowTab();
+        HideTabs();
         FindFriendTab.SetActive(true);
 
     }
@@ -158,7 +158,7 @@ public class FriendsController : MonoBehaviour
     }
     public void SelectTapMsg()
     {
-        ShowTab();
+        HideTabs();
         MsgTab.SetActive(true);
         if (!listMsgPage.ContainsKey(1))
         {
@@ -235,36 +235,36 @@ public class FriendsController : MonoBehaviour
 
     public JSONObject GetListFriend(int friendPage, int defaultPageSize)
     {
-        JSONObject _profile = new JSONObject(JSONObject.Type.OBJECT);
+        JSONObject msg = new JSONObject(JSONObject.Type.OBJECT);
         // Keys are single characters expected by the server: "3" uid, "a" page number, "b" page
         // size.
-        _profile.AddField("0", 54); // = cmd id
-        _profile.AddField("3", BaseGameController.myPlayer.Uid);
-        _profile.AddField("a", friendPage);
-        _profile.AddField("b", defaultPageSize);
-        return _profile;
+        msg.AddField("0", 54); // = cmd id
+        msg.AddField("3", BaseGameController.myPlayer.Uid);
+        msg.AddField("a", friendPage);
+        msg.AddField("b", defaultPageSize);
+        return msg;
     }
 
 
     public JSONObject GetListMessage(int msgPage, int defaultPageSize)
     {
-        JSONObject _profile = new JSONObject(JSONObject.Type.OBJECT);
-        _profile.AddField("0", 53); // = cmd id
-        _profile.AddField("a", msgPage);
-        _profile.AddField("b", defaultPageSize);
-        _profile.AddField("3", BaseGameController.myPlayer.Uid);
+        JSONObject msg = new JSONObject(JSONObject.Type.OBJECT);
+        msg.AddField("0", 53); // = cmd id
+        msg.AddField("a", msgPage);
+        msg.AddField("b", defaultPageSize);
+        msg.AddField("3", BaseGameController.myPlayer.Uid);
 
-        return _profile;
+        return msg;
     }
 
     public JSONObject SearchFreind(string username)
     {
-        JSONObject _profile = new JSONObject(JSONObject.Type.OBJECT);
-        _profile.AddField("0", 55); // = cmd id
-        _profile.AddField("4", username);
-        _profile.AddField("3", BaseGameController.myPlayer.Uid);
+        JSONObject msg = new JSONObject(JSONObject.Type.OBJECT);
+        msg.AddField("0", 55); // = cmd id
+        msg.AddField("4", username);
+        msg.AddField("3", BaseGameController.myPlayer.Uid);
 
-        return _profile;
+        return msg;
     }
     #endregion
     #region ketnoiserver

@@ -39,10 +39,10 @@ public class HistoryTXController : MonoBehaviour
         }
         for (var i = 0; i < ListHistoryTx.Count; ++i)
         {
-            GameObject _topCellItem = Instantiate(ItemTXHistory, ItemTXHistory.transform.position, Quaternion.identity) as GameObject;
-            _topCellItem.transform.SetParent(ListHistoryUI.transform);
-            _topCellItem.GetComponent<HistoryTxComponent>().SetData(ListHistoryTx[i]);
-            _topCellItem.transform.localScale = new Vector3(1f, 1f, 1f);
+            GameObject _historyItem = Instantiate(ItemTXHistory, ItemTXHistory.transform.position, Quaternion.identity) as GameObject;
+            _historyItem.transform.SetParent(ListHistoryUI.transform);
+            _historyItem.GetComponent<HistoryTxComponent>().SetData(ListHistoryTx[i]);
+            _historyItem.transform.localScale = new Vector3(1f, 1f, 1f);
         }
     }
     public void pasterDataResponse(IDictionary response)

@@ -325,8 +325,8 @@ public class HomeController : BaseGameController
         GameObject _noti = Instantiate(GameUIInstance.GetPopup()) as GameObject;
         _noti.GetComponent<CanvasManager>().Dialog.GetComponent<DialogManager>().setNotificationText("Bạn có muốn đăng xuất  game không?");
         _noti.GetComponent<CanvasManager>().Dialog.GetComponent<DialogManager>().showDialog(true);
-        Button _reload1 = (_noti.GetComponent<CanvasManager>().Dialog.GetComponent<DialogManager>().btn1).GetComponent<Button>();
-        _reload1.onClick.AddListener(() =>
+        Button _btnYes = (_noti.GetComponent<CanvasManager>().Dialog.GetComponent<DialogManager>().btn1).GetComponent<Button>();
+        _btnYes.onClick.AddListener(() =>
         {
           LogOutAccount();
         });

@@ -103,18 +103,18 @@ public class MPHelper : MonoBehaviour
 
         public static string GetAvatarUrl (string Avatar)
         {
-                string hiImUrl = string.Empty;
+                string avatarUrl = string.Empty;
                 // Ids shorter than 4 characters are treated as avatars on the configured avatar
                 // server. Anything longer is used as a Facebook user id. A null Avatar throws
                 // here.
                 if (Avatar.Length < 4) {
-                        hiImUrl = BaseGameController.appConfig.gameConFig.UrlAvatar + Avatar + ".jpg";
+                        avatarUrl = BaseGameController.appConfig.gameConFig.UrlAvatar + Avatar + ".jpg";
                 } else {
                         string face_id = Avatar;
-                        hiImUrl = "https://graph.facebook.com/" + face_id + "/picture?type=small";
+                        avatarUrl = "https://graph.facebook.com/" + face_id + "/picture?type=small";
                 }
            
-                return hiImUrl;
+                return avatarUrl;
         }
 
 
@@ -164,94 +164,94 @@ public class MPHelper : MonoBehaviour
 
         public static string getGameName (int GameID)
         {
-                string Scene = string.Empty;
+                string gameName = string.Empty;
                 // Display name for a game id; an unknown id gives an empty string.
                 switch (GameID) {
                 case 12:
-                        Scene = "Sâm";
+                        gameName = "Sâm";
                         break;
                 case 1:
-                        Scene = "Ba Cây";
+                        gameName = "Ba Cây";
                         break;
                 case 10:
-                        Scene = "Bầu Cua";
+                        gameName = "Bầu Cua";
                         break;
                 case 13:
-                        Scene = "Liêng";
+                        gameName = "Liêng";
                         break;
                 case 14:
-                        Scene = "Mậu Binh";
+                        gameName = "Mậu Binh";
                         break;
                 case 4:
-                        Scene = "Phỏm";
+                        gameName = "Phỏm";
                         break;
                 case 3:
-                        Scene = "Poker";
+                        gameName = "Poker";
                         break;
                 case 8:
-                        Scene = "TLMN";
+                        gameName = "TLMN";
                         break;
                 case 7:
-                        Scene = "TLMN Đếm lá ";
+                        gameName = "TLMN Đếm lá ";
                         break;
                 case 2:
-                        Scene = "Xì Tố";
+                        gameName = "Xì Tố";
                         break;
                 case 17:
-                        Scene = "Xóc Đĩa";
+                        gameName = "Xóc Đĩa";
                         break;
                 }
-                return Scene;
+                return gameName;
         }
 
 
 
         public static string getMatchDetailText (int GameID, int matchNumb, string MatchID, long minbet)
         {
-                string Scene = string.Empty;
+                string gameName = string.Empty;
                 switch (GameID) {
                 case 12:
-                        Scene = "Sâm";
+                        gameName = "Sâm";
                         break;
                 case 1:
-                        Scene = "Ba Cây";
+                        gameName = "Ba Cây";
                         break;
                 case 10:
-                        Scene = "Bầu Cua";
+                        gameName = "Bầu Cua";
                         break;
                 case 13:
-                        Scene = "Liêng";
+                        gameName = "Liêng";
                         break;
                 case 14:
-                        Scene = "Mậu Binh";
+                        gameName = "Mậu Binh";
                         break;
                 case 4:
-                        Scene = "Phỏm";
+                        gameName = "Phỏm";
                         break;
                 case 3:
-                        Scene = "Poker";
+                        gameName = "Poker";
                         break;
                 case 8:
-                        Scene = "TLMN";
+                        gameName = "TLMN";
                         break;
                 case 7:
-                        Scene = "TLMN Đếm lá";
+                        gameName = "TLMN Đếm lá";
                         break;
                 case 2:
-                        Scene = "Xì Tố";
+                        gameName = "Xì Tố";
                         break;
                 case 17:
-                        Scene = "Xóc Đĩa";
+                        gameName = "Xóc Đĩa";
                         break;
                 }
 
                 // The separator depends on matchNumb. Game 8, match 3 and id A1 give "TLMN - A1 -
                 // 3"; with match 0 they give "TLMN-A1".
                 if (matchNumb > 0) {
-                        return Scene + " - " + MatchID + " - " + matchNumb.ToString ();
+                        return gameName + " - " + MatchID + " - " + matchNumb.ToString ();
                 }
         
-                return Scene + "-" + MatchID;
+                return gameName + "-" + MatchID;
         }
 
         /// <summary>

@@ -359,16 +359,16 @@ public class MatchManager {
 				_tq_Cards.Add(Int16.Parse(sCard[i]));
 			}
 			_tq_Cards.Sort();
-			bool lastColor = true;
+			bool isFourOfAKind = true;
 			// Four cards all 13 apart after sorting count as four of a kind, the same card value
 			// in each suit.
 			for (int i = 0; i < _tq_Cards.Count - 1; i++) {
 				if (_tq_Cards[i + 1] - _tq_Cards[i] != 13) {
-					lastColor = false;
+					isFourOfAKind = false;
 					break;
 				}
 			}
-			if (lastColor) {
+			if (isFourOfAKind) {
 				MPSoundManager.getInstance().PlaySound("tuquy");
 			} else {
 				MPSoundManager.getInstance().PlaySound("myturn");

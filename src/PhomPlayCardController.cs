@@ -88,12 +88,12 @@ public class PhomPlayCardController : MonoBehaviour {
     /// </summary>
     public GameObject  GetCardEatOrMove(string card)
     {
-        CardController value = GetCardViewWithValue(card);
-        if (value)
+        CardController cardView = GetCardViewWithValue(card);
+        if (cardView)
         {
-            ListCard.Remove(value.gameObject);
+            ListCard.Remove(cardView.gameObject);
             StartCoroutine(ResortPhomCard());
-            return value.gameObject;
+            return cardView.gameObject;
         }
             
         return null;

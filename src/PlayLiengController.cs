@@ -563,8 +563,8 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
 					string _endUserCards = _endPlayer["a"].ToString();
 					UserModel _endUser = _MatchManager.GetPlayerByUid(_uid);
 					if(_endUser!= null){
-						GameObject _onHandCardView = _endUser.PlayerUI.GetComponent<IngamePlayerController>().FullCards;
-						_onHandCardView.GetComponent<OnhandCardController>().DrawCardEndGame(_endUserCards, CenterCard);
+						GameObject _fullCardsView = _endUser.PlayerUI.GetComponent<IngamePlayerController>().FullCards;
+						_fullCardsView.GetComponent<OnhandCardController>().DrawCardEndGame(_endUserCards, CenterCard);
 					}
 				}
 			}

@@ -216,11 +216,11 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
 		}
 
 		string _typeReq = response["0"].ToString();
-		int _is_chaining = Convert.ToInt32 (response["9"].ToString ());
+		int success = Convert.ToInt32 (response["9"].ToString ());
 
 		// A "9" value of 0 ends handling here for every request type and only clears the
 		// pending-send flag, so no turn, deal or end message is shown for it.
-		if(_is_chaining == 0){
+		if(success == 0){
 			sendData = false;
 			return;
 		}
@@ -428,12 +428,12 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
                 // A positive uidTurn means another player made the last play, so the final cards
                 // fly from that player's hand rather than from the winner's.
                 if (_endModel.uidTurn > 0) {
-                    UserModel currPlayerTurn2 = _MatchManager.GetPlayerByUid(_endModel.uidTurn);
+                    UserModel lastTurnPlayer = _MatchManager.GetPlayerByUid(_endModel.uidTurn);
                     if (_endModel.uidTurn == myPlayer.Uid) {
-						List<GameObject> _listCardPlaying = currPlayerTurn2.PlayerUI.GetComponent<IngamePlayerController> ().OnHandCardView.GetComponent<OnhandCardController> ().GetListCardPlay (_endModel.lastCards);
-						CenterPlayingCard.GetComponent<CenterCardPlaying> ().SetPlayingCard (_endModel.lastCards, _listCardPlaying, currPlayerTurn2.PlayerUI.GetComponent<IngamePlayerController> ().OnHandCardView.transform.position);
+						List<GameObject> _listCardPlaying = lastTurnPlayer.PlayerUI.GetComponent<IngamePlayerController> ().OnHandCardView.GetComponent<OnhandCardController> ().GetListCardPlay (_endModel.lastCards);
+						CenterPlayingCard.GetComponent<CenterCardPlaying> ().SetPlayingCard (_endModel.lastCards, _listCardPlaying, lastTurnPlayer.PlayerUI.GetComponent<IngamePlayerController> ().OnHandCardView.transform.position);
 					} else {
-						CenterPlayingCard.GetComponent<CenterCardPlaying> ().SetPlayingCard (_endModel.lastCards, null, currPlayerTurn2.PlayerUI.GetComponent<IngamePlayerController> ().OnHandCardView.transform.position);
+						CenterPlayingCard.GetComponent<CenterCardPlaying> ().SetPlayingCard (_endModel.lastCards, null, lastTurnPlayer.PlayerUI.GetComponent<IngamePlayerController> ().OnHandCardView.transform.position);
 					}
 				} else {
 					if (_endModel.uidWin == myPlayer.Uid) {

@@ -102,7 +102,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                 }
             }
 
-            int temd = 0;
+            int cardsLength = 0;
             for (int i = 0; i < _MatchManager.ListPlayer.Count; i++)
             {
                 var _userData = _MatchManager.ListPlayer[i];
@@ -130,7 +130,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
 
                         // Only the last non-observing player's card string length is kept here. It
                         // is passed to the card sound below, so an empty table passes 0.
-                        temd = _userData.Cards.Length;
+                        cardsLength = _userData.Cards.Length;
                         if (_userData.IsFold)
                         {
                             string[] _onhand = _userData.Cards.Split(new[] {"#"}, StringSplitOptions.RemoveEmptyEntries);
@@ -172,7 +172,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                     }
                 }
             }
-            MPSoundManager.getInstance().PlaySound("cardPlace1",temd,0.2f);
+            MPSoundManager.getInstance().PlaySound("cardPlace1",cardsLength,0.2f);
         }
 
         // Responses that arrived while the table was still loading are held in listRespone and
@@ -484,8 +484,8 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
             return;
         }
         string cmd = response["0"].ToString();
-        int timeframe = Convert.ToInt32(response["9"].ToString());
-        if (timeframe == 0)
+        int success = Convert.ToInt32(response["9"].ToString());
+        if (success == 0)
         {
             return;
         }
@@ -533,14 +533,14 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
             
                 case 4:
                 Task.Run( () => {
-                    int gameType = 0;
+                    int action = 0;
                     if (response["1"] != null)
                     {
-                        // gameType 2 carries every player's full hand for a separate view. All
+                        // action 2 carries every player's full hand for a separate view. All
                         // other values are normal turn traffic, selected by fields "k" and "l".
-                        gameType = Int16.Parse(response["1"].ToString());
+                        action = Int16.Parse(response["1"].ToString());
                     }
-                    if (gameType == 2)
+                    if (action == 2)
                     {
                         UnityMainThreadDispatcher.Instance().Enqueue(() =>
                         {
@@ -753,8 +753,8 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                 UserModel playerData = _MatchManager.GetPlayerByUid(uid);
                 if (playerData != null)
                 {
-                    var _hand = playerData.PlayerUI.GetComponent<IngamePlayerController>().FullCards;
-                    _hand.GetComponent<OnhandCardController>().DrawXitoCard(CenterCard, cards);
+                    var _fullCards = playerData.PlayerUI.GetComponent<IngamePlayerController>().FullCards;
+                    _fullCards.GetComponent<OnhandCardController>().DrawXitoCard(CenterCard, cards);
                 }
             }
         }

@@ -39,20 +39,20 @@ public class ShopCellCompoment : MonoBehaviour
 
     }
 
-    public void setDataShop(ItemShopModel userData)
+    public void setDataShop(ItemShopModel item)
     {
-        TxtMoneyVN.text = MPHelper.FormatGameMoney(userData.Money) + " VND";
+        TxtMoneyVN.text = MPHelper.FormatGameMoney(item.Money) + " VND";
         // Shows the amount plus its bonus percent. Example: VirtualAmt 100000 at percentRate 20
         // shows 120000. Dividing by 100f keeps fractional percents.
-        TxtMoneyGame.text = MPHelper.FormatGameMoney(userData.VirtualAmt + userData.VirtualAmt * userData.percentRate/100f )+" "+BaseGameController.appConfig.gameConFig.Currency ;
+        TxtMoneyGame.text = MPHelper.FormatGameMoney(item.VirtualAmt + item.VirtualAmt * item.percentRate/100f )+" "+BaseGameController.appConfig.gameConFig.Currency ;
         // Syntax fields and Number are only overwritten when a syntax exists, so a reused cell can
         // keep values from an earlier item.
-        if (userData.Syntax1 != null || userData.Syntax2 != null)
+        if (item.Syntax1 != null || item.Syntax2 != null)
         {
-            this.Syntax1 = userData.Syntax1;
-            this.Syntax2 = userData.Syntax2;
-            this.Number = userData.Number;
+            this.Syntax1 = item.Syntax1;
+            this.Syntax2 = item.Syntax2;
+            this.Number = item.Number;
         }
-        this.Id = userData.Id;
+        this.Id = item.Id;
     }
 }

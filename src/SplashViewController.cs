@@ -127,16 +127,16 @@ public class SplashViewController : BaseGameController
         // on.
         if (response["9"] == null)
             return;
-        //protocol
-        string intResult = response["0"].ToString();
-        int protocol = System.Convert.ToInt32(response["9"].ToString());
-        if (protocol == 0)
+        //error code
+        string cmd = response["0"].ToString();
+        int errorCode = System.Convert.ToInt32(response["9"].ToString());
+        if (errorCode == 0)
         {
             return;
         }
 
         GameObject popup;
-        switch (int.Parse(intResult))
+        switch (int.Parse(cmd))
         {
             case (int)GameBoardServiceType.GET_APP_CONFIG:
 

@@ -196,8 +196,8 @@ public class TaiXiuPopupController : MonoBehaviour
 		// History arrives as results joined by "#"; each one is added through UpdateHistoryMatch,
 		// so every item appears 3 s after this call.
 		if (_TaiXiuModel.History.Length > 0) {
-			string[] separators1 = { "#" };
-			string[] _resHistory = _TaiXiuModel.History.Split (separators1, StringSplitOptions.RemoveEmptyEntries);
+			string[] separators = { "#" };
+			string[] _resHistory = _TaiXiuModel.History.Split (separators, StringSplitOptions.RemoveEmptyEntries);
 			for (int i = 0; i < _resHistory.Length; i++) {
 				StartCoroutine (UpdateHistoryMatch (short.Parse (_resHistory [i])));
 			}

@@ -68,26 +68,26 @@ public class TopController : MonoBehaviour
 
                 //RELOAD UI EVENT
                 for (int i = 0; i < BtnTypes.Length; i++) {
-                        GameObject _gameData = BtnTypes [i];
+                        GameObject _btnType = BtnTypes [i];
 
                         // Buttons are matched by reference, so the clicked button must be in
                         // BtnTypes to get the selected look. Every other button gets a transparent
                         // background and the unselected text colour.
-                        if (_gameData == _currentSelect) {
-                                Image _temp = _gameData.GetComponent<Image> ();
+                        if (_btnType == _currentSelect) {
+                                Image _temp = _btnType.GetComponent<Image> ();
                                 Color tempSelect = _temp.color;
                                 tempSelect.a = 1f;
                                 _temp.color = tempSelect;
-                                foreach (Text child in _gameData.GetComponentsInChildren<Text> ()) {
+                                foreach (Text child in _btnType.GetComponentsInChildren<Text> ()) {
                                         child.color = new Color (244 / 255f, 248 / 255f, 0 / 255, 1);
                                 }
 
                         } else {
-                                Image _temp = _gameData.GetComponent<Image> ();
+                                Image _temp = _btnType.GetComponent<Image> ();
                                 Color tempSelect = _temp.color;
                                 tempSelect.a = 0;
                                 _temp.color = tempSelect;
-                                foreach (Text child in _gameData.GetComponentsInChildren<Text> ()) {
+                                foreach (Text child in _btnType.GetComponentsInChildren<Text> ()) {
                                         child.color = new Color (0 / 255f, 237 / 255f, 248 / 255f, 1);
                                 }
                         }
@@ -205,10 +205,10 @@ public class TopController : MonoBehaviour
                         break;
                 case 67:
                         Task.Run (delegate() {
-                                ProfileModel _tempRoomModel = new ProfileModel ();
-                                _tempRoomModel.PasterDataInGame (response);
+                                ProfileModel _tempProfileModel = new ProfileModel ();
+                                _tempProfileModel.PasterDataInGame (response);
                                 UnityMainThreadDispatcher.Instance ().Enqueue (delegate {
-                                        this.ShowProfile (_tempRoomModel);
+                                        this.ShowProfile (_tempProfileModel);
                                 });
                         });
                         break;
