@@ -103,22 +103,22 @@ public class BacayPlayControler : IngamePlayerController
                 {
                     if (countWin == 1)
                     {
-                        updateTypeEndMatch(BacayPlayControler.WIN_ALL);
+                        updateTypeEndMatch(WIN_ALL);
                     }
                     else
                     {
-                        updateTypeEndMatch(BacayPlayControler.WIN);
+                        updateTypeEndMatch(WIN);
                     }
                 }
                 else
                 {
                     if (countWin == allPlayer - 1)
                     {
-                        updateTypeEndMatch(BacayPlayControler.LOSE_ALL);
+                        updateTypeEndMatch(LOSE_ALL);
                     }
                     else
                     {
-                        updateTypeEndMatch(BacayPlayControler.LOSE);
+                        updateTypeEndMatch(LOSE);
                     }
                 }
             }
@@ -126,11 +126,11 @@ public class BacayPlayControler : IngamePlayerController
             {
                 if (_endUserData.WinMoney > 0)
                 {
-                    updateTypeEndMatch(BacayPlayControler.WIN);
+                    updateTypeEndMatch(WIN);
                 }
                 else
                 {
-                    updateTypeEndMatch(BacayPlayControler.LOSE);
+                    updateTypeEndMatch(LOSE);
                 }
             }
         }
@@ -152,16 +152,16 @@ public class BacayPlayControler : IngamePlayerController
         string spriteName = string.Empty;
         switch(type)
         {
-            case BacayPlayControler.WIN:
+            case WIN:
                 spriteName = "Zenrorio/Bacay/thang";
                 break;
-            case BacayPlayControler.LOSE:
+            case LOSE:
                 spriteName = "Zenrorio/Bacay/thua";
                 break;
-            case BacayPlayControler.WIN_ALL:
+            case WIN_ALL:
                 spriteName = "Zenrorio/Bacay/ca_lang_sang_tien";
                 break;
-            case BacayPlayControler.LOSE_ALL:
+            case LOSE_ALL:
                 spriteName = "Zenrorio/Bacay/Icon_Phat-luong";
                 break;
             default:

@@ -307,10 +307,9 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
 					isFinishUpdateEndMatch = false;
 
 					_MatchManager.MatchNumb = int.Parse(response["a"].ToString());
-					string _dealerCards = response["b"].ToString();
 					// Field "b" is the local player's own card string, kept so
 					// drawCardGetPokerBacay can deal it face up later.
-					myCard = _dealerCards;
+					myCard = response["b"].ToString();
 					IList _listPlayer = (IList)response["d"];
 					// The seat order is rebuilt from field "d" before any per-player lookup below,
 					// so bet updates land on the correct seats.

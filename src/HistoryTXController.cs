@@ -51,8 +51,7 @@ public class HistoryTXController : MonoBehaviour
         int _errorCode = System.Convert.ToInt32(response["9"].ToString());
         // An error code of 0 is dropped here; only non-zero codes are parsed.
         if (_errorCode == 0) return;
-        int _s_cmd = int.Parse(_cmdID);
-        switch (_s_cmd)
+        switch (int.Parse(_cmdID))
         {
             case 95:
                 // On the main thread, so a reply never refills the list while

@@ -70,8 +70,7 @@ public class RoomCellController : MonoBehaviour {
 			NumbPlayer.text  =  MatchData.NumberPlayer.ToString ()+ "/" + MatchData.Capacity.ToString();
 			// Float division gives the fill ratio, for example 3 of 9 gives 0.33. Capacity here is
 			// always above 6, so there is no division by zero.
-			float NumberPlayer = (MatchData.NumberPlayer*1.0f)/(MatchData.Capacity*1.0f);
-			SliderPlayer.value = NumberPlayer;
+			SliderPlayer.value = (MatchData.NumberPlayer*1.0f)/(MatchData.Capacity*1.0f);
             
 		}
 

@@ -427,11 +427,11 @@ public class TaiXiuPopupController : MonoBehaviour
 				// goes to XiuBet.
 				if(_endBetModel.MoneyBet > 0)
 				{
-					_TaiXiuModel.TaiBet = (double)_endBetModel.MoneyBet;
+					_TaiXiuModel.TaiBet = _endBetModel.MoneyBet;
 				}
 				else
 				{
-					_TaiXiuModel.XiuBet = (double) - _endBetModel.MoneyBet;
+					_TaiXiuModel.XiuBet = -_endBetModel.MoneyBet;
 				}
 				CounterGameTime.GetComponent<CounterLabel> ().CounterToGameStart (time_wait);
 

@@ -160,7 +160,7 @@ public class TopController : MonoBehaviour
                 BaseGameController.topController.showProgressLoading ("Đang tải dữ liệu...");
                 yield return new WaitForSeconds (0.1f);
 
-                StartCoroutine (BaseGameController.topController.WaitForHttpRequest (TopController.GetTopUserList ((int)CurrentType)));
+                StartCoroutine (BaseGameController.topController.WaitForHttpRequest (GetTopUserList ((int)CurrentType)));
         }
 
         //response 
