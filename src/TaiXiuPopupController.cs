@@ -346,13 +346,13 @@ public class TaiXiuPopupController : MonoBehaviour
 				int _YourBet = int.Parse(response["a"].ToString());
 
 				if(_YourBet > 0 ){
-					isBet = 1;
+					isBet = Tai;
 					_TaiXiuModel.TaiBet = _YourBet;
 				}
 				else
 				{
 					_TaiXiuModel.XiuBet = - _YourBet;
-					isBet = 2;
+					isBet = Xiu;
 				}
 				string _TaiBet = response["b"].ToString();
 				string _XiuBet = response["c"].ToString();
@@ -486,7 +486,7 @@ public class TaiXiuPopupController : MonoBehaviour
 
 						// Result 1 is Tai and 2 is Xiu. The highlight starts after 2 s and is
 						// switched straight back off if a new round has begun in the meantime.
-						if(result == 1)
+						if(result == Tai)
 						{
 							//TAI
 							StartCoroutine(delay(2, () =>  {
@@ -500,7 +500,7 @@ public class TaiXiuPopupController : MonoBehaviour
 							}));
 
 						}
-						else if(result  == 2)
+						else if(result  == Xiu)
 						{
 							StartCoroutine(delay(2, () =>  {
 								WinXiu.GetComponent<Animator>().enabled = true;
@@ -590,14 +590,14 @@ public class TaiXiuPopupController : MonoBehaviour
 		case 48:
 			if(response ["a"] != null){
 				int _resultFind = short.Parse(response ["a"].ToString());
-				if(_resultFind == 2)
+				if(_resultFind == Xiu)
 				{
 					StartCoroutine(delay(3, () =>  {
 						WinTai.GetComponent<Animator>().enabled = false;
 						WinXiu.GetComponent<Animator>().enabled = true;
 					}));
 				}
-				else if(_resultFind == 1)
+				else if(_resultFind == Tai)
 				{
 					StartCoroutine(delay(3, () =>  {
 						WinTai.GetComponent<Animator>().enabled = true;
