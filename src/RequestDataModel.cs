@@ -592,8 +592,6 @@ public class RequestDataModel
 
             }
         }
-        // Values are encoded above, so no quote of theirs is left for this to drop.
-        data = data.Replace("\"", string.Empty);
 
         return data;
 
